@@ -89,7 +89,8 @@ public enum GameState
 	WAITNEXT,
 	FINISHDELAY,
 	FINISH,
-	REPLAY
+	REPLAY,
+	WAIT
 }
 
 /// <summary>
@@ -195,17 +196,6 @@ spellswands,
 wands1,wands2,
 spellcharacterswands}
 
-/// <summary>
-/// This enum is distinct from RewardTypes. The names differ by one letter.
-/// </summary>
-public enum RewardType
-{
-	GO_AND_BACK,
-	RATE,
-	SHARE_FACEBOOK,
-	SHARE_TWITTER
-}
-
 public enum Message_Type
 {
 	MESSAGE,
@@ -222,7 +212,9 @@ public enum POPUP_STATE{
 public enum StandType
 {
 	Broom,
-	Tower
+	Tower,
+	WATER,
+	Stand
 }
 
 public enum SOURCE_STATE

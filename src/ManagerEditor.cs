@@ -949,7 +949,7 @@ public class ManagerEditor : MonoBehaviour {
         // is the project root, which puts the file under Resources where it can be loaded by path
         // at runtime. File.CreateText overwrites any existing file and throws if the Data folder
         // does not exist.
-        string path = "Assets/Resources/Data/dataJSON.txt";
+        string path = "Assets/Resources/Data/Data.txt";
         // The writer is closed only on the success path; an exception in Write leaves the handle
         // open until finalization.
         StreamWriter writer = File.CreateText(path);

@@ -1709,7 +1709,7 @@ public class ManagerGame : MonoBehaviour
 	{
 		int randomCoins = 0;
 
-		if (place == HitPlace.BUDY)
+		if (place == HitPlace.BODY)
 		{
 			randomCoins = UnityEngine.Random.Range(this._winCoinsMinBodyShot, this._winCoinsMaxBodyShot);
 		}

@@ -391,7 +391,7 @@ public class PanelOpenChestReal : MonoBehaviour
         {
             string rewardTypeID = _dataPrice.rewardValueID.ToString();
             Boosts boost = (Boosts)System.Enum.Parse(typeof(Boosts), rewardTypeID);
-            Boost ManagerBoost = Shop.GetBoostById(boost);
+            DataBoost ManagerBoost = Shop.GetBoostById(boost);
             ManagerBoost.AddSeconds(_dataPrice.value);
         }
         else if (_dataPrice.rewardType == RewardTypes.RandCoins)

@@ -91,7 +91,7 @@ public class PanelShop : SceneBase
         BuyState buyState = ManagerGame.Instance.TryToBuyByCrystals(product.ShopCoins.crystals);
         switch (buyState)
         {
-            case BuyState.OK:
+            case BuyState.CAN_BUY:
                 // Give him coins.
                 ManagerGame.Instance.Player.AddCoins(product.ShopCoins.coins);
                 ManagerGame.Instance.Player.SubCrystals(product.ShopCoins.crystals);

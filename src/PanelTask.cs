@@ -134,9 +134,9 @@ public class PanelTask : MonoBehaviour {
 	}
 
 	public void UpdateContent(){
-		// EMPTY and PASSIVE tasks show nothing; other states reset to the resting pose at full
+		// NONE and PASSIVE tasks show nothing; other states reset to the resting pose at full
 		// alpha.
-		if (dataLiveTask.State == TaskState.EMPTY || dataLiveTask.State == TaskState.PASSIVE) {
+		if (dataLiveTask.State == TaskState.NONE || dataLiveTask.State == TaskState.PASSIVE) {
 
 			Hide ();
 		} else {

@@ -70,6 +70,6 @@ public class PanelUpper : MonoBehaviour
 
     public void Trigger_ClearTaks()
     {
-
+        ManagerGame.Instance.NewTasksForTest();
     }
 }

@@ -10,18 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AppScene {
-    NONE = 0,
-	QUIZ, 
-	LOCATIONS,
-    HEROES, 
-    WANDS, 
-    SPELLS, 
-    CHESTS, 
-    BOOSTS,
-    BANK
-}
-
 public class PanelsManager : MonoBehaviour {
 
 	public static PanelsManager Instance {
@@ -356,6 +344,7 @@ public class PanelsManager : MonoBehaviour {
 
     public void Trigger_ButtonClick_SuggestIdea()
     {
+        panelSuggestIdea.gameObject.SetActive(true);
     }
 
     public SceneBase GetSceneByID(AppScene sceneID) {

@@ -22,10 +22,10 @@ public class PopUpOk : PopUpBase {
     }
 
     /// <summary>
-    /// Opens only from NON_ACTIVE, so calls made while it is shown or changing state are dropped.
+    /// Opens only from PASSIVE, so calls made while it is shown or changing state are dropped.
     /// </summary>
     public void ActivateWithMessage(string message, string okValue = "OK") {
-        if (popUpState != POPUP_STATE.NON_ACTIVE) {
+        if (popUpState != POPUP_STATE.PASSIVE) {
             return;
         }
 

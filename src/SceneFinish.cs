@@ -98,7 +98,7 @@ public class SceneFinish : MonoBehaviour {
 
 		// Same state filter as PanelTask.UpdateContent, so the fade-in runs only when the badge is
 		// visible.
-		if (ManagerGame.Instance.CurrentLocation.DataLiveTask.State!=TaskState.EMPTY && ManagerGame.Instance.CurrentLocation.DataLiveTask.State!=TaskState.PASSIVE) {
+		if (ManagerGame.Instance.CurrentLocation.DataLiveTask.State!=TaskState.NONE && ManagerGame.Instance.CurrentLocation.DataLiveTask.State!=TaskState.PASSIVE) {
 			Panel_Task.Animate (2);
 
 		}

@@ -95,8 +95,8 @@ public class Shop
 	}
 	public static void SetCharFromChest(DataChar character)
 	{
-		// Char0 never replaces the current character from a chest.
-		if (character.CharID == Chars.Char0 || character == Character) return;
+		// None never replaces the current character from a chest.
+		if (character.CharID == Chars.None || character == Character) return;
 
 		ManagerGame.Instance.Player.CharID = character.CharID;
 
@@ -169,9 +169,9 @@ public class Shop
 	{
 		BuyState buyState = ManagerGame.Instance.TryToBuyByCoins(SelectedChest.PriceInCoins);
 
-		if (buyState == BuyState.COMPLETE)
+		if (buyState == BuyState.CAN_BUY)
 		{
-			// Coins are taken here only after TryToBuyByCoins reports COMPLETE.
+			// Coins are taken here only after TryToBuyByCoins reports CAN_BUY.
 			ManagerGame.Instance.Player.SubCoins(SelectedChest.PriceInCoins);
 			ManagerGame.Instance.Player.AddChestForBuy(SelectedChest.ChestID);
 
@@ -195,7 +195,7 @@ public class Shop
 	{
 		BuyState buyState = ManagerGame.Instance.TryToBuyByCrystals(SelectedChest.PriceInCrystals);
 
-		if (buyState == BuyState.COMPLETE)
+		if (buyState == BuyState.CAN_BUY)
 		{
 			ManagerGame.Instance.Player.SubCrystals(SelectedChest.PriceInCrystals);
 			ManagerGame.Instance.Player.AddChestForBuy(SelectedChest.ChestID);
@@ -227,7 +227,7 @@ public class Shop
 
 		BuyState buyState = ManagerGame.Instance.TryToBuyByCoins(product.PriceInCoins);
 
-		if (buyState == BuyState.COMPLETE)
+		if (buyState == BuyState.CAN_BUY)
 		{
 			ManagerGame.Instance.Player.SubCoins(product.PriceInCoins);
 			// Opened before the setters run, so their Closed check no longer applies after a
@@ -278,7 +278,7 @@ public class Shop
 
 		BuyState buyState = ManagerGame.Instance.TryToBuyByCrystals(product.PriceInCrystals);
 
-		if (buyState == BuyState.COMPLETE)
+		if (buyState == BuyState.CAN_BUY)
 		{
 			ManagerGame.Instance.Player.SubCrystals(product.PriceInCrystals);
 			product.Open();
