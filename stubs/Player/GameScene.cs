@@ -21,14 +21,18 @@ public static class GameScene
     public const float CameraSize = 11.04f;   // Camera.orthographicSize (half height)
 
     // The scene's prefab references that need the engine's blanks (texts, images, groups) are
-    // registered under paths of their own and fetched with Resources.Load: the engine fills
-    // registered prefabs only. The enemy is built in place, unfilled: an empty slot must stay null
-    // there (SceneGame reads ItemEnemy.rewardChest != null as "this rival guards a chest").
+    // registered under paths of their own and fetched with Resources.Load.
     const string Prefabs = "Game/Prefabs/";
+
+    // The enemy prefab is made here, outside any build, so the engine leaves its empty slots
+    // unfilled: they must stay null as in the prefab file (SceneGame reads rewardChest != null as
+    // "this rival guards a chest"; Character's _itemWand/_itemSpell are loaded on Activate).
+    static GameObject enemyPrefab;
 
     public static void Register()
     {
         GamePrefabs.Register();
+        enemyPrefab = Enemy();
         EngineLoop.RegisterPrefab(Prefabs + "Item_CoinsText", CoinsText);
         EngineLoop.RegisterPrefab(Prefabs + "ItemChestOnLine", ChestOnLine);
         EngineLoop.RegisterPrefab(Prefabs + "PanelBoostsInGame", BoostsInGame);
@@ -62,7 +66,7 @@ public static class GameScene
         game.replayXOffsetTotal = 3f;   // a new run walks in from just off the left edge
         game.itemPlayer = Wizard(g);
         game.coinParticles = CoinFlight(g);
-        game.prefabEnemy = Enemy();
+        game.prefabEnemy = enemyPrefab;
         game.prefabChest = TowerChest();
         game.prefabItem2X = Item2X();
         game.Item_CoinsText = Load("Item_CoinsText");

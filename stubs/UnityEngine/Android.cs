@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AndroidJavaObject / AndroidJavaClass (the JNI bridge). The device side is
-// not rebuilt: every call (and every `new AndroidJavaObject`) is printed to standard output as one
+// not rebuilt: every call (and every `new AndroidJavaObject`) is printed to standard output
+// (EngineLoop.Out, where Application.OpenURL prints too) as one
 // line `Android <class>.<method>(<args>)` (a constructor shows as `<init>`; a static field read as
 // `Android <class>.<field>`, without parentheses) and returns default(T),
 // except that a call or static field whose T is AndroidJavaObject returns a new object named after
@@ -27,7 +28,7 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return Result<T>(methodName); }
         public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return Result<T>(methodName); }
-        public T GetStatic<T>(string fieldName) { Console.Out.WriteLine("Android " + _className + "." + fieldName); return Result<T>(fieldName); }
+        public T GetStatic<T>(string fieldName) { Print("Android " + _className + "." + fieldName); return Result<T>(fieldName); }
         public void Dispose() { }
 
         public override string ToString() { return _className; }
@@ -47,8 +48,10 @@ namespace UnityEngine
                     if (i > 0) sb.Append(", ");
                     sb.Append(Format(args[i]));
                 }
-            Console.Out.WriteLine(sb.Append(')').ToString());
+            Print(sb.Append(')').ToString());
         }
+
+        private static void Print(string line) { EngineLoop.Out.WriteLine(line); EngineLoop.Out.Flush(); }
 
         private static string Format(object a)
         {

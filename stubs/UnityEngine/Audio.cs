@@ -19,20 +19,17 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Mute;
         private float _time;
         private bool _playing;
-        private bool _paused;
 
         public AudioClip clip
         {
             get { return m_Clip; }
-            set { if (!ReferenceEquals(m_Clip, value)) { m_Clip = value; _time = 0f; _playing = false; _paused = false; } }
+            set { if (!ReferenceEquals(m_Clip, value)) { m_Clip = value; _time = 0f; _playing = false; } }
         }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-        public bool isPlaying { get { return _playing && !_paused; } }
+        public bool isPlaying { get { return _playing; } }
         public float time
         {
             get { return _time; }
@@ -42,15 +39,13 @@ namespace UnityEngine
         public void Play()
         {
             if (m_Clip == null || !isActiveAndEnabled) return;
-            _time = 0f; _playing = true; _paused = false;
+            _time = 0f; _playing = true;
         }
-        public void Stop() { _playing = false; _paused = false; _time = 0f; }
-        public void Pause() { if (_playing) _paused = true; }
-        public void UnPause() { _paused = false; }
+        public void Stop() { _playing = false; _time = 0f; }
 
         private void Update()
         {
-            if (!_playing || _paused || m_Clip == null) return;
+            if (!_playing || m_Clip == null) return;
             _time += EngineLoop.FrameTime;
             float len = m_Clip.length;
             if (_time < len) return;

@@ -107,7 +107,7 @@ namespace UnityEngine
                 }
             }
             catch (Exception e) { Report(e, "prefab builder '" + path + "'"); }
-            finally { deferDepth--; if (deferDepth == 0) createdWhileDeferred.Clear(); }
+            finally { EndDefer(); }
             if (g != null) prefabs[path] = g;
             return g;
         }
@@ -119,6 +119,17 @@ namespace UnityEngine
             roots.Remove(g);
             g.isAssetRoot = true;
             return g;
+        }
+
+        /// <summary>Ends a deferral; at the outermost level, scene objects made meanwhile get Awake/OnEnable (in creation order).</summary>
+        static void EndDefer()
+        {
+            if (--deferDepth > 0) return;
+            var made = createdWhileDeferred.ToArray();
+            createdWhileDeferred.Clear();
+            foreach (var g in made)
+                if (!g.destroyed && !IsAsset(g))
+                    foreach (var c in g.components.ToArray()) Refresh(c);
         }
 
         internal static bool IsAsset(GameObject g)
@@ -570,8 +581,7 @@ namespace UnityEngine
                 if (parentGiven && parent != null) root.transform.SetParent(parent, false);
                 else { root.transform.position = srcGo.transform.position; root.transform.rotation = srcGo.transform.rotation; }
             }
-            finally { deferDepth--; if (deferDepth == 0) createdWhileDeferred.Clear(); }
-            if (deferDepth == 0 && !IsAsset(root)) RefreshTree(root);
+            finally { EndDefer(); }
             return (Object)map[original];
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (UnityEvent, UnityAction): runtime listeners only, invoked in the order added.
+// Stand-in for UnityEngine.Events (UnityEvent, UnityAction): listeners run in the order added.
 using System;
 using System.Collections.Generic;
 
@@ -9,8 +9,9 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        // Runtime listeners are not serialized data: Instantiate does not copy them (as in Unity).
-        [NonSerialized] protected List<Delegate> _listeners = new List<Delegate>();
+        // Instantiate copies the listeners (re-pointing those whose target is a component inside the
+        // copied hierarchy): listeners the Player adds to a prefab stand for inspector-set ones.
+        protected List<Delegate> _listeners = new List<Delegate>();
 
         protected void Add(Delegate d) { if (d != null) (_listeners ??= new List<Delegate>()).Add(d); }
         protected void Remove(Delegate d)

@@ -127,18 +127,19 @@ namespace UnityEngine
         {
             get
             {
-                double sx = 2.0 * (w * x - y * z);
-                sx = Math.Max(-1.0, Math.Min(1.0, sx));
-                double ex = Math.Asin(sx), ey, ez;
-                if (Math.Abs(sx) > 0.99999)
+                // rotation matrix entries of R = Ry * Rx * Rz
+                double m02 = 2.0 * (x * z + w * y), m22 = 1 - 2.0 * (x * x + y * y), m12 = 2.0 * (y * z - w * x);
+                double cx = Math.Sqrt(m02 * m02 + m22 * m22);
+                double ex = Math.Atan2(-m12, cx), ey, ez;
+                if (cx < 1e-5)
                 {   // gimbal lock: put all the remaining turn on y
                     ez = 0;
-                    ey = 2 * Math.Atan2(y, w);
+                    ey = Math.Atan2(2.0 * (w * y - x * z), 1 - 2.0 * (y * y + z * z));
                 }
                 else
                 {
-                    ey = Math.Atan2(2.0 * (w * y + x * z), 1 - 2.0 * (x * x + y * y));
-                    ez = Math.Atan2(2.0 * (w * z + x * y), 1 - 2.0 * (x * x + z * z));
+                    ey = Math.Atan2(m02, m22);
+                    ez = Math.Atan2(2.0 * (x * y + w * z), 1 - 2.0 * (x * x + z * z));
                 }
                 return new Vector3(Norm(ex), Norm(ey), Norm(ez));
             }
@@ -148,7 +149,7 @@ namespace UnityEngine
         {
             double d = rad * Mathf.Rad2Deg % 360.0;
             if (d < 0) d += 360.0;
-            if (d > 359.9995) d = 0;
+            if (d > 359.9995 || d == 0) d = 0;   // also turns -0 into 0
             return (float)d;
         }
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(

@@ -100,7 +100,7 @@ namespace UnityEngine
     }
 
     // Legacy WWW: a GET started by the constructor; a coroutine yielding it waits until isDone.
-    public class WWW : IDisposable
+    public class WWW
     {
         private readonly WebCall _call;
         private Texture2D _texture;
@@ -137,7 +137,6 @@ namespace UnityEngine
             }
         }
 
-        public void Dispose() { }
     }
 }
 
@@ -166,8 +165,6 @@ namespace UnityEngine.Networking
 
         // Form-URL-encodes a string (space as '+'), as Unity does.
         public static string EscapeURL(string s) { return s == null ? null : WebUtility.UrlEncode(s); }
-
-        public string url { get { return _url; } }
 
         // Starts the request; the operation is done once the response (or the failure) is in.
         public AsyncOperation Send()

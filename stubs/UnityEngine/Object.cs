@@ -180,7 +180,7 @@ namespace UnityEngine
             if (p == parentTr) return;
             for (var a = p; a != null; a = a.parentTr) if (a == this) return;   // would make a cycle
             Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
-            bool wasActive = go.activeInHierarchy;
+            bool wasActive = go.activeInHierarchy, wasAsset = EngineLoop.IsAsset(go);
             var old = parentTr;
             old?.children.Remove(this);
             parentTr = p;
@@ -193,7 +193,7 @@ namespace UnityEngine
                 position = wp;
             }
             EngineLoop.OnParentChanged(go, old);
-            if (wasActive != go.activeInHierarchy) EngineLoop.OnActivationChanged(go);
+            if (wasActive != go.activeInHierarchy || wasAsset != EngineLoop.IsAsset(go)) EngineLoop.OnActivationChanged(go);
         }
         static float Div(float a, float b) => Math.Abs(b) < 1e-8f ? a : a / b;
 

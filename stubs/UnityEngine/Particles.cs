@@ -17,25 +17,17 @@ namespace UnityEngine
         public MainModule main { get { return new MainModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
 
-        public void Play() { Play(true); }
-        public void Play(bool withChildren) { SetPlaying(true, withChildren); }
+        public void Play() { SetPlaying(true, true); }
         public void Stop() { Stop(true, ParticleSystemStopBehavior.StopEmitting); }
-        public void Stop(bool withChildren) { Stop(withChildren, ParticleSystemStopBehavior.StopEmitting); }
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { SetPlaying(false, withChildren); }
 
         private void SetPlaying(bool playing, bool withChildren)
         {
             _playing = playing;
-            if (!withChildren) return;
-            Transform t = transform;
-            for (int i = 0; i < t.childCount; i++)
-            {
-                var child = t.GetChild(i).GetComponent<ParticleSystem>();
-                if (child != null) child.SetPlaying(playing, true);
-                else SetPlayingUnder(t.GetChild(i), playing);
-            }
+            if (withChildren) SetPlayingUnder(transform, playing);
         }
 
+        // The nearest ParticleSystem on each branch below t (which handles its own children).
         private static void SetPlayingUnder(Transform t, bool playing)
         {
             for (int i = 0; i < t.childCount; i++)

@@ -32,11 +32,10 @@ namespace UnityEngine
         public Sprite() { }
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            var s = new Sprite { texture = texture, rect = rect, pivot = pivot };
+            var s = new Sprite { texture = texture, rect = rect };
             if (texture != null) s.name = texture.name;
             return s;
         }

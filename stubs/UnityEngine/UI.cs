@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.UI (uGUI): Graphic, Image, Text, Selectable, Button, Slider, ScrollRect,
 // CanvasScaler and the layout groups. Nothing is laid out or drawn: each component keeps its state
-// in [SerializeField] m_* fields (as Unity serializes them, so Instantiate copies them). Events hold
-// runtime listeners only and are never copied by Instantiate.
+// (Instantiate copies it, listeners of the events included). A Button runs onClick through its
+// OnPointerClick (while active and interactable); a Slider runs onValueChanged when its value
+// changes; a ScrollRect runs onValueChanged in LateUpdate when its content has moved.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
