@@ -23,6 +23,7 @@ public static class Player
         if (args.Length > 0 && args[0] == "--server")
             return RunServer(args, input, output);
 
+        EngineLoop.Out = output;
         LoaderScene.Register();
         MenuScene.Register();
         GameScene.Register();
