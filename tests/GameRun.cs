@@ -64,6 +64,93 @@ namespace Tests
 
 		public int PrefInt(string key) => int.TryParse(Pref(key), out int n) ? n : 0;
 
+		/// Like Play, but the Player reads its commands from `commands` as it goes (a reader may
+		/// let real time pass between two lines).
+		public string PlayFrom(TextReader commands, bool storePays = false, string server = null)
+		{
+			var context = new AssemblyLoadContext("run", isCollectible: true);
+			var oldOut = Console.Out;
+			var writer = new StringWriter();
+			Environment.SetEnvironmentVariable("GAME_SERVER", server);
+			try
+			{
+				var game = context.LoadFromAssemblyPath(GameDll);
+				game.GetType("UnityEngine.EngineLoop").GetProperty("DataPath").SetValue(null, DataPath);
+				if (storePays)
+					game.GetType("UnityEngine.Purchasing.UnityPurchasing").GetField("StandInPays").SetValue(null, true);
+				Console.SetOut(writer);
+				game.GetType("Player").GetMethod("Run").Invoke(null, new object[] { new string[0], commands, writer });
+			}
+			finally
+			{
+				Console.SetOut(oldOut);
+				Environment.SetEnvironmentVariable("GAME_SERVER", null);
+				context.Unload();
+			}
+			Output = writer.ToString();
+			return Output;
+		}
+
+		/// Runs the start as its own process under Debian's faketime, the machine's clock reading
+		/// `fakeTime` (e.g. "2026-12-12 12:00:00"); fails when faketime is not installed.
+		public string PlayAt(string fakeTime, string commands, string server = null)
+		{
+			string faketime = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator)
+				.Select(d => Path.Combine(d, "faketime")).FirstOrDefault(File.Exists);
+			Assert.True(faketime != null, "faketime is not installed (Debian package faketime; .ci/run installs it)");
+			var info = new System.Diagnostics.ProcessStartInfo(faketime)
+			{
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+			};
+			foreach (string a in new[] { fakeTime, "dotnet", GameDll }) info.ArgumentList.Add(a);
+			info.Environment["GAME_DATA_PATH"] = DataPath;
+			if (server != null) info.Environment["GAME_SERVER"] = server;
+			using var process = System.Diagnostics.Process.Start(info);
+			var error = process.StandardError.ReadToEndAsync();
+			process.StandardInput.Write(commands);
+			process.StandardInput.Close();
+			Output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			Output += error.Result;
+			return Output;
+		}
+
+		/// The saved value of a key as text ("" when absent): the prefs file keeps each value as
+		/// {"int"|"float"|"string": value}, which Pref hands back whole.
+		public string Saved(string key)
+		{
+			string entry = Pref(key);
+			if (!entry.StartsWith("{")) return entry;
+			foreach (var v in System.Text.Json.JsonDocument.Parse(entry).RootElement.EnumerateObject())
+				return v.Value.ValueKind == System.Text.Json.JsonValueKind.String ? v.Value.GetString() : v.Value.ToString();
+			return "";
+		}
+
+		static AssemblyLoadContext serverContext;
+
+		/// Starts the studio server stand-in (stubs/Server) on a free loopback port, in its own load
+		/// context, keeping its files (feedback.txt, an optional settings.json) in `folder`;
+		/// returns its base URL for Play's `server`. StopServer stops it.
+		public static string StartServer(string folder)
+		{
+			StopServer();
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			serverContext = new AssemblyLoadContext("server", isCollectible: true);
+			serverContext.LoadFromAssemblyPath(GameDll).GetType("StudioServer").GetMethod("Start").Invoke(null, new object[] { port, folder });
+			return "http://127.0.0.1:" + port;
+		}
+
+		public static void StopServer()
+		{
+			if (serverContext == null) return;
+			serverContext.Assemblies.First().GetType("StudioServer").GetMethod("Stop").Invoke(null, null);
+			serverContext.Unload();
+			serverContext = null;
+		}
+
 		/// The lines of the last `show` before the n-th-from-last show block, i.e. the printed screen.
 		public static IEnumerable<string> Lines(string text, string contains) =>
 			text.Split('\n').Where(l => l.Contains(contains));

@@ -2,8 +2,9 @@
 // Chars/Game/Prefabs/ItemChar_<id>, Wands/Game/Prefabs/Wand_<id>, Spells/Game/Prefabs/ItemSpell_<id>
 // and Locations/Game/Prefabs/Background_<locationID>. Each is built in code, holding only the
 // components, named children, lists and collider shapes that the code looks up; the engine fills
-// the remaining serialized fields of a registered prefab with blanks (stands built inside the
-// background's builder are not filled, so they are wired whole). Art is not drawn: sprites stay empty.
+// the remaining serialized fields of a registered prefab with blanks (the stand prefabs made
+// inside the background's builder are roots of their own, which the fill does not reach, so they
+// are wired whole). Art is not drawn: sprites stay empty.
 //
 // Sizes are world units (the game camera is orthographic, half height 11.04, see GameScene).
 // A character stands with its feet on its owner's origin: Point_Bottom is 1.5 below the prefab root
@@ -37,17 +38,23 @@ public static class GamePrefabs
 
     public static void Register()
     {
+        // Every id, None included: the data gives the dementor the wand "None" (Wand_None).
         foreach (Chars id in Enum.GetValues(typeof(Chars)))
-            if (id != Chars.None) { Chars c = id; EngineLoop.RegisterPrefab("Chars/Game/Prefabs/ItemChar_" + c, () => Character(c)); }
+        {
+            Chars c = id;
+            EngineLoop.RegisterPrefab("Chars/Game/Prefabs/ItemChar_" + c, () => Character(c));
+        }
         foreach (Wands id in Enum.GetValues(typeof(Wands)))
-            if (id != Wands.None) { Wands w = id; EngineLoop.RegisterPrefab("Wands/Game/Prefabs/Wand_" + w, () => Wand(w)); }
+        {
+            Wands w = id;
+            EngineLoop.RegisterPrefab("Wands/Game/Prefabs/Wand_" + w, () => Wand(w));
+        }
         foreach (Spells id in Enum.GetValues(typeof(Spells)))
-            if (id != Spells.None)
-            {
-                Spells s = id;
-                EngineLoop.RegisterPrefab("Spells/Game/Prefabs/ItemSpell_" + s, () => Spell(s));
-                EngineLoop.RegisterPrefab(BulletPath + s, () => Bullet(s));
-            }
+        {
+            Spells s = id;
+            EngineLoop.RegisterPrefab("Spells/Game/Prefabs/ItemSpell_" + s, () => Spell(s));
+            EngineLoop.RegisterPrefab(BulletPath + s, () => Bullet(s));
+        }
         foreach (KeyValuePair<string, Type> l in Locations)
         {
             KeyValuePair<string, Type> loc = l;

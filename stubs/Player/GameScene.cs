@@ -4,12 +4,14 @@
 //
 // Layout (world units). The camera is orthographic with half height 11.04, so a 1080x1920 screen
 // is 12.42 wide: ManagerParams.SceneWidth, and SceneGame.LoadScene puts the background's corner at
-// (-half width, -11.04). The player's stand is at Point_PlayerDefault, left of the centre. The
-// Point_Tower_* box, to the right, is where rivals stand, in screen coordinates with the camera at 0
-// (SceneGame.TutorialEnemy uses it as world positions, CreateEnemyInstance as offsets from the
-// screen it spawns on). Rivals stand at or a little below the player's level: ItemEnemy.AimAt
-// points the arm of its mirrored model at the player, and the shot leaves along the wand's
-// rotation plus 180 degrees, which only meets the player when the two stand about level.
+// (-half width, -11.04). The stand points are children of the camera, so they hold on every screen
+// the run scrolls to: CreateEnemyInstance adds Point_Tower_BottomLeft.localPosition.x to a camera x,
+// and NewGame/Revive/TutorialGame start the player at Point_PlayerDefault.position, then walk one
+// screen (camera and player move together). The player stands left of the centre; the
+// Point_Tower_* box, to the right, is where rivals stand. Rivals stand at or a little below the
+// player's level: ItemEnemy.AimAt points the arm of its mirrored model at the player, and the shot
+// leaves along the wand's rotation plus 180 degrees, which only meets the player when the two
+// stand about level.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,13 +58,15 @@ public static class GameScene
         GameObject canvas = Obj("Canvas", null);
         canvas.AddComponent<Canvas>();
 
+        // The stand points ride with the camera (children of it, at z 0 in the world).
         SceneGame game = Obj("SceneGame", null).AddComponent<SceneGame>();
-        Transform g = game.transform;
-        game.Point_PlayerDefault = Obj("Point_PlayerDefault", g, -3.6f, -2.5f).transform;
-        game.Point_Tower_BottomLeft = Obj("Point_Tower_BottomLeft", g, 1.0f, -3.3f).transform;
-        game.Point_Tower_BottomRight = Obj("Point_Tower_BottomRight", g, 4.5f, -3.3f).transform;
-        game.Point_Tower_TopLeft = Obj("Point_Tower_TopLeft", g, 1.0f, -2.8f).transform;
-        game.Point_Tower_TopRight = Obj("Point_Tower_TopRight", g, 4.5f, -2.5f).transform;
+        Transform g = game.transform, v = cam.transform;
+        game.Point_PlayerDefault = Obj("Point_PlayerDefault", v, -3.6f, -2.5f).transform;
+        game.Point_Tower_BottomLeft = Obj("Point_Tower_BottomLeft", v, 1.0f, -3.3f).transform;
+        game.Point_Tower_BottomRight = Obj("Point_Tower_BottomRight", v, 4.5f, -3.3f).transform;
+        game.Point_Tower_TopLeft = Obj("Point_Tower_TopLeft", v, 1.0f, -2.8f).transform;
+        game.Point_Tower_TopRight = Obj("Point_Tower_TopRight", v, 4.5f, -2.5f).transform;
+        foreach (Transform point in v) point.localPosition += new Vector3(0f, 0f, 10f);
         game.replayXOffsetTotal = 3f;   // a new run walks in from just off the left edge
         game.itemPlayer = Wizard(g);
         game.coinParticles = CoinFlight(g);
@@ -312,6 +316,11 @@ public static class GameScene
             Set(view, "boostID", id);
             view.Image_Glow = Add<Image>("Image_Glow", view.transform);
             view.Image_Glow.gameObject.AddComponent<CanvasGroup>();
+            // One dot per minute of the 10 minutes a boost holds (DataBoost caps it at 600 s).
+            Transform dots = Obj("Timedots", view.transform).transform;
+            Image[] images = new Image[10];
+            for (int i = 0; i < images.Length; i++) images[i] = Add<Image>("Dot" + i, dots);
+            Set(view, "Images_Timedots", images);
         }
         return root;
     }

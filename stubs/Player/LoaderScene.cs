@@ -24,7 +24,7 @@ public static class LoaderScene
     {
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        camera.AddComponent<Camera>().orthographicSize = GameScene.CameraSize;
 
         GameObject canvas = new GameObject("Canvas");
         canvas.AddComponent<Canvas>();
@@ -50,7 +50,7 @@ public static class LoaderScene
         Add<ManagerAds>(root, "ManagerAds");
         Add<ManagerPurchase>(root, "ManagerPurchase");
         Add<ManagerServer>(root, "ManagerServer");
-        Add<ManagerSocial>(root, "ManagerSocial");
+        WireSocial(Add<ManagerSocial>(root, "ManagerSocial"));
         Add<ManagerAnalytics>(root, "ManagerAnalytics");
         Add<ManagerBoosts>(root, "ManagerBoosts");
         BuildMessage(Add<ManagerMessage>(root, "ManagerMessage"));
@@ -61,6 +61,17 @@ public static class LoaderScene
         BuildCanvasPanels(root);
         BuildButtonAds(root);
         BuildDoorGlobal(root);
+    }
+
+    // The store id and page addresses the scene file sets on ManagerSocial (not known here: the
+    // app id the in-app ids use and placeholder pages on the studio's .example hosts).
+    static void WireSocial(ManagerSocial social)
+    {
+        social.AndroidAppID = "com.prilaria.elfinsmh2";
+        social.URLYoutube = "https://www.youtube.example/prilaria";
+        social.URLFacebookGroup = "https://www.facebook.example/groups/prilaria";
+        social.URLFacebookPage = "https://www.facebook.example/prilaria";
+        social.URLFollowOnTwitter = "https://twitter.example/prilaria";
     }
 
     // The art ManagerResources hands out by name (blank placeholders named as its lookups expect).

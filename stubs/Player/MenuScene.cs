@@ -74,9 +74,9 @@ public static class MenuScene
 
         BuildSettings(canvas);
 
-        // No code opens the suggest-idea panel (its button does so in the scene file), so it is
-        // left open here; it closes itself once a message is sent.
-        PanelSuggestIdea suggest = Add<PanelSuggestIdea>(canvas, "PanelSuggestIdea");
+        // Hidden until PanelsManager.Trigger_ButtonClick_SuggestIdea opens it; it closes itself
+        // once a message is sent.
+        PanelSuggestIdea suggest = Add<PanelSuggestIdea>(canvas, "PanelSuggestIdea", false);
         suggest.Text_Message = Add<Text>(suggest.gameObject, "Text_Message");
         Set(manager, "panelSuggestIdea", suggest);
 
@@ -178,6 +178,11 @@ public static class MenuScene
         BuyButtons(panel, "GO_Play", "GO_Defend", "GO_BuyWithCoins", "GO_BuyWithCrystals", "GO_BuyWithCrystalsOnly");
 
         ScrollRect scroll = Scroll(panel.gameObject, "ScrollLocations", 900f);
+        // As in the scene file the content hangs in a Viewport and is anchored at the view's left
+        // edge: the code places item i at i * step + half the view width from there.
+        GameObject viewport = Child(scroll.gameObject, "Viewport");
+        viewport.transform.localPosition = new Vector3(-CanvasWidth / 2f, 0f, 0f);
+        scroll.content.SetParent(viewport.transform, false);
         ScrollLocations locations = scroll.gameObject.AddComponent<ScrollLocations>();
         Set(locations, "_prefabItem", Prefab("ScrollItemLocation", BuildItemLocation).transform);
         Set(panel, "_scrollLocations", locations);

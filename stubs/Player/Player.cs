@@ -106,7 +106,7 @@ public static class Player
 
         List<string> args = words.Skip(3).ToList();
         MethodInfo[] candidates = target.GetType()
-            .GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static) // static: helpers such as ManagerPurchase.BuyProduct
             .Where(m => m.Name == method && !m.IsGenericMethodDefinition && Fits(m, args.Count))
             .OrderBy(m => m.GetParameters().Length)
             .ToArray();
@@ -132,6 +132,9 @@ public static class Player
                     if (behaviour == null) return label + "returns a coroutine but is not on a MonoBehaviour";
                     behaviour.StartCoroutine(routine);
                 }
+                // A method that answers a value (a getter such as get_volume) prints it after "ok".
+                if (result != null && routine == null)
+                    return label + "ok " + OneLine(Convert.ToString(result, CultureInfo.InvariantCulture));
                 return label + "ok";
             }
             catch (TargetInvocationException e)

@@ -121,6 +121,21 @@ namespace UnityEngine.UI
 
         public void StopMovement() { _velocity = Vector2.zero; }
 
+        // Where a horizontal drag leaves the content, as a fraction of the scroll range (0 at the
+        // start, 1 at the end); the Player sets it (set_horizontalNormalizedPosition) for a finger
+        // dragging the view.
+        public float horizontalNormalizedPosition
+        {
+            get { return m_Content == null ? 0f : NormalizedPosition(m_Content.anchoredPosition).x; }
+            set
+            {
+                if (m_Content == null) return;
+                RectTransform view = transform as RectTransform;
+                float range = m_Content.rect.width - (view != null ? view.rect.width : 0f);
+                m_Content.anchoredPosition = new Vector2(range > 0f ? -value * range : 0f, m_Content.anchoredPosition.y);
+            }
+        }
+
         // There is no dragging, so the velocity stays as set. As in Unity, whenever the content
         // has moved since the last frame, LateUpdate runs onValueChanged with the normalized
         // position (0 at the start of the scroll range, 1 at its end).

@@ -1,0 +1,393 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+	/// Menu boosts (J40, J41), won chests (J43), the bank (J44–J47) and the weekend offer (J24).
+	public class ChestsBankTests
+	{
+		const string Launch = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\nwait 3\n";
+		const string Quiz = "call PanelQuiz Trigger_ButtonClick_StartQuiz\nwait 1\n"
+			+ "call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n"
+			+ "call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n"
+			+ "call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 2\ncall PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\n";
+		const string BoostsTab = "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#0\nwait 2\n";
+		const string BankTab = "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#3\nwait 2\n";
+		const string Status = "/Manager/CanvasPanels/Panel_InAppPurchaseStatus/Text_Status";
+		const string Coins = "/Canvas/PanelUpper/Text_CoinsValue";
+		const string Crystals = "/Canvas/PanelUpper/Text_CrystalsValue";
+		const string Cards = "/Manager/CanvasPanels/Panel_OpenChest/GO_Container/GO_ChestCards/";
+
+		static readonly JsonElement Data = JsonDocument.Parse(File.ReadAllText(
+			Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Data", "Data.txt"))).RootElement;
+
+		// A player who has done the quiz and sits in the menu.
+		static GameRun NewPlayer()
+		{
+			var run = new GameRun();
+			run.Play(Launch + Quiz + "quit\n");
+			return run;
+		}
+
+		// Saves won chests as a finished game saves them (kind Buy), in this order; the last opens first.
+		static void SaveWonChests(GameRun run, params string[] chestIds)
+		{
+			string file = Path.Combine(run.DataPath, "prefs.json");
+			var prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+			int count = prefs["WonChests"]?["int"]?.GetValue<int>() ?? 0;
+			foreach (string id in chestIds)
+			{
+				prefs["WonChest_WonType_" + count] = new JsonObject { ["string"] = "Buy" };
+				prefs["WonChest_ChestID_" + count] = new JsonObject { ["string"] = id };
+				count++;
+			}
+			prefs["WonChests"] = new JsonObject { ["int"] = count };
+			File.WriteAllText(file, prefs.ToJsonString());
+		}
+
+		// Opens the shown chest, picks card n, and prints the cards.
+		static string OpenCard(int n) => "call PanelOpenChestReal Trigger_ButtonClick_OpenChest\nwait 2\n"
+			+ "call PanelOpenChestReal Trigger_ButtonClick_OpenCard ItemCard#" + n + "\nwait 3\nshow\n";
+
+		// The text the last `show` printed for this path ("" when the object was not shown).
+		static string Shown(string output, string path)
+		{
+			var m = Regex.Matches(output, "^" + Regex.Escape(path) + " \"(.*)\"$", RegexOptions.Multiline);
+			return m.Count == 0 ? "" : m[m.Count - 1].Groups[1].Value;
+		}
+
+		static int ShownInt(string output, string path) => int.Parse(Regex.Match(Shown(output, path), "-?\\d+").Value);
+
+		static bool IsShown(string output, string path) => Regex.IsMatch(output, "^" + Regex.Escape(path) + "( |$)", RegexOptions.Multiline);
+
+		static string BoostView(string id) => "/Canvas/PanelBoostsMenu/BoostView_" + id + "/";
+
+		static int BoostPrice(string id) => Data.GetProperty("Boosts").EnumerateArray()
+			.First(b => b.GetProperty("boostID").GetString() == id).GetProperty("priceInCoins").GetInt32();
+
+		static JsonElement ChestRewards(string chestId) => Data.GetProperty("Chests").EnumerateArray()
+			.First(c => c.GetProperty("chestID").GetString() == chestId).GetProperty("rewards");
+
+		// A saved pref's value as text (the prefs file keeps each value under its type).
+		static string Pref(GameRun run, string key)
+		{
+			string text = run.Pref(key);
+			if (!text.StartsWith("{")) return text;
+			JsonElement value = JsonDocument.Parse(text).RootElement.EnumerateObject().First().Value;
+			return value.ValueKind == JsonValueKind.String ? value.GetString() : value.ToString();
+		}
+
+		static int PrefInt(GameRun run, string key) => int.TryParse(Pref(run, key), out int n) ? n : 0;
+
+		static float PrefFloat(GameRun run, string key) => float.Parse(Pref(run, key), System.Globalization.CultureInfo.InvariantCulture);
+
+		// A player with the coins of a won chest (characters2 holds only coins and gems).
+		static GameRun PlayerWithChestCoins()
+		{
+			var run = NewPlayer();
+			SaveWonChests(run, "characters2");
+			run.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(1) + "call PanelOpenChestReal Trigger_ButtonClick_Collect\nwait 3\nshow\nquit\n");
+			Assert.True(ShownInt(run.Output, Coins) >= 9 * BoostPrice("BIGWAND"), run.Output);
+			return run;
+		}
+
+		// Free minute, then nine bought ones: past 540 s, the eleventh tap offers the permanent boost.
+		static string BigwandToPermanentOffer() => BoostsTab
+			+ string.Concat(Enumerable.Repeat("call BoostView#1 Trigger_ButtonClick_BuyBoost\n", 11)) + "wait 1\nshow\n";
+
+		// ---------------------------------------------------------------- J40, J41: boosts
+
+		[Fact]
+		public void BoostFreeMinuteThenOneBoughtWithCoinsThenNotEnoughCoins()
+		{
+			var run = NewPlayer();
+			string output = run.Play(Launch + BoostsTab + "show\n" + string.Concat(Enumerable.Repeat("call BoostView Trigger_ButtonClick_BuyBoost\n", 3)) + "show\nquit\n");
+			int before = ShownInt(output.Substring(0, output.IndexOf("call BoostView")), Coins);
+			Assert.Equal("2:00", Shown(output, BoostView("X2") + "Text_Time"));
+			Assert.Equal(before - BoostPrice("X2"), ShownInt(output, Coins));
+			string after = output.Substring(output.LastIndexOf("call BoostView"));
+			Assert.True(IsShown(after, BoostView("X2") + "GO_Paid") && !IsShown(after, BoostView("X2") + "GO_Free"), output);
+			Assert.Equal("NOT ENOUGH COINS!", Shown(output, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
+			Assert.Equal(-1, PrefInt(run, "BoostFirst_X2"));
+		}
+
+		[Fact]
+		public void PermanentBoostGoesToTheStoreAndUnpaidStaysTimed()
+		{
+			var run = PlayerWithChestCoins();
+			string server = GameRun.StartServer(Path.Combine(run.DataPath, "server"));
+			try
+			{
+				string output = run.Play(Launch + BigwandToPermanentOffer() + "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n", server: server);
+				Assert.True(IsShown(output, "/Manager/CanvasPanels/Panel_PermanentBoost"), output);
+				Assert.Contains("Store com.prilaria.elfinsmh2.permaboost_bigwand failed", output);
+				Assert.Equal("Purchase failed. Please try again.", Shown(output, Status));
+			}
+			finally { GameRun.StopServer(); }
+			Assert.Equal("", Pref(run, "BoostPermanent_BIGWAND"));
+			Assert.True(IsShown(run.Output, BoostView("BIGWAND") + "GO_Consumable"), run.Output);
+		}
+
+		[Fact]
+		public void PermanentBoostWithoutNetworkShowsNoConnectionAndPaidBecomesPermanent()
+		{
+			var run = PlayerWithChestCoins();
+			string unpaid = run.Play(Launch + BigwandToPermanentOffer() + "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n");
+			Assert.Equal("No internet connection.", Shown(unpaid, Status));
+			Assert.Equal("", Pref(run, "BoostPermanent_BIGWAND"));
+
+			// The granting path: the store pays (past 540 s still, the boost kept its time).
+			string paid = run.Play(Launch + BoostsTab + "call BoostView#1 Trigger_ButtonClick_BuyBoost\nwait 1\n"
+				+ "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n", storePays: true);
+			Assert.Contains("Store com.prilaria.elfinsmh2.permaboost_bigwand paid", paid);
+			Assert.Equal("Purchase successful!", Shown(paid, Status));
+			Assert.Equal(1, PrefInt(run, "BoostPermanent_BIGWAND"));
+			Assert.True(IsShown(paid, BoostView("BIGWAND") + "GO_Permanent") && !IsShown(paid, BoostView("BIGWAND") + "GO_Consumable"), paid);
+		}
+
+		[Fact]
+		public void FreeBoostIsUsedOnceAndBoostTimeIsCappedAtTenMinutes()
+		{
+			// The free minute is gone after a relaunch: the next tap costs coins.
+			var run = NewPlayer();
+			run.Play(Launch + BoostsTab + "call BoostView#3 Trigger_ButtonClick_BuyBoost\nquit\n");
+			string again = run.Play(Launch + BoostsTab + "show\ncall BoostView#3 Trigger_ButtonClick_BuyBoost\nshow\nquit\n");
+			Assert.True(IsShown(again.Substring(0, again.IndexOf("call BoostView")), BoostView("POWERSHOT") + "GO_Paid"), again);
+			int before = ShownInt(again.Substring(0, again.IndexOf("call BoostView")), Coins);
+			Assert.Equal(before - BoostPrice("POWERSHOT"), ShownInt(again, Coins));
+
+			// Bought minutes stop at 10:00: the tap past 9 minutes offers the permanent boost and
+			// takes no coins.
+			var rich = PlayerWithChestCoins();
+			int coins = ShownInt(rich.Output, Coins);
+			string top = rich.Play(Launch + BigwandToPermanentOffer() + "quit\n");
+			Assert.Equal("10:00", Shown(top, BoostView("BIGWAND") + "Text_Time"));
+			Assert.Equal(coins - 9 * BoostPrice("BIGWAND"), ShownInt(top, Coins));
+
+			// A chest's boost seconds on top of the time left are cut to 600 s.
+			rich.Play(Launch + BoostsTab + string.Concat(Enumerable.Repeat("call BoostView#0 Trigger_ButtonClick_BuyBoost\n", 6)) + "quit\n");
+			float x2 = PrefFloat(rich, "Boost_X2");
+			SaveWonChests(rich, "characterswands");
+			string opened = rich.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0) + "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 1\nquit\n");
+			Assert.Equal("Boost X2", Shown(opened, Cards + "ItemCard0/Text_PriceName"));
+			Assert.True(x2 - 15 + ShownInt(opened, Cards + "ItemCard0/Text_PriceValue") > 600, opened);
+			float capped = PrefFloat(rich, "Boost_X2");
+			Assert.True(capped <= 600f && capped > 595f, "Boost_X2 " + capped);
+		}
+
+		// ---------------------------------------------------------------- J43: won chests
+
+		[Fact]
+		public void WonChestOpensDrawsAndCollectedCoinsAreAdded()
+		{
+			var run = NewPlayer();
+			SaveWonChests(run, "characters2");
+			string output = run.Play(Launch + "show\ncall PanelsManager OpenLastChest\nwait 2\n" + OpenCard(1)
+				+ "call PanelOpenChestReal Trigger_ButtonClick_Collect\nwait 3\nshow\nquit\n");
+			int before = ShownInt(output.Substring(0, output.IndexOf("call PanelsManager")), Coins);
+			Assert.Equal("COINS", Shown(output, Cards + "ItemCard1/Text_PriceName"));
+			int won = ShownInt(output, Cards + "ItemCard1/Text_PriceValue");
+			Assert.Equal(before + won, ShownInt(output, Coins));
+			Assert.Equal(before + won, PrefInt(run, "PlayerCoins"));
+			Assert.Equal(0, PrefInt(run, "WonChests"));
+			Assert.Equal("", Pref(run, "WonChest_ChestID_0"));
+			Assert.False(IsShown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Manager/CanvasPanels/Panel_OpenChest"));
+			Assert.True(IsShown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Canvas/PanelChars"), output);
+		}
+
+		[Fact]
+		public void ChestDrawsWeightedPrizesInTheDataRangesAndTheNextChestOpens()
+		{
+			// Two purple chests: gems are collected once each, the second opens after the first.
+			var run = NewPlayer();
+			SaveWonChests(run, "PURPLE", "PURPLE");
+			string output = run.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0)
+				+ "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 2\n" + OpenCard(0)
+				+ "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 3\nshow\nquit\n");
+			var shows = output.Split("call PanelOpenChestReal.Trigger_ButtonClick_OpenCard: ok").Skip(1).ToArray();
+			Assert.Equal(2, shows.Length);
+			var rewards = ChestRewards("PURPLE");
+			int gems = 0;
+			foreach (string shown in shows)
+				for (int card = 0; card < 3; card++)
+				{
+					// Every card holds a prize of the chest's data, its value in that prize's range.
+					string name = Shown(shown, Cards + "ItemCard" + card + "/Text_PriceName");
+					string value = Shown(shown, Cards + "ItemCard" + card + "/Text_PriceValue");
+					string type = name == "GEMS" ? "RandCrystals" : name == "COINS" ? "RandCoins" : name.StartsWith("Boost ") ? "Boost_" + name.Substring(6) : null;
+					if (type == null) continue; // a hero, wand or spell card
+					int v = int.Parse(Regex.Match(value, "\\d+").Value);
+					Assert.Contains(rewards.EnumerateArray(), r => r.GetProperty("rewardType").GetString() == type
+						&& v >= r.GetProperty("min").GetInt32() && v <= r.GetProperty("max").GetInt32());
+					if (card == 0 && type == "RandCrystals") gems += v;
+				}
+			Assert.Equal(gems, ShownInt(output, Crystals));
+			Assert.Equal(0, PrefInt(run, "WonChests"));
+
+			// A chest of heroes: Select opens the drawn hero and makes it the current one.
+			var heroes = NewPlayer();
+			SaveWonChests(heroes, "spells2");
+			string hero = heroes.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0)
+				+ "call PanelOpenChestReal Trigger_ButtonClick_Select\nwait 3\nquit\n");
+			Assert.Equal("Character", Shown(hero, Cards + "ItemCard0/Text_PriceName"));
+			string drawn = Pref(heroes, "CurrentChar");
+			Assert.Contains(ChestRewards("spells2").EnumerateArray(), r => r.GetProperty("valueID").GetString() == drawn);
+			Assert.Equal("Opened", Pref(heroes, "Char_" + drawn));
+		}
+
+		// ---------------------------------------------------------------- J44–J47: the bank
+
+		[Fact]
+		public void BankGemPackShowsStorePricesAndGoesToTheStoreUnpaid()
+		{
+			var run = NewPlayer();
+			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyProduct ShopItemInAppProduct#2\nshow\nwait 1\nshow\nquit\n");
+			Assert.Equal("$2.99", Shown(output, "/Canvas/PanelShop/Gems/ShopItem_ITEM_GEMS3/Text_Price"));
+			int processing = output.IndexOf(Status + " \"Processing...\"");
+			Assert.True(processing > 0, output);
+			Assert.True(output.IndexOf("Store com.prilaria.elfinsmh2.gem_pack3 failed") > processing, output);
+			Assert.Equal("No internet connection.", Shown(output, Status));
+			Assert.Equal(0, PrefInt(run, "PlayerCrystals"));
+		}
+
+		[Fact]
+		public void BankPaidGemPackGrantsItsGems()
+		{
+			var run = NewPlayer();
+			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyProduct ShopItemInAppProduct#2\nwait 1\nshow\nquit\n", storePays: true);
+			Assert.Equal("Purchase successful!", Shown(output, Status));
+			Assert.Equal(ShownInt(output, "/Canvas/PanelShop/Gems/ShopItem_ITEM_GEMS3/Text_Crystals"), PrefInt(run, "PlayerCrystals"));
+		}
+
+		[Fact]
+		public void BankRemoveAdsGoesToTheStoreAndPaidRemovesAdsWithItsGemsAndCoins()
+		{
+			var run = NewPlayer();
+			string unpaid = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 1\nshow\nquit\n");
+			Assert.Contains("Store com.prilaria.elfinsmh2.gems_ads_coins failed", unpaid);
+			Assert.Equal("No internet connection.", Shown(unpaid, Status));
+			Assert.NotEqual(-1, PrefInt(run, "adsOn"));
+
+			int coins = ShownInt(unpaid, Coins);
+			string paid = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 1\nshow\nquit\n", storePays: true);
+			Assert.Equal("Purchase successful!", Shown(paid, Status));
+			Assert.Equal(-1, PrefInt(run, "adsOn"));
+			Assert.Equal(ShownInt(paid, "/Canvas/PanelShop/Text_Crystals"), PrefInt(run, "PlayerCrystals"));
+			Assert.Equal(coins + ShownInt(paid, "/Canvas/PanelShop/Text_Coins"), PrefInt(run, "PlayerCoins"));
+		}
+
+		[Fact]
+		public void BankTradesGemsForACoinPackOrSaysNotEnough()
+		{
+			var run = NewPlayer();
+			string poor = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyCoins ShopItemCoins#0\nwait 1\nshow\nquit\n");
+			Assert.Equal("NOT ENOUGH CRYSTALS!", Shown(poor, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
+
+			// Gems won in two chests pay for the first pack.
+			SaveWonChests(run, "PURPLE", "PURPLE");
+			run.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0) + "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 2\n"
+				+ OpenCard(0) + "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 3\nquit\n");
+			int gems = PrefInt(run, "PlayerCrystals"), coins = PrefInt(run, "PlayerCoins");
+			var pack = Data.GetProperty("ShopCoins")[0];
+			Assert.True(gems >= pack.GetProperty("crystals").GetInt32(), "gems " + gems);
+			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyCoins ShopItemCoins#0\nwait 1\nshow\nquit\n");
+			Assert.Equal(coins + pack.GetProperty("coins").GetInt32(), ShownInt(output, Coins));
+			Assert.Equal(gems - pack.GetProperty("crystals").GetInt32(), ShownInt(output, Crystals));
+			Assert.Equal("Purchase successful!", Shown(output, Status));
+		}
+
+		// Commands one a line; "sleep S" lets S real seconds pass (the rows count time away by the clock).
+		sealed class SleepingReader : StringReader
+		{
+			public SleepingReader(string s) : base(s) { }
+			public override string ReadLine()
+			{
+				string line = base.ReadLine();
+				if (line != null && line.StartsWith("sleep "))
+				{
+					Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(6), System.Globalization.CultureInfo.InvariantCulture)));
+					return "wait 0";
+				}
+				return line;
+			}
+		}
+
+		static int RowParam() => JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "RewardsData.txt")))
+			.RootElement.GetProperty("Android").GetProperty("data")[0].GetProperty("param").GetInt32();
+
+		[Fact]
+		public void EarnFreeCoinsRowPaysItsCoinsAfterTheTimeAway()
+		{
+			var run = NewPlayer();
+			string output = run.PlayFrom(new SleepingReader(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\nshow\n"
+				+ "call PanelRewards Trigger_ButtonClick_Reward 0\npause\nsleep " + (RowParam() + 0.5) + "\nresume\nwait 1\nshow\nquit\n"));
+			var rows = GameRun.Lines(output.Substring(0, output.IndexOf("call PanelRewards")), "/Canvas_Rewards(Clone)/Content/RowReward(Clone)/Text_Name").ToArray();
+			Assert.Equal(new[] { "Visit our channel", "Share on Facebook", "Share on Twitter" }, rows.Select(r => Regex.Match(r, "\"(.*)\"").Groups[1].Value));
+			Assert.Contains("OpenURL https://www.studio.example/links/channel", output);
+			int before = ShownInt(output.Substring(0, output.IndexOf("call PanelRewards")), Coins);
+			int reward = ShownInt(output, "/Canvas_Rewards(Clone)/Content/RowReward(Clone)/Text_Coins");
+			Assert.Equal(before + reward, PrefInt(run, "PlayerCoins"));
+			Assert.Equal(1, PrefInt(run, "FreeReward_website"));
+		}
+
+		[Fact]
+		public void EarnFreeCoinsRowPaysOnceAndNotBeforeItsTime()
+		{
+			var run = NewPlayer();
+			int param = RowParam();
+			// Share row: the Android share intent; back at once, nothing is paid.
+			string output = run.PlayFrom(new SleepingReader(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\n"
+				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nresume\nwait 1\nquit\n"));
+			Assert.Contains("Android android.content.Intent.ACTION_SEND", output);
+			Assert.Equal(0, PrefInt(run, "FreeReward_share_facebook"));
+			int start = PrefInt(run, "PlayerCoins");
+
+			// The same row, away long enough twice: paid the first time only.
+			run.PlayFrom(new SleepingReader(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\n"
+				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nsleep " + (param + 0.5) + "\nresume\nwait 1\n"
+				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nsleep " + (param + 0.5) + "\nresume\nwait 1\nquit\n"));
+			int paid = PrefInt(run, "PlayerCoins") - start;
+			Assert.True(paid > 0, "not paid");
+			Assert.Equal(1, PrefInt(run, "FreeReward_share_facebook"));
+			run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\nshow\nquit\n");
+			Assert.Equal(start + paid, PrefInt(run, "PlayerCoins"));
+		}
+
+		// ---------------------------------------------------------------- J24: weekend offer
+
+		[Fact]
+		public void WeekendOfferOnSaturdayDownloadsItsBannerAndGoesToTheStoreNoneOnWeekdays()
+		{
+			var run = new GameRun();
+			string server = GameRun.StartServer(Path.Combine(run.DataPath, "server"));
+			try
+			{
+				string saturday = run.PlayAt("2026-12-12 12:00:00", Launch + Quiz + "show\ncall PanelsManager Trigger_ButtonClick_OpenSpecialOfferPanel\nwait 2\nshow\n"
+					+ "call PanelSpecialOffer Trigger_ButtonClick_BuySpecialOffer\nwait 1\nshow\nquit\n", server);
+				Assert.DoesNotContain("Exception", saturday);
+				Assert.True(IsShown(saturday.Substring(0, saturday.IndexOf("call PanelsManager")), "/Canvas/GO_SpecialOffer"), saturday);
+				string offer = Pref(run, "SpecialOfferID");
+				Assert.StartsWith("PACK_SPECIAL", offer);
+				Assert.True(IsShown(saturday, "/Canvas/PanelSpecialOffer/Button_Buy"), saturday); // shown once the banner is loaded
+				Assert.Matches("^\\$\\d+\\.\\d\\d$", Shown(saturday, "/Canvas/PanelSpecialOffer/Text_Price"));
+				Assert.Matches("Store com\\.prilaria\\.elfinsmh2\\.special_\\S+ failed", saturday);
+				Assert.Equal("Purchase failed. Please try again.", Shown(saturday, Status));
+
+				// Sunday keeps Saturday's pick; a Thursday shows none.
+				string sunday = run.PlayAt("2026-12-13 12:00:00", Launch + "show\nquit\n", server);
+				Assert.True(IsShown(sunday, "/Canvas/GO_SpecialOffer"), sunday);
+				Assert.Equal(offer, Pref(run, "SpecialOfferID"));
+				string thursday = run.PlayAt("2026-12-17 12:00:00", Launch + "show\nquit\n", server);
+				Assert.True(IsShown(thursday, "/Canvas/PanelUpper"), thursday);
+				Assert.False(IsShown(thursday, "/Canvas/GO_SpecialOffer"), thursday);
+			}
+			finally { GameRun.StopServer(); }
+		}
+	}
+}

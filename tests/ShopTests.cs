@@ -1,0 +1,382 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+	/// The menu shop (JOBS.md J28–J39): heroes, wands, spells and locations picked, bought with
+	/// coins or crystals, and crystals exchanged for missing coins. Prices and the exchange rate come
+	/// from the shipped Assets/Resources/Data/Data.txt.
+	public class ShopTests
+	{
+		// First launch: the splash, then the quiz (answer 0 five times gives SCHOOL_1, hero ron), then
+		// the heroes panel.
+		const string Quiz = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\nwait 1\n" +
+			"call PanelQuiz Trigger_ButtonClick_StartQuiz\nwait 1\n" +
+			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n" +
+			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n" +
+			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\n";
+		// A later launch: the splash, then the heroes panel.
+		const string Launch = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\nwait 3\n";
+		// Cards as the scrolls list them (data order; the first eight heroes are in view).
+		const string Luna = "ScrollItemChar#1", Horace = "ScrollItemChar#2", Dumbledore = "ScrollItemChar#4",
+			Dobby = "ScrollItemChar#5", Minerva = "ScrollItemChar#6";
+
+		static readonly JsonNode Data = JsonNode.Parse(File.ReadAllText(Resource("Data/Data.txt")));
+		static int Rate => Data["OneCrystalInCoins"].GetValue<int>();
+
+		static string Resource(string name)
+		{
+			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+			{
+				string path = Path.Combine(dir.FullName, "Assets", "Resources", name);
+				if (File.Exists(path)) return path;
+			}
+			throw new FileNotFoundException(name);
+		}
+
+		// A price in the shipped data: list "Chars"/"Wands"/"Spells"/"Locations", the item's id.
+		static int Price(string list, string id, bool crystals = false)
+		{
+			string key = list.Substring(0, list.Length - 1).ToLowerInvariant() + "ID";
+			JsonNode item = Data[list].AsArray().First(x => (string)x[key] == id);
+			return item[crystals ? "priceInCristals" : "priceInCoins"].GetValue<int>();
+		}
+
+		static string Click(string card) => "call " + card + " OnPointerClick null\nwait 1\n";
+
+		// The text of the last shown object whose path ends in `name`, "" when it was not shown.
+		static string Shown(string output, string name)
+		{
+			string line = output.Split('\n').LastOrDefault(l => l.Contains("/" + name + " \""));
+			return line == null ? "" : line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
+		}
+
+		// What was printed up to the first `marker` after the first shown object.
+		static string Before(string output, string marker)
+		{
+			int show = output.IndexOf("\n/");
+			int at = output.IndexOf(marker, show < 0 ? 0 : show);
+			return at < 0 ? output : output.Substring(0, at);
+		}
+
+		static int Coins(string output) => int.Parse(Shown(output, "Text_CoinsValue"));
+		static int Crystals(string output) => int.Parse(Shown(output, "Text_CrystalsValue"));
+
+		// After the quiz; returns the coins the game starts the player with, read from the screen.
+		static int Start(GameRun run, string more = "")
+		{
+			string output = run.Play(Quiz + "show\n" + more + "quit\n");
+			return int.Parse(Shown(Before(output, "call "), "Text_CoinsValue"));
+		}
+
+		// Crystals won (a chest, the bank) as the game saves them (DataPlayer.AddCrystals): the
+		// prefs and dt1.dat, which the next launch reads.
+		static void SaveCrystals(GameRun run, int crystals)
+		{
+			string prefs = Path.Combine(run.DataPath, "prefs.json");
+			JsonNode p = JsonNode.Parse(File.ReadAllText(prefs));
+			p["PlayerCrystals"] = new JsonObject { ["int"] = crystals };
+			File.WriteAllText(prefs, p.ToJsonString());
+			string dat = Path.Combine(run.DataPath, "dt1.dat");
+			JsonNode d = JsonNode.Parse(File.ReadAllText(dat));
+			d["encCrystals"] = crystals;
+			File.WriteAllText(dat, d.ToJsonString());
+		}
+
+		// ------------------------------------------------------------------ one test a job
+
+		[Fact]
+		public void J28a_PickingAnOpenedHeroMakesItCurrentAndLoadsItsModel()
+		{
+			var run = new GameRun();
+			string output = run.Play(Quiz + Click(Dumbledore) + "show\nquit\n");
+			Assert.Equal("dumbledore", run.Saved("CurrentChar"));
+			Assert.Contains("/GO_CharSpawnPoint/ItemChar_dumbledore(Clone)", output);
+			Assert.DoesNotContain("ItemChar_ron(Clone)", output.Substring(output.LastIndexOf("call ScrollItemChar")));
+		}
+
+		[Fact]
+		public void J28b_BuyingAHeroWithCoinsOpensItAndMakesItCurrent()
+		{
+			var run = new GameRun();
+			string output = run.Play(Quiz + "show\n" + Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
+			int start = int.Parse(Shown(output.Substring(0, output.IndexOf("call ScrollItemChar")), "Text_CoinsValue"));
+			Assert.Equal(start - Price("Chars", "luna"), Coins(output));
+			Assert.Equal((start - Price("Chars", "luna")).ToString(), run.Saved("PlayerCoins"));
+			Assert.Equal("Opened", run.Saved("Char_luna"));
+			Assert.Equal("luna", run.Saved("CurrentChar"));
+			Assert.Contains("/GO_BuyButtons/GO_Play", output.Substring(output.LastIndexOf("call PanelChars")));
+		}
+
+		[Fact]
+		public void J28c_BuyingAHeroWithCrystalsOpensItAndMakesItCurrent()
+		{
+			var run = new GameRun();
+			int start = Start(run);
+			SaveCrystals(run, 30);
+			string output = run.Play(Launch + Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCrystals\nwait 1\nshow\nquit\n");
+			Assert.Equal(30 - Price("Chars", "luna", crystals: true), Crystals(output));
+			Assert.Equal(start, Coins(output));
+			Assert.Equal("Opened", run.Saved("Char_luna"));
+			Assert.Equal("luna", run.Saved("CurrentChar"));
+		}
+
+		[Fact]
+		public void J29_RatingTheGameOpensTheRateRewardHeroOnceTheRateTimeHasPassed()
+		{
+			string folder = Directory.CreateTempSubdirectory("server-").FullName;
+			File.WriteAllText(Path.Combine(folder, "settings.json"), "{\"version\": 2, \"data\": {\"canShowRate\": true}}");
+			int seconds = JsonNode.Parse(File.ReadAllText(Resource("RewardsData.txt")))["Android"]["data"].AsArray()
+				.First(r => (string)r["rewardType"] == "RATE")["param"].GetValue<int>();
+			string rate = "call PanelChars Trigger_ButtonClick_RateGame\nwait 1\ncall PopUpRate Trigger_ButtonClick_Rate\npause\n";
+			var run = new GameRun();
+			Start(run);
+			string url = GameRun.StartServer(folder);
+			try
+			{
+				// Coming back at once grants nothing; coming back after the RATE row's seconds does.
+				string output = run.PlayFrom(new RealTimeReader(Launch + Click(Dobby) + "show\n" + rate + "resume\nwait 1\nshow\n" +
+					rate + "sleep " + (seconds + 1) + "\nresume\nwait 1\nshow\nquit\n"), server: url);
+				Assert.Equal("1", run.Saved("canShowRate"));
+				string first = output.Substring(0, output.IndexOf("call PanelChars"));
+				Assert.Contains("/GO_BuyButtons/Button_RateGame", first);
+				Assert.Contains("OpenURL https://www.studio.example/games/wizard-duel/rate", output);
+				string early = output.Substring(output.IndexOf("call PopUpRate"), output.LastIndexOf("call PanelChars") - output.IndexOf("call PopUpRate"));
+				Assert.Contains("/GO_BuyButtons/Button_RateGame", early);
+				Assert.Equal("Opened", run.Saved("Char_dobby"));
+				Assert.Equal("dobby", run.Saved("CurrentChar"));
+				Assert.Contains("/GO_BuyButtons/GO_Play", output.Substring(output.LastIndexOf("call PopUpRate")));
+			}
+			finally
+			{
+				GameRun.StopServer();
+			}
+		}
+
+		[Fact]
+		public void J32_PickingAnOpenedWandEquipsItForTheCurrentHeroOnly()
+		{
+			var run = new GameRun();
+			// Dumbledore takes ron's (opened) wand; ron keeps his own.
+			run.Play(Quiz + Click(Dumbledore) + "call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#3") + "quit\n");
+			Assert.Equal("ron", run.Saved("CurrentWand_dumbledore"));
+			Assert.Equal("ron", run.Saved("CurrentWand_ron"));
+		}
+
+		[Fact]
+		public void J33_BuyingAWandWithCoinsEquipsItOnTheCurrentHero()
+		{
+			var run = new GameRun();
+			int start = Start(run);
+			string output = run.Play(Launch + "call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#0") +
+				"call PanelWands Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
+			Assert.Equal(start - Price("Wands", "dumbledore"), Coins(output));
+			Assert.Equal("Opened", run.Saved("Wand_dumbledore"));
+			Assert.Equal("dumbledore", run.Saved("CurrentWand_ron"));
+			Assert.Contains("/GO_WandSpawnPoint/Wand_dumbledore(Clone)", output);
+		}
+
+		[Fact]
+		public void J35_PickingAnOpenedSpellMakesItCurrent()
+		{
+			var run = new GameRun();
+			// s05 bought first (J36), then the opened s04 picked back.
+			run.Play(Quiz + "call PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" + Click("ScrollItemSpell#1") +
+				"call PanelSpells Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Click("ScrollItemSpell#0") + "quit\n");
+			Assert.Equal("Opened", run.Saved("Spell_s05"));
+			Assert.Equal("s04", run.Saved("CurrentSpell"));
+		}
+
+		[Fact]
+		public void J36_BuyingASpellWithCoinsMakesItCurrent()
+		{
+			var run = new GameRun();
+			int start = Start(run);
+			string output = run.Play(Launch + "call PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" + Click("ScrollItemSpell#1") +
+				"call PanelSpells Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
+			Assert.Equal(start - Price("Spells", "s05"), Coins(output));
+			Assert.Equal("Opened", run.Saved("Spell_s05"));
+			Assert.Equal("s05", run.Saved("CurrentSpell"));
+			Assert.Contains("/GO_SpellSpawnPoint/spell_core_s05(Clone)", output);
+		}
+
+		const string Locations = "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#2\nwait 3\n";
+		const string Next = "call PanelLocations Trigger_ButtonClick_SnapToNextLocationWithTasks\nwait 2\n";
+		const string Prev = "call PanelLocations Trigger_ButtonClick_SnapToPrevLocationWithTasks\nwait 2\n";
+
+		// A finger dragging the locations to `position` (0 the first location, 1 the end of the scroll).
+		static string Drag(string position) =>
+			"call ScrollLocations BeginDrag\ncall ScrollRect set_horizontalNormalizedPosition " + position + "\nwait 0.2\ncall ScrollLocations EngDrag\nwait 1\n";
+
+		[Fact]
+		public void J37a_DraggingToAnOpenedLocationMakesItCurrentAndToAClosedOneOnlySelectsIt()
+		{
+			var run = new GameRun();
+			// Cursed Forest bought first (J37b), then dragged away from and back to; a drag on to the
+			// closed Misty Swamp leaves it current. Item i sits at i * 420 of a 2700 wide range.
+			run.Play(Quiz + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Drag("0") + "quit\n");
+			Assert.Equal("Quidditch", run.Saved("CurrentLocation"));
+			run.Play(Launch + Locations + Drag("0.16") + Drag("0.31") + "call PanelLocations Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\nquit\n");
+			Assert.Equal("Evil", run.Saved("CurrentLocation"));
+			Assert.Equal("Closed", run.Saved("Location_Jungle"));
+			Assert.Contains("NOT ENOUGH CRYSTALS!", run.Output);
+		}
+
+		[Fact]
+		public void J37b_BuyingALocationWithCoinsOpensItAndMakesItCurrent()
+		{
+			var run = new GameRun();
+			int start = Start(run);
+			string output = run.Play(Launch + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
+			Assert.Equal(start - Price("Locations", "Evil"), Coins(output));
+			Assert.Equal("Opened", run.Saved("Location_Evil"));
+			Assert.Equal("Evil", run.Saved("CurrentLocation"));
+		}
+
+		[Fact]
+		public void J37c_TheTaskNotifiersSnapToThePreviousAndNextLocationWithATask()
+		{
+			var run = new GameRun();
+			string output = run.Play(Quiz + Locations + "show\n" + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Prev + "quit\n");
+			Assert.Contains("/PanelLocations/GO_NotifierRight", output);
+			Assert.Equal("Opened", run.Saved("Location_Evil"));
+			Assert.Equal("Quidditch", run.Saved("CurrentLocation"));
+			run.Play(Launch + Locations + Next + "quit\n");
+			Assert.Equal("Evil", run.Saved("CurrentLocation"));
+		}
+
+		[Fact]
+		public void J39_TheExchangeSpendsWholeCrystalsForTheMissingCoinsAndFinishesTheBuy()
+		{
+			var run = new GameRun();
+			// Luna, then a wand for her, bought with the start coins.
+			int start = Start(run, Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\n" +
+				"call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#0") +
+				"call PanelWands Trigger_ButtonClick_BuyWithCoins\nwait 1\ncall PanelWands Trigger_ButtonClick_GoBack\nwait 2\n");
+			int coins = start - Price("Chars", "luna") - Price("Wands", "dumbledore");
+			int missing = Price("Chars", "horace") - coins;
+			int crystals = (missing + Rate - 1) / Rate;
+			const string buy = "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\n";
+
+			// One crystal short of the missing coins: no exchange, the not-enough alert.
+			SaveCrystals(run, crystals - 1);
+			string output = run.Play(Launch + Click(Horace) + buy + "quit\n");
+			Assert.DoesNotContain("Panel_BuyMissingCoins", output);
+			Assert.Contains("\"NOT ENOUGH COINS!\"", output);
+			Assert.Equal("Closed", run.Saved("Char_horace"));
+
+			// Enough: the popup offers the crystals rounded up and their worth in coins.
+			SaveCrystals(run, crystals);
+			output = run.Play(Launch + Click(Horace) + buy + "call PanelBuyMissingCoins Trigger_ButtonClick_BuyMissingCoins\nwait 1\nshow\nquit\n");
+			Assert.Equal(crystals.ToString(), Shown(output.Substring(0, output.IndexOf("call PanelBuyMissingCoins")), "Text_Crystals"));
+			Assert.Equal((crystals * Rate).ToString(), Shown(output, "Text_Coins"));
+			Assert.Equal(coins + crystals * Rate - Price("Chars", "horace"), Coins(output));
+			Assert.Equal(0, Crystals(output));
+			Assert.Equal("Opened", run.Saved("Char_horace"));
+			Assert.Equal("horace", run.Saved("CurrentChar"));
+		}
+
+		// ------------------------------------------------------------------ the rules they rest on
+
+		[Fact]
+		public void WithoutCoinsOrCrystalsTheAlertShowsAndNothingChanges()
+		{
+			var run = new GameRun();
+			int start = Start(run, Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\n");
+			string output = run.Play(Launch + Click(Horace) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 0.1\nshow\n" +
+				"call PanelChars Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\nquit\n");
+			string coinsTry = output.Substring(0, output.LastIndexOf("call PanelChars"));
+			Assert.Equal("NOT ENOUGH COINS!", Shown(coinsTry, "GO_NotEnoughCurrency/Text"));
+			Assert.Equal("NOT ENOUGH CRYSTALS!", Shown(output, "GO_NotEnoughCurrency/Text"));
+			Assert.DoesNotContain("Panel_BuyMissingCoins", output);
+			Assert.Equal(start - Price("Chars", "luna"), Coins(output));
+			Assert.Equal(0, Crystals(output));
+			Assert.Equal("Closed", run.Saved("Char_horace"));
+			Assert.Equal("luna", run.Saved("CurrentChar"));
+		}
+
+		[Fact]
+		public void ItemsAboveThePlayerLevelAreSoldForCrystalsOnly()
+		{
+			// Player level 1: a level 1 hero offers both prices; dobby (level 3, no rate offer), the
+			// hermione wand (level 2) and Fairy Ward (level 2) only "UNLOCK NOW <crystals>".
+			var run = new GameRun();
+			string output = run.Play(Quiz + Click(Luna) + "show\n" + Click(Dobby) + "show\n" +
+				"call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#1") + "show\n" +
+				"call PanelWands Trigger_ButtonClick_GoBack\nwait 2\ncall PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" +
+				Click("ScrollItemSpell#2") + "show\nquit\n");
+			string[] screens = output.Split("call ScrollItem");
+			Assert.Equal(Price("Chars", "luna").ToString(), Shown(screens[1], "GO_BuyWithCoins/Text"));
+			Assert.Equal(Price("Chars", "luna", true).ToString(), Shown(screens[1], "GO_BuyWithCrystals/Text"));
+			Assert.Equal("UNLOCK NOW " + Price("Chars", "dobby", true), Shown(screens[2], "GO_BuyWithCrystalsOnly/Text"));
+			Assert.DoesNotContain("GO_BuyWithCoins", screens[2]);
+			Assert.Equal("UNLOCK NOW " + Price("Wands", "hermione", true), Shown(screens[3], "GO_BuyWithCrystalsOnly/Text"));
+			Assert.DoesNotContain("GO_BuyWithCoins", screens[3]);
+			Assert.Equal("UNLOCK NOW " + Price("Spells", "s16", true), Shown(screens[4], "GO_BuyWithCrystalsOnly/Text"));
+			Assert.DoesNotContain("GO_BuyWithCoins", screens[4]);
+		}
+
+		[Fact]
+		public void ClosedItemsMoreThanTwoLevelsAboveThePlayerCannotBeSelected()
+		{
+			// Level 1: minerva (level 4), the hagrid wand (level 6) and Cold Death (level 4) stay
+			// unselected; the hero shown and the buttons stay those of the card picked before.
+			var run = new GameRun();
+			string output = run.Play(Quiz + Click(Luna) + Click(Minerva) + "show\n" +
+				"call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#4") + "show\n" +
+				"call PanelWands Trigger_ButtonClick_GoBack\nwait 2\ncall PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" +
+				Click("ScrollItemSpell#3") + "show\nquit\n");
+			string[] screens = output.Split("call ScrollItem");
+			Assert.Contains("ItemChar_luna(Clone)", screens[2]);
+			Assert.DoesNotContain("ItemChar_minerva", output);
+			Assert.Equal(Price("Chars", "luna").ToString(), Shown(screens[2], "GO_BuyWithCoins/Text"));
+			Assert.Contains("Wand_ron(Clone)", screens[3]);
+			Assert.DoesNotContain("Wand_hagrid(Clone)", screens[3]);
+			Assert.Contains("spell_core_s04(Clone)", screens[4]);
+			Assert.DoesNotContain("spell_core_s06(Clone)", screens[4]);
+			Assert.Equal("ron", run.Saved("CurrentChar"));
+		}
+
+		[Fact]
+		public void CrystalPurchasesOpenAndEquipWandsSpellsAndLocations()
+		{
+			var run = new GameRun();
+			Start(run);
+			SaveCrystals(run, 40);
+			string output = run.Play(Launch + "call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#0") +
+				"call PanelWands Trigger_ButtonClick_BuyWithCrystals\nwait 1\ncall PanelWands Trigger_ButtonClick_GoBack\nwait 2\n" +
+				"call PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" + Click("ScrollItemSpell#1") +
+				"call PanelSpells Trigger_ButtonClick_BuyWithCrystals\nwait 1\n" + Locations + Next +
+				"call PanelLocations Trigger_ButtonClick_BuyWithCrystals\nwait 1\nshow\nquit\n");
+			Assert.Equal(40 - Price("Wands", "dumbledore", true) - Price("Spells", "s05", true) - Price("Locations", "Evil", true), Crystals(output));
+			Assert.Equal("dumbledore", run.Saved("CurrentWand_ron"));
+			Assert.Equal("s05", run.Saved("CurrentSpell"));
+			Assert.Equal("Evil", run.Saved("CurrentLocation"));
+		}
+	}
+
+	/// Commands one a line, where "sleep S" lets S seconds of the machine's clock pass (the game's
+	/// timestamps read it) before the next line.
+	sealed class RealTimeReader : TextReader
+	{
+		readonly StringReader lines;
+
+		public RealTimeReader(string commands) { lines = new StringReader(commands); }
+
+		public override string ReadLine()
+		{
+			string line = lines.ReadLine();
+			while (line != null && line.StartsWith("sleep "))
+			{
+				Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(6), CultureInfo.InvariantCulture)));
+				line = lines.ReadLine();
+			}
+			return line;
+		}
+	}
+}
