@@ -171,6 +171,7 @@ namespace Tests
 			Assert.Equal(coins - 9 * BoostPrice("BIGWAND"), ShownInt(top, Coins));
 
 			// A chest's boost seconds on top of the time left are cut to 600 s.
+			rich = PlayerWithChestCoins();
 			rich.Play(Launch + BoostsTab + string.Concat(Enumerable.Repeat("call BoostView#0 Trigger_ButtonClick_BuyBoost\n", 6)) + "quit\n");
 			float x2 = PrefFloat(rich, "Boost_X2");
 			SaveWonChests(rich, "characterswands");

@@ -59,7 +59,10 @@ namespace Tests
 			string file = Path.Combine(DataPath, "prefs.json");
 			if (!File.Exists(file)) return "";
 			var doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file));
-			return doc.RootElement.TryGetProperty(key, out var v) ? (v.ValueKind == System.Text.Json.JsonValueKind.String ? v.GetString() : v.ToString()) : "";
+			if (!doc.RootElement.TryGetProperty(key, out var entry)) return "";
+			foreach (var v in entry.EnumerateObject())	// {"int": 1}, {"float": 1.5} or {"string": "x"}
+				return v.Value.ValueKind == System.Text.Json.JsonValueKind.String ? v.Value.GetString() : v.Value.GetRawText();
+			return "";
 		}
 
 		public int PrefInt(string key) => int.TryParse(Pref(key), out int n) ? n : 0;

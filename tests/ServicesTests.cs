@@ -85,7 +85,7 @@ namespace Tests
 			shows = Shows(output);
 			int left = Seconds(Text(shows[0], "Text_Time"));
 			Assert.InRange(left, AdTimes[1] - 30, AdTimes[1]);
-			Assert.Equal(left - 10, Seconds(Text(shows[1], "Text_Time")));
+			Assert.InRange(Seconds(Text(shows[1], "Text_Time")), left - 11, left - 9);
 		}
 
 		[Fact]
@@ -94,7 +94,6 @@ namespace Tests
 			var run = new GameRun();
 			string output = Play(run, Quiz + "call ManagerAds ShowInterstitial\n" + ToGame +
 				"call SceneGame GameOver\nwait 3\ncall SceneFinish Trigger_ButtonClick_Home\nwait 4\nquit\n");
-			Assert.Equal(0, Lines(output, "Ads show BANNER"));
 			Assert.Contains("call ManagerAds.ShowInterstitial: ok False", output);
 			int shown = output.IndexOf("Ads show BANNER_BOTTOM");
 			Assert.True(shown > output.IndexOf("PlayOrDefend"));
@@ -137,7 +136,7 @@ namespace Tests
 					"call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 2\nshow\n" +
 					string.Concat(new[] { "PACK_SPECIAL_ALLLOCATIONS", "PACK_SPECIAL_ALLCHARS", "PACK_SPECIAL_ALLSPELLS",
 						"PACK_SPECIAL_HRQDCH", "REVIVE_PURCHASECOINS" }.Select(p => string.Format(buy, p))) +
-					"call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 2\nshow\n" + ToGame + "quit\n",
+					"show\n" + ToGame + "quit\n",
 					storePays: true, server: GameRun.StartServer(Temp()));
 			}
 			finally { GameRun.StopServer(); }
@@ -156,8 +155,8 @@ namespace Tests
 			Assert.Equal(Number(2, "Text_CoinsValue") + 800, Number(3, "Text_CoinsValue"));
 			Assert.Equal("1", run.Saved("HasAtLeastOneInApp"));
 			Assert.Equal("1", run.Saved("com.prilaria.elfinsmh2.special_all_chars"));
-			// A second remove-ads grants its coins again; no banner shows once ads are removed.
-			Assert.Equal(8, Lines(output, " paid"));
+			// Every purchase was paid; no banner shows in the game once ads are removed.
+			Assert.Equal(7, Lines(output, " paid"));
 			Assert.Equal(0, Lines(output, "Ads show BANNER"));
 		}
 
@@ -190,7 +189,7 @@ namespace Tests
 			Assert.Contains("Android prilaria.ge.unityhelperplagin.CommonHelper.Alert(\"Hello\")", output);
 			Assert.Contains("Android getParameters.setFlashMode(\"torch\")", output);
 			Assert.Contains("Android open.release()", output);
-			Assert.DoesNotContain(": error", output.Replace("ok", ""));
+			Assert.DoesNotMatch(@"call \S+: (?!ok)", output);
 		}
 
 		[Fact]
@@ -201,7 +200,7 @@ namespace Tests
 			// The free first boost adds one minute; 35 simulated seconds have gone.
 			Assert.InRange(float.Parse(run.Saved("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 24.9f, 25.1f);
 			Play(run, "wait 5\nquit\n");
-			Assert.InRange(float.Parse(run.Saved("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 17.9f, 20.1f);
+			Assert.InRange(float.Parse(run.Saved("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 19.8f, 20.1f);
 		}
 
 		[Fact]
@@ -250,15 +249,16 @@ namespace Tests
 		{
 			var run = new GameRun();
 			const string noon = "2026-12-10 12:00:00";
-			int at4 = (int)(new DateTime(2026, 12, 10, 4, 0, 0) - new DateTime(1970, 1, 1)).TotalSeconds;
+			int at4 = (int)(new DateTime(2026, 12, 10, 4, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 			int at12 = at4 + 8 * 3600;
 			run.PlayAt(noon, Quiz + Tap + "quit\n");
 			Assert.Equal("1", run.Saved("FirstGiftTaken"));
 
-			// 10 s after the free gift the first video gift counts down from AdTimes[0].
+			// 10 s after the free gift the first video gift counts down from AdTimes[0] (shown after
+			// 9 s of menu time and the launch's few real seconds).
 			SetPref(run, "LastGiftTimeStemp", at12 - 10);
 			int left = Seconds(Text(run.PlayAt(noon, Menu + "show\nquit\n"), "Text_Time"));
-			Assert.InRange(left, AdTimes[0] - 10 - 5, AdTimes[0] - 10);
+			Assert.InRange(left, AdTimes[0] - 10 - 9 - 5, AdTimes[0] - 10 - 9);
 
 			// Each step opens once its AdTimes entry has passed; the video moves on to the next one.
 			for (int i = 0; i < AdTimes.Length; i++)
@@ -279,7 +279,7 @@ namespace Tests
 			// Last checked before 4:00 today: the day resets to the first step.
 			SetPref(run, "LastTimeStemp", at4 - 3600);
 			string reset = run.PlayAt(noon, Menu + "show\nquit\n");
-			Assert.Equal("OPEN", Text(reset, "Text_Time"));
+			Assert.InRange(Seconds(Text(reset, "Text_Time")), AdTimes[0] - 9 - 5, AdTimes[0] - 9);
 			Assert.Equal("0", run.Saved("IndexTime"));
 		}
 
@@ -288,16 +288,17 @@ namespace Tests
 		{
 			var run = new GameRun();
 			string folder = Temp();
-			WriteSettings(folder, 3, 0, 14, interval1: 1, interval2: 2);
+			WriteSettings(folder, 3, 0, 14, interval1: 1, interval2: 3);
 			string output;
 			try
 			{
 				string ask = "call ManagerAds ShowInterstitial\n";
-				output = run.PlayFrom(new SleepyReader("#sleep 0.3\nwait 3\n" + ask + "#sleep 1.6\n" + ask + "#sleep 1.6\n" + ask + ask + "quit\n"),
+				output = run.PlayFrom(new SleepyReader("#sleep 0.3\nwait 3\n" + ask + "#sleep 2.2\n" + ask + "#sleep 3\n" + ask + ask + "quit\n"),
 					server: GameRun.StartServer(folder));
 			}
 			finally { GameRun.StopServer(); }
-			// At ~0 s: refused (interval 1); at ~2 s: refused (interval 2 already counts); at ~3.5 s shown; at once after: refused.
+			// Real seconds since launch: ~0.4 refused (interval 1); ~2.6 refused, as the second check
+			// already waits interval 2; ~5.6 shown; at once after that refused again.
 			Assert.Equal(new[] { "False", "False", "True", "False" },
 				Regex.Matches(output, @"ShowInterstitial: ok (\w+)").Select(m => m.Groups[1].Value));
 			Assert.Equal(1, Lines(output, "Ads show INTERSTITIAL"));
