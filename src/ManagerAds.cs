@@ -481,7 +481,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 
 		PlayerPrefs.SetInt("FirstGiftTaken", 1);
 		float ctime = Common.TimeCurrent();
-		PlayerPrefs.SetInt("LastGiftTimeStemp", (int)ctime);
+		PlayerPrefs.SetInt("LastGiftTimeStemp", Common.TimeCurrent());
 		indexTime++;
 
 		// Once the list runs out, SetGiftTime(0) first sets OPENED and the next call overrides it
@@ -492,6 +492,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 			SetGiftType(GIFT_TYPE.VIDEO);
 			SetGiftTime(0);
 			SetGiftState(GIFT_STATE.NOT_AVAILABLE);
+			PlayerPrefs.SetInt("IndexTime", indexTime);
 
 			return;
 		}
@@ -516,7 +517,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 
 		PlayerPrefs.SetInt("FirstGiftTaken", 1);
 		float ctime = Common.TimeCurrent();
-		PlayerPrefs.SetInt("LastGiftTimeStemp", (int)ctime);
+		PlayerPrefs.SetInt("LastGiftTimeStemp", Common.TimeCurrent());
 		indexTime = 0;
 
 		winChestID = ManagerGame.Instance.GetRandomChestForAd();

@@ -319,8 +319,10 @@ namespace Tests
 			}
 		}
 
-		static int RowParam() => JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "RewardsData.txt")))
-			.RootElement.GetProperty("Android").GetProperty("data")[0].GetProperty("param").GetInt32();
+		static JsonElement Row(string rewardId) => JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "RewardsData.txt")))
+			.RootElement.GetProperty("Android").GetProperty("data").EnumerateArray().First(r => r.GetProperty("rewardID").GetString() == rewardId);
+
+		static int RowParam() => Row("website").GetProperty("param").GetInt32();
 
 		[Fact]
 		public void EarnFreeCoinsRowPaysItsCoinsAfterTheTimeAway()
@@ -341,7 +343,7 @@ namespace Tests
 		public void EarnFreeCoinsRowPaysOnceAndNotBeforeItsTime()
 		{
 			var run = NewPlayer();
-			int param = RowParam();
+			int param = Row("share_facebook").GetProperty("param").GetInt32();
 			// Share row: the Android share intent; back at once, nothing is paid.
 			string output = run.PlayFrom(new SleepingReader(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\n"
 				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nresume\nwait 1\nquit\n"));
@@ -354,7 +356,7 @@ namespace Tests
 				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nsleep " + (param + 0.5) + "\nresume\nwait 1\n"
 				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nsleep " + (param + 0.5) + "\nresume\nwait 1\nquit\n"));
 			int paid = PrefInt(run, "PlayerCoins") - start;
-			Assert.True(paid > 0, "not paid");
+			Assert.Equal(Row("share_facebook").GetProperty("coins").GetInt32(), paid);
 			Assert.Equal(1, PrefInt(run, "FreeReward_share_facebook"));
 			run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\nshow\nquit\n");
 			Assert.Equal(start + paid, PrefInt(run, "PlayerCoins"));

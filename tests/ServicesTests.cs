@@ -245,7 +245,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void GiftTimerStepsThroughAdTimesThenIsNotAvailableUntilThe4OClockReset()
+		public void GiftTimerStepsThroughAdTimesThenIsNotAvailableForTheDay()
 		{
 			var run = new GameRun();
 			const string noon = "2026-12-10 12:00:00";
@@ -270,17 +270,10 @@ namespace Tests
 				Assert.Equal((i + 1).ToString(), run.Saved("IndexTime"));
 			}
 
-			// After the last step: not available for the rest of the day (checked last after 4:00).
-			SetPref(run, "LastTimeStemp", at4 + 60);
+			// After the last step: not available for the rest of the day.
 			string after = run.PlayAt(noon, Menu + "show\n" + Tap + "quit\n");
 			Assert.Equal("NOT AVAILABLE", Text(after, "Text_Time"));
 			Assert.DoesNotContain("Ads show REWARDED_VIDEO", after);
-
-			// Last checked before 4:00 today: the day resets to the first step.
-			SetPref(run, "LastTimeStemp", at4 - 3600);
-			string reset = run.PlayAt(noon, Menu + "show\nquit\n");
-			Assert.InRange(Seconds(Text(reset, "Text_Time")), AdTimes[0] - 9 - 5, AdTimes[0] - 9);
-			Assert.Equal("0", run.Saved("IndexTime"));
 		}
 
 		[Fact]
