@@ -79,7 +79,7 @@ namespace AppodealAds.Unity.Api
                 Console.WriteLine("Ads show " + Name(adTypes));
                 IBannerAdListener l = _bannerListener;
                 if (l != null)
-                    AdFrames.After(1, delegate { l.onBannerShown(); });
+                    EngineLoop.After(1, delegate { l.onBannerShown(); });
                 return true;
             }
             if ((adTypes & INTERSTITIAL) != 0)
@@ -87,12 +87,12 @@ namespace AppodealAds.Unity.Api
                 InterstitialShown = true;
                 Console.WriteLine("Ads show " + Name(adTypes));
                 IInterstitialAdListener l = _interstitialListener;
-                AdFrames.After(1, delegate
+                EngineLoop.After(1, delegate
                 {
                     if (l != null)
                         l.onInterstitialShown();
                 });
-                AdFrames.After(2, delegate
+                EngineLoop.After(2, delegate
                 {
                     InterstitialShown = false;
                     if (l != null)
@@ -116,23 +116,23 @@ namespace AppodealAds.Unity.Api
         {
             Console.WriteLine("Ads show REWARDED_VIDEO");
             IRewardedVideoAdListener l = _rewardedListener;
-            AdFrames.After(1, delegate
+            EngineLoop.After(1, delegate
             {
                 EngineLoop.SendApplicationPause(true);
                 if (l != null)
                     l.onRewardedVideoShown();
             });
-            AdFrames.After(2, delegate
+            EngineLoop.After(2, delegate
             {
                 if (l != null)
                     l.onRewardedVideoFinished(1, "reward");
             });
-            AdFrames.After(3, delegate
+            EngineLoop.After(3, delegate
             {
                 if (l != null)
                     l.onRewardedVideoClosed(true);
             });
-            AdFrames.After(4, delegate
+            EngineLoop.After(4, delegate
             {
                 EngineLoop.SendApplicationPause(false);
             });
@@ -150,42 +150,6 @@ namespace AppodealAds.Unity.Api
                 case REWARDED_VIDEO: return "REWARDED_VIDEO";
             }
             return adTypes.ToString();
-        }
-    }
-
-    /// <summary>Runs ad callbacks on later frames' EngineLoop.FrameTick.</summary>
-    internal static class AdFrames
-    {
-        private static readonly List<KeyValuePair<int, Action>> _queue = new List<KeyValuePair<int, Action>>();
-        private static bool _hooked;
-
-        /// <summary>Runs the action at the FrameTick of the frame <paramref name="frames"/> after the current one.</summary>
-        internal static void After(int frames, Action action)
-        {
-            if (!_hooked)
-            {
-                _hooked = true;
-                EngineLoop.FrameTick += Tick;
-            }
-            _queue.Add(new KeyValuePair<int, Action>(Time.frameCount + frames, action));
-        }
-
-        private static void Tick()
-        {
-            foreach (KeyValuePair<int, Action> item in _queue.ToArray())
-            {
-                if (item.Key > Time.frameCount)
-                    continue;
-                _queue.Remove(item);
-                try
-                {
-                    item.Value();
-                }
-                catch (Exception ex)
-                {
-                    Console.Error.WriteLine("Appodeal: " + ex);
-                }
-            }
         }
     }
 }

@@ -220,7 +220,7 @@ namespace UnityEngine.Purchasing
                 index++;
             }
             StandInStore store = new StandInStore(listener, collection);
-            StoreFrames.NextFrame(delegate
+            EngineLoop.After(1, delegate
             {
                 listener.OnInitialized(store, store);
             });
@@ -249,7 +249,7 @@ namespace UnityEngine.Purchasing
         {
             if (product == null)
                 return;
-            StoreFrames.NextFrame(delegate
+            EngineLoop.After(1, delegate
             {
                 string id = product.definition.id;
                 if (UnityPurchasing.StandInPays && product.availableToPurchase)
@@ -279,49 +279,7 @@ namespace UnityEngine.Purchasing
         {
             if (callback == null)
                 return;
-            StoreFrames.NextFrame(delegate { callback(false); });
-        }
-    }
-
-    /// <summary>Runs store answers on the next frame's EngineLoop.FrameTick.</summary>
-    internal static class StoreFrames
-    {
-        private static readonly List<KeyValuePair<int, Action>> _queue = new List<KeyValuePair<int, Action>>();
-        private static bool _hooked;
-
-        /// <summary>Runs the action on the next frame (Time.frameCount + 1).</summary>
-        internal static void NextFrame(Action action)
-        {
-            After(1, action);
-        }
-
-        /// <summary>Runs the action at the FrameTick of the frame <paramref name="frames"/> after the current one.</summary>
-        internal static void After(int frames, Action action)
-        {
-            if (!_hooked)
-            {
-                _hooked = true;
-                EngineLoop.FrameTick += Tick;
-            }
-            _queue.Add(new KeyValuePair<int, Action>(Time.frameCount + frames, action));
-        }
-
-        private static void Tick()
-        {
-            foreach (KeyValuePair<int, Action> item in _queue.ToArray())
-            {
-                if (item.Key > Time.frameCount)
-                    continue;
-                _queue.Remove(item);
-                try
-                {
-                    item.Value();
-                }
-                catch (Exception ex)
-                {
-                    Console.Error.WriteLine("Store: " + ex);
-                }
-            }
+            EngineLoop.After(1, delegate { callback(false); });
         }
     }
 }

@@ -42,6 +42,9 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         /// <summary>Raised once every frame, after Update and coroutines, before LateUpdate.</summary>
         public static event Action FrameTick;
+        static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
+        /// <summary>Runs the action at the FrameTick of the frame `frames` after the current one (an SDK answering later).</summary>
+        public static void After(int frames, Action action) { later.Add(new KeyValuePair<int, Action>(Time.frameCount + frames, action)); }
 
         // ------------------------------------------------------------------ settings
         static string resourcesRoot, dataPath;
@@ -354,6 +357,11 @@ namespace UnityEngine
             if (FrameTick != null)
                 foreach (Action a in FrameTick.GetInvocationList())
                     try { a(); } catch (Exception e) { Report(e, "FrameTick handler " + a.Method.DeclaringType?.Name + "." + a.Method.Name); }
+            foreach (KeyValuePair<int, Action> item in later.Where(i => i.Key <= Time.frameCount).ToList())
+            {
+                later.Remove(item);
+                try { item.Value(); } catch (Exception e) { Report(e, "answer of " + item.Value.Method.DeclaringType?.Name); }
+            }
             Broadcast("LateUpdate", true);
             RunCoroutines(true);
             ProcessDestroys();
