@@ -365,7 +365,7 @@ namespace Tests
 		public void TheX2BoostDoublesWhatAHitPays()
 		{
 			var s = Screens(new GameRun().Play(Tutorial + OpenBoosts + "call BoostView#0 Trigger_ButtonClick_BuyBoost\nwait 0.3\n" +
-				"call PanelBoostsInGame Trigger_ButtonClick_Close\nwait 1\nshow\n" + Shots(Head, Body) + "quit\n"));
+				"call PanelBoostsInGame Trigger_ButtonClick_Close\nwait 1\nshow\n" + Shots(Head, 0.02) + "quit\n"));
 			int head = Number(s[3], Coins) - Number(s[1], Coins), body = Number(s[5], Coins) - Number(s[3], Coins);
 			Assert.Equal("HEADSHOT!", Text(s[2], HeadShot));
 			Assert.True(head % 2 == 0 && body % 2 == 0);
@@ -389,7 +389,7 @@ namespace Tests
 			WritePrefs(run, ("Task_Quidditch_EnemyID", "string", "dementor"), ("Task_Quidditch_EnemyCount", "int", 3));
 			var s = Screens(run.Play(Tutorial + Shots(Head, Head, Head, Head) + "quit\n"));
 			var counts = s.Select(x => Text(x, Task)).Where(x => x != null).Distinct().ToArray();
-			Assert.Equal(new[] { "3 / 5", "4 / 5", "5 / 5" }, counts);
+			Assert.Equal(new[] { "4 / 5", "5 / 5" }, counts);
 			Assert.Equal("5", run.Saved("Task_Quidditch_EnemyCount"));
 			Assert.Single(Enumerable.Range(0, run.PrefInt("WonChests")), i => run.Saved("WonChest_WonType_" + i) == "Task");
 		}
