@@ -74,18 +74,7 @@ namespace Tests
 		static JsonElement ChestRewards(string chestId) => Data.GetProperty("Chests").EnumerateArray()
 			.First(c => c.GetProperty("chestID").GetString() == chestId).GetProperty("rewards");
 
-		// A saved pref's value as text (the prefs file keeps each value under its type).
-		static string Pref(GameRun run, string key)
-		{
-			string text = run.Pref(key);
-			if (!text.StartsWith("{")) return text;
-			JsonElement value = JsonDocument.Parse(text).RootElement.EnumerateObject().First().Value;
-			return value.ValueKind == JsonValueKind.String ? value.GetString() : value.ToString();
-		}
-
-		static int PrefInt(GameRun run, string key) => int.TryParse(Pref(run, key), out int n) ? n : 0;
-
-		static float PrefFloat(GameRun run, string key) => float.Parse(Pref(run, key), System.Globalization.CultureInfo.InvariantCulture);
+		static float PrefFloat(GameRun run, string key) => float.Parse(run.Pref(key), System.Globalization.CultureInfo.InvariantCulture);
 
 		// A player with the coins of a won chest (characters2 holds only coins and gems).
 		static GameRun PlayerWithChestCoins()
@@ -114,7 +103,7 @@ namespace Tests
 			string after = output.Substring(output.LastIndexOf("call BoostView"));
 			Assert.True(IsShown(after, BoostView("X2") + "GO_Paid") && !IsShown(after, BoostView("X2") + "GO_Free"), output);
 			Assert.Equal("NOT ENOUGH COINS!", Shown(output, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
-			Assert.Equal(-1, PrefInt(run, "BoostFirst_X2"));
+			Assert.Equal(-1, run.PrefInt("BoostFirst_X2"));
 		}
 
 		[Fact]
@@ -130,7 +119,7 @@ namespace Tests
 				Assert.Equal("Purchase failed. Please try again.", Shown(output, Status));
 			}
 			finally { GameRun.StopServer(); }
-			Assert.Equal("", Pref(run, "BoostPermanent_BIGWAND"));
+			Assert.Equal("", run.Pref("BoostPermanent_BIGWAND"));
 			Assert.True(IsShown(run.Output, BoostView("BIGWAND") + "GO_Consumable"), run.Output);
 		}
 
@@ -140,14 +129,14 @@ namespace Tests
 			var run = PlayerWithChestCoins();
 			string unpaid = run.Play(Launch + BigwandToPermanentOffer() + "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n");
 			Assert.Equal("No internet connection.", Shown(unpaid, Status));
-			Assert.Equal("", Pref(run, "BoostPermanent_BIGWAND"));
+			Assert.Equal("", run.Pref("BoostPermanent_BIGWAND"));
 
 			// The granting path: the store pays (past 540 s still, the boost kept its time).
 			string paid = run.Play(Launch + BoostsTab + "call BoostView#1 Trigger_ButtonClick_BuyBoost\nwait 1\n"
 				+ "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n", storePays: true);
 			Assert.Contains("Store com.prilaria.elfinsmh2.permaboost_bigwand paid", paid);
 			Assert.Equal("Purchase successful!", Shown(paid, Status));
-			Assert.Equal(1, PrefInt(run, "BoostPermanent_BIGWAND"));
+			Assert.Equal(1, run.PrefInt("BoostPermanent_BIGWAND"));
 			Assert.True(IsShown(paid, BoostView("BIGWAND") + "GO_Permanent") && !IsShown(paid, BoostView("BIGWAND") + "GO_Consumable"), paid);
 		}
 
@@ -195,9 +184,9 @@ namespace Tests
 			Assert.Equal("COINS", Shown(output, Cards + "ItemCard1/Text_PriceName"));
 			int won = ShownInt(output, Cards + "ItemCard1/Text_PriceValue");
 			Assert.Equal(before + won, ShownInt(output, Coins));
-			Assert.Equal(before + won, PrefInt(run, "PlayerCoins"));
-			Assert.Equal(0, PrefInt(run, "WonChests"));
-			Assert.Equal("", Pref(run, "WonChest_ChestID_0"));
+			Assert.Equal(before + won, run.PrefInt("PlayerCoins"));
+			Assert.Equal(0, run.PrefInt("WonChests"));
+			Assert.Equal("", run.Pref("WonChest_ChestID_0"));
 			Assert.False(IsShown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Manager/CanvasPanels/Panel_OpenChest"));
 			Assert.True(IsShown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Canvas/PanelChars"), output);
 		}
@@ -229,7 +218,7 @@ namespace Tests
 					if (card == 0 && type == "RandCrystals") gems += v;
 				}
 			Assert.Equal(gems, ShownInt(output, Crystals));
-			Assert.Equal(0, PrefInt(run, "WonChests"));
+			Assert.Equal(0, run.PrefInt("WonChests"));
 
 			// A chest of heroes: Select opens the drawn hero and makes it the current one.
 			var heroes = NewPlayer();
@@ -237,9 +226,9 @@ namespace Tests
 			string hero = heroes.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0)
 				+ "call PanelOpenChestReal Trigger_ButtonClick_Select\nwait 3\nquit\n");
 			Assert.Equal("Character", Shown(hero, Cards + "ItemCard0/Text_PriceName"));
-			string drawn = Pref(heroes, "CurrentChar");
+			string drawn = heroes.Pref("CurrentChar");
 			Assert.Contains(ChestRewards("spells2").EnumerateArray(), r => r.GetProperty("valueID").GetString() == drawn);
-			Assert.Equal("Opened", Pref(heroes, "Char_" + drawn));
+			Assert.Equal("Opened", heroes.Pref("Char_" + drawn));
 		}
 
 		// ---------------------------------------------------------------- J44–J47: the bank
@@ -254,7 +243,7 @@ namespace Tests
 			Assert.True(processing > 0, output);
 			Assert.True(output.IndexOf("Store com.prilaria.elfinsmh2.gem_pack3 failed") > processing, output);
 			Assert.Equal("No internet connection.", Shown(output, Status));
-			Assert.Equal(0, PrefInt(run, "PlayerCrystals"));
+			Assert.Equal(0, run.PrefInt("PlayerCrystals"));
 		}
 
 		[Fact]
@@ -263,7 +252,7 @@ namespace Tests
 			var run = NewPlayer();
 			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyProduct ShopItemInAppProduct#2\nwait 1\nshow\nquit\n", storePays: true);
 			Assert.Equal("Purchase successful!", Shown(output, Status));
-			Assert.Equal(ShownInt(output, "/Canvas/PanelShop/Gems/ShopItem_ITEM_GEMS3/Text_Crystals"), PrefInt(run, "PlayerCrystals"));
+			Assert.Equal(ShownInt(output, "/Canvas/PanelShop/Gems/ShopItem_ITEM_GEMS3/Text_Crystals"), run.PrefInt("PlayerCrystals"));
 		}
 
 		[Fact]
@@ -273,14 +262,14 @@ namespace Tests
 			string unpaid = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 1\nshow\nquit\n");
 			Assert.Contains("Store com.prilaria.elfinsmh2.gems_ads_coins failed", unpaid);
 			Assert.Equal("No internet connection.", Shown(unpaid, Status));
-			Assert.NotEqual(-1, PrefInt(run, "adsOn"));
+			Assert.NotEqual(-1, run.PrefInt("adsOn"));
 
 			int coins = ShownInt(unpaid, Coins);
 			string paid = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 1\nshow\nquit\n", storePays: true);
 			Assert.Equal("Purchase successful!", Shown(paid, Status));
-			Assert.Equal(-1, PrefInt(run, "adsOn"));
-			Assert.Equal(ShownInt(paid, "/Canvas/PanelShop/Text_Crystals"), PrefInt(run, "PlayerCrystals"));
-			Assert.Equal(coins + ShownInt(paid, "/Canvas/PanelShop/Text_Coins"), PrefInt(run, "PlayerCoins"));
+			Assert.Equal(-1, run.PrefInt("adsOn"));
+			Assert.Equal(ShownInt(paid, "/Canvas/PanelShop/Text_Crystals"), run.PrefInt("PlayerCrystals"));
+			Assert.Equal(coins + ShownInt(paid, "/Canvas/PanelShop/Text_Coins"), run.PrefInt("PlayerCoins"));
 		}
 
 		[Fact]
@@ -294,7 +283,7 @@ namespace Tests
 			SaveWonChests(run, "PURPLE", "PURPLE");
 			run.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0) + "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 2\n"
 				+ OpenCard(0) + "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 3\nquit\n");
-			int gems = PrefInt(run, "PlayerCrystals"), coins = PrefInt(run, "PlayerCoins");
+			int gems = run.PrefInt("PlayerCrystals"), coins = run.PrefInt("PlayerCoins");
 			var pack = Data.GetProperty("ShopCoins")[0];
 			Assert.True(gems >= pack.GetProperty("crystals").GetInt32(), "gems " + gems);
 			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyCoins ShopItemCoins#0\nwait 1\nshow\nquit\n");
@@ -303,21 +292,6 @@ namespace Tests
 			Assert.Equal("Purchase successful!", Shown(output, Status));
 		}
 
-		// Commands one a line; "sleep S" lets S real seconds pass (the rows count time away by the clock).
-		sealed class SleepingReader : StringReader
-		{
-			public SleepingReader(string s) : base(s) { }
-			public override string ReadLine()
-			{
-				string line = base.ReadLine();
-				if (line != null && line.StartsWith("sleep "))
-				{
-					Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(6), System.Globalization.CultureInfo.InvariantCulture)));
-					return "wait 0";
-				}
-				return line;
-			}
-		}
 
 		static JsonElement Row(string rewardId) => JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "RewardsData.txt")))
 			.RootElement.GetProperty("Android").GetProperty("data").EnumerateArray().First(r => r.GetProperty("rewardID").GetString() == rewardId);
@@ -328,15 +302,15 @@ namespace Tests
 		public void EarnFreeCoinsRowPaysItsCoinsAfterTheTimeAway()
 		{
 			var run = NewPlayer();
-			string output = run.PlayFrom(new SleepingReader(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\nshow\n"
-				+ "call PanelRewards Trigger_ButtonClick_Reward 0\npause\nsleep " + (RowParam() + 0.5) + "\nresume\nwait 1\nshow\nquit\n"));
+			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\nshow\n"
+				+ "call PanelRewards Trigger_ButtonClick_Reward 0\npause\nsleep " + (RowParam() + 0.5) + "\nresume\nwait 1\nshow\nquit\n");
 			var rows = GameRun.Lines(output.Substring(0, output.IndexOf("call PanelRewards")), "/Canvas_Rewards(Clone)/Content/RowReward(Clone)/Text_Name").ToArray();
 			Assert.Equal(new[] { "Visit our channel", "Share on Facebook", "Share on Twitter" }, rows.Select(r => Regex.Match(r, "\"(.*)\"").Groups[1].Value));
 			Assert.Contains("OpenURL https://www.studio.example/links/channel", output);
 			int before = ShownInt(output.Substring(0, output.IndexOf("call PanelRewards")), Coins);
 			int reward = ShownInt(output, "/Canvas_Rewards(Clone)/Content/RowReward(Clone)/Text_Coins");
-			Assert.Equal(before + reward, PrefInt(run, "PlayerCoins"));
-			Assert.Equal(1, PrefInt(run, "FreeReward_website"));
+			Assert.Equal(before + reward, run.PrefInt("PlayerCoins"));
+			Assert.Equal(1, run.PrefInt("FreeReward_website"));
 		}
 
 		[Fact]
@@ -345,21 +319,21 @@ namespace Tests
 			var run = NewPlayer();
 			int param = Row("share_facebook").GetProperty("param").GetInt32();
 			// Share row: the Android share intent; back at once, nothing is paid.
-			string output = run.PlayFrom(new SleepingReader(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\n"
-				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nresume\nwait 1\nquit\n"));
+			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\n"
+				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nresume\nwait 1\nquit\n");
 			Assert.Contains("Android android.content.Intent.ACTION_SEND", output);
-			Assert.Equal(0, PrefInt(run, "FreeReward_share_facebook"));
-			int start = PrefInt(run, "PlayerCoins");
+			Assert.Equal(0, run.PrefInt("FreeReward_share_facebook"));
+			int start = run.PrefInt("PlayerCoins");
 
 			// The same row, away long enough twice: paid the first time only.
-			run.PlayFrom(new SleepingReader(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\n"
+			run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\n"
 				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nsleep " + (param + 0.5) + "\nresume\nwait 1\n"
-				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nsleep " + (param + 0.5) + "\nresume\nwait 1\nquit\n"));
-			int paid = PrefInt(run, "PlayerCoins") - start;
+				+ "call PanelRewards Trigger_ButtonClick_Reward 1\npause\nsleep " + (param + 0.5) + "\nresume\nwait 1\nquit\n");
+			int paid = run.PrefInt("PlayerCoins") - start;
 			Assert.Equal(Row("share_facebook").GetProperty("coins").GetInt32(), paid);
-			Assert.Equal(1, PrefInt(run, "FreeReward_share_facebook"));
+			Assert.Equal(1, run.PrefInt("FreeReward_share_facebook"));
 			run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_EarnFreeCoins\nwait 1\nshow\nquit\n");
-			Assert.Equal(start + paid, PrefInt(run, "PlayerCoins"));
+			Assert.Equal(start + paid, run.PrefInt("PlayerCoins"));
 		}
 
 		// ---------------------------------------------------------------- J24: weekend offer
@@ -375,7 +349,7 @@ namespace Tests
 					+ "call PanelSpecialOffer Trigger_ButtonClick_BuySpecialOffer\nwait 1\nshow\nquit\n", server);
 				Assert.DoesNotContain("Exception", saturday);
 				Assert.True(IsShown(saturday.Substring(0, saturday.IndexOf("call PanelsManager")), "/Canvas/GO_SpecialOffer"), saturday);
-				string offer = Pref(run, "SpecialOfferID");
+				string offer = run.Pref("SpecialOfferID");
 				Assert.StartsWith("PACK_SPECIAL", offer);
 				Assert.True(IsShown(saturday, "/Canvas/PanelSpecialOffer/Button_Buy"), saturday); // shown once the banner is loaded
 				Assert.Matches("^\\$\\d+\\.\\d\\d$", Shown(saturday, "/Canvas/PanelSpecialOffer/Text_Price"));
@@ -385,7 +359,7 @@ namespace Tests
 				// Sunday keeps Saturday's pick; a Thursday shows none.
 				string sunday = run.PlayAt("2026-12-13 12:00:00", Launch + "show\nquit\n", server);
 				Assert.True(IsShown(sunday, "/Canvas/GO_SpecialOffer"), sunday);
-				Assert.Equal(offer, Pref(run, "SpecialOfferID"));
+				Assert.Equal(offer, run.Pref("SpecialOfferID"));
 				string thursday = run.PlayAt("2026-12-17 12:00:00", Launch + "show\nquit\n", server);
 				Assert.True(IsShown(thursday, "/Canvas/PanelUpper"), thursday);
 				Assert.False(IsShown(thursday, "/Canvas/GO_SpecialOffer"), thursday);

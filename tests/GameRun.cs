@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
-using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,7 +24,8 @@ namespace Tests
 			DataPath = dataPath ?? Directory.CreateTempSubdirectory("game-").FullName;
 		}
 
-		/// Runs the start with these commands, one a line; returns what it printed.
+		/// Runs the start with these commands, one a line, where a line "sleep S" lets S seconds of the
+		/// machine's clock pass (the game's timestamps read it); returns what it printed.
 		public string Play(string commands, string scene = null, bool storePays = false, string server = null)
 		{
 			var context = new AssemblyLoadContext("run", isCollectible: true);
@@ -39,9 +39,8 @@ namespace Tests
 				if (storePays)
 					game.GetType("UnityEngine.Purchasing.UnityPurchasing").GetField("StandInPays").SetValue(null, true);
 				Console.SetOut(writer);
-				var run = game.GetType("Player").GetMethod("Run");
 				string[] args = scene == null ? new string[0] : new[] { scene };
-				run.Invoke(null, new object[] { args, new StringReader(commands), writer });
+				game.GetType("Player").GetMethod("Run").Invoke(null, new object[] { args, new RealTime(commands), writer });
 			}
 			finally
 			{
@@ -67,33 +66,6 @@ namespace Tests
 
 		public int PrefInt(string key) => int.TryParse(Pref(key), out int n) ? n : 0;
 
-		/// Like Play, but the Player reads its commands from `commands` as it goes (a reader may
-		/// let real time pass between two lines).
-		public string PlayFrom(TextReader commands, bool storePays = false, string server = null)
-		{
-			var context = new AssemblyLoadContext("run", isCollectible: true);
-			var oldOut = Console.Out;
-			var writer = new StringWriter();
-			Environment.SetEnvironmentVariable("GAME_SERVER", server);
-			try
-			{
-				var game = context.LoadFromAssemblyPath(GameDll);
-				game.GetType("UnityEngine.EngineLoop").GetProperty("DataPath").SetValue(null, DataPath);
-				if (storePays)
-					game.GetType("UnityEngine.Purchasing.UnityPurchasing").GetField("StandInPays").SetValue(null, true);
-				Console.SetOut(writer);
-				game.GetType("Player").GetMethod("Run").Invoke(null, new object[] { new string[0], commands, writer });
-			}
-			finally
-			{
-				Console.SetOut(oldOut);
-				Environment.SetEnvironmentVariable("GAME_SERVER", null);
-				context.Unload();
-			}
-			Output = writer.ToString();
-			return Output;
-		}
-
 		/// Runs the start as its own process under Debian's faketime, the machine's clock reading
 		/// `fakeTime` (e.g. "2026-12-12 12:00:00"); fails when faketime is not installed.
 		public string PlayAt(string fakeTime, string commands, string server = null)
@@ -116,17 +88,6 @@ namespace Tests
 			process.WaitForExit();
 			Output += error.Result;
 			return Output;
-		}
-
-		/// The saved value of a key as text ("" when absent): the prefs file keeps each value as
-		/// {"int"|"float"|"string": value}, which Pref hands back whole.
-		public string Saved(string key)
-		{
-			string entry = Pref(key);
-			if (!entry.StartsWith("{")) return entry;
-			foreach (var v in System.Text.Json.JsonDocument.Parse(entry).RootElement.EnumerateObject())
-				return v.Value.ValueKind == System.Text.Json.JsonValueKind.String ? v.Value.GetString() : v.Value.ToString();
-			return "";
 		}
 
 		static AssemblyLoadContext serverContext;
@@ -154,8 +115,21 @@ namespace Tests
 			serverContext = null;
 		}
 
-		/// The lines of the last `show` before the n-th-from-last show block, i.e. the printed screen.
+		/// The lines of a run's output that contain a text.
 		public static IEnumerable<string> Lines(string text, string contains) =>
 			text.Split('\n').Where(l => l.Contains(contains));
+
+		sealed class RealTime : TextReader
+		{
+			readonly StringReader lines;
+			public RealTime(string commands) { lines = new StringReader(commands); }
+			public override string ReadLine()
+			{
+				string line = lines.ReadLine();
+				for (; line != null && line.StartsWith("sleep "); line = lines.ReadLine())
+					System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(6), System.Globalization.CultureInfo.InvariantCulture)));
+				return line;
+			}
+		}
 	}
 }

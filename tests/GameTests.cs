@@ -98,9 +98,9 @@ namespace Tests
 				"call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#2\nwait 2\ncall PanelLocations Trigger_ButtonClick_PlayOrDefend\nwait 4\nshow\nquit\n");
 			var screen = Screens(output).Last();
 			string location = (string)Data["Main"]["OpenedLocations"][0];
-			Assert.Equal(location, run.Saved("CurrentLocation"));
+			Assert.Equal(location, run.Pref("CurrentLocation"));
 			Assert.True(Shown(screen, "/SceneGame/Background_" + location + "(Clone)"));
-			Assert.True(Shown(screen, "/SceneGame/ItemPlayer/ItemChar_" + run.Saved("CurrentChar") + "(Clone)"));
+			Assert.True(Shown(screen, "/SceneGame/ItemPlayer/ItemChar_" + run.Pref("CurrentChar") + "(Clone)"));
 			Assert.True(Shown(screen, "/SceneGame/ItemEnemy(Clone)/ItemChar_voldemort(Clone)"));
 			Assert.False(Shown(screen, "/Canvas/PanelLocations"));
 		}
@@ -109,11 +109,11 @@ namespace Tests
 		public void J49_OnceTheTutorialIsDoneARunStartsANormalGameWithTheLocationsRivals()
 		{
 			var run = Saved("wait 2\ncall PanelDoorGlobal CloseDoorsLoadGame\nwait 4\ncall SceneGame Trigger_TouchDown\nwait 0.1\ncall SceneGame Trigger_TouchUp\nwait 3\nquit\n");
-			Assert.Equal("1", run.Saved("TutorialDone"));
+			Assert.Equal("1", run.Pref("TutorialDone"));
 			var screen = Screens(run.Play(Enter + "show\nquit\n")).Last();
 			Assert.False(Shown(screen, "/Canvas/Game_Tutorial/Message_TAPHOLD"));
 			Assert.Equal("1", Text(screen, "/Canvas/UI_Game/Panel_Level/ItemLevelFrom/Text_Level"));
-			var rivals = Data["Locations"].AsArray().First(l => (string)l["locationID"] == run.Saved("CurrentLocation"))["chars"].AsArray()
+			var rivals = Data["Locations"].AsArray().First(l => (string)l["locationID"] == run.Pref("CurrentLocation"))["chars"].AsArray()
 				.Select(c => "/SceneGame/ItemEnemy(Clone)/ItemChar_" + (string)c["enemyID"] + "(Clone)");
 			Assert.Contains(screen, rivals.Contains);
 			Assert.DoesNotContain("/SceneGame/ItemEnemy(Clone)/ItemChar_voldemort(Clone)", screen);
@@ -131,7 +131,7 @@ namespace Tests
 			Assert.True(Shown(s[3], "/Canvas/Game_Tutorial/Message_GoodJob"));
 			Assert.Equal(Number(s[0], Coins) + 10, Number(s[4], Coins));
 			Assert.True(Shown(s[4], "/Canvas/UI_Game/Panel_Level/ItemLevelFrom/Text_Level"));
-			Assert.Equal("1", run.Saved("TutorialDone"));
+			Assert.Equal("1", run.Pref("TutorialDone"));
 		}
 
 		[Fact] // J51
@@ -144,16 +144,16 @@ namespace Tests
 			Assert.Equal("HEADSHOT!", Text(s[1], HeadShot));
 			int paid = Number(s[2], Coins) - Number(s[0], Coins);
 			Assert.InRange(paid, Param("MinHeadShot"), Param("MaxHeadShot") - 1);
-			Assert.Equal("1", run.Saved("BestScore"));
-			Assert.Equal("1", run.Saved("TotalKills"));
-			Assert.Equal((10 + paid).ToString(), run.Saved("CoinsInLevel"));
+			Assert.Equal("1", run.Pref("BestScore"));
+			Assert.Equal("1", run.Pref("TotalKills"));
+			Assert.Equal((10 + paid).ToString(), run.Pref("CoinsInLevel"));
 		}
 
 		[Fact] // J52
 		public void J52_TheKillThatCompletesTheTaskWinsTheTaskChest()
 		{
 			var run = Saved();
-			string location = run.Saved("CurrentLocation");
+			string location = run.Pref("CurrentLocation");
 			var task = Data["Locations"].AsArray().First(l => (string)l["locationID"] == location)["tasks"].AsArray()
 				.First(t => (string)t["enemyID"] == "dementor" && (int)t["levelMin"] == 1);
 			int total = (int)task["enemyTotalCount"];
@@ -162,9 +162,9 @@ namespace Tests
 			var s = Screens(run.Play(Tutorial + Shots(Head, Head, Head, Head) + "quit\n"));
 			Assert.Contains(s, screen => Text(screen, Task) == total + " / " + total);
 			int chests = run.PrefInt("WonChests");
-			var won = Enumerable.Range(0, chests).Single(i => run.Saved("WonChest_WonType_" + i) == "Task");
-			Assert.Equal((string)task["chestID"], run.Saved("WonChest_ChestID_" + won));
-			Assert.Equal(location + "_dementor_" + total, run.Saved("WonChest_Data_" + won));
+			var won = Enumerable.Range(0, chests).Single(i => run.Pref("WonChest_WonType_" + i) == "Task");
+			Assert.Equal((string)task["chestID"], run.Pref("WonChest_ChestID_" + won));
+			Assert.Equal(location + "_dementor_" + total, run.Pref("WonChest_Data_" + won));
 		}
 
 		[Fact] // J53 and the rule: the level rises at the level's tower count, not before
@@ -176,9 +176,9 @@ namespace Tests
 			for (int k = 0; k < towers - 1; k++)
 				Assert.False(Shown(s[1 + 2 * k], LevelUp));
 			Assert.Equal("2", Text(s[2 * towers - 1], LevelUp));
-			Assert.Equal("2", run.Saved("PlayerLevel"));
-			Assert.Equal("0", run.Saved("CoinsInLevel"));
-			Assert.Equal("", run.Saved("ChestTaken_1"));
+			Assert.Equal("2", run.Pref("PlayerLevel"));
+			Assert.Equal("0", run.Pref("CoinsInLevel"));
+			Assert.Equal("", run.Pref("ChestTaken_1"));
 			Assert.Contains(SavedKeys(run), k => k.StartsWith("ProductShownCount_"));
 		}
 
@@ -211,7 +211,7 @@ namespace Tests
 			Assert.Equal("1:00", Text(s[2], view + "Text_Time"));
 			Assert.Equal(Number(s[0], Coins), Number(s[2], Coins));
 			Assert.Equal(Number(s[0], Coins) - (int)shield["priceInCoins"], Number(s[3], Coins));
-			Assert.Equal("-1", run.Saved("BoostFirst_SHIELD"));
+			Assert.Equal("-1", run.Pref("BoostFirst_SHIELD"));
 
 			var finish = Screens(new GameRun().Play(Tutorial + Shot(Miss) + "wait 2\ncall SceneFinish Trigger_ButtonClick_Boost\nwait 1\nshow\nquit\n")).Last();
 			Assert.True(Shown(finish, view + "Text_Name"));
@@ -228,7 +228,7 @@ namespace Tests
 			string second = Text(s[2], "/Canvas/UI_Game/Text_SpellID");
 			Assert.Equal(Array.IndexOf(spells, first) + 1, Array.IndexOf(spells, second));
 			Assert.True(Shown(s[2], "/ItemSpell_" + second + "(Clone)"));
-			Assert.Equal(second, run.Saved("TestSpell"));
+			Assert.Equal(second, run.Pref("TestSpell"));
 		}
 			[Fact] // J58 and the rule: the revive price doubles with each revive
 		public void J58_ReviveChargesTheReviveCoinsWhichDoubleEachTime()
@@ -320,7 +320,7 @@ namespace Tests
 			Assert.False(Shown(s[^1], "/Manager/CanvasPanels/Panel_OpenChest"));
 			Assert.Equal("2", Text(s[^1], Finish));
 			Assert.Equal("0x", Text(s[^1], "/Canvas/UI_Game/Panel_Chests/Text_Chests"));
-			Assert.Equal("0", run.Saved("WonChests"));
+			Assert.Equal("0", run.Pref("WonChests"));
 		}
 
 		[Fact] // J65
@@ -379,9 +379,9 @@ namespace Tests
 			// The task the game handed out (its rival is not among the first four): the count stays.
 			var own = new GameRun();
 			own.Play(Tutorial + Shots(Head, Head, Head, Head) + "quit\n");
-			Assert.Equal("4", own.Saved("TotalKills"));
-			Assert.Equal("0", own.Saved("Task_Quidditch_EnemyCount"));
-			Assert.NotEqual("dementor", own.Saved("Task_Quidditch_EnemyID"));
+			Assert.Equal("4", own.Pref("TotalKills"));
+			Assert.Equal("0", own.Pref("Task_Quidditch_EnemyCount"));
+			Assert.NotEqual("dementor", own.Pref("Task_Quidditch_EnemyID"));
 
 			// A dementor task one kill short: two dementors fall, the count stops at the total and
 			// only one task chest is won.
@@ -390,8 +390,8 @@ namespace Tests
 			var s = Screens(run.Play(Tutorial + Shots(Head, Head, Head, Head) + "quit\n"));
 			var counts = s.Select(x => Text(x, Task)).Where(x => x != null).Distinct().ToArray();
 			Assert.Equal(new[] { "4 / 5", "5 / 5" }, counts);
-			Assert.Equal("5", run.Saved("Task_Quidditch_EnemyCount"));
-			Assert.Single(Enumerable.Range(0, run.PrefInt("WonChests")), i => run.Saved("WonChest_WonType_" + i) == "Task");
+			Assert.Equal("5", run.Pref("Task_Quidditch_EnemyCount"));
+			Assert.Single(Enumerable.Range(0, run.PrefInt("WonChests")), i => run.Pref("WonChest_WonType_" + i) == "Task");
 		}
 	}
 }

@@ -113,12 +113,12 @@ namespace Tests
 			Assert.True(Shown(menu, "/Canvas/PanelChars"));
 			Assert.False(Shown(menu, "/Canvas/PanelQuiz"));
 
-			Assert.Equal("SCHOOL_" + school, run.Saved("PlayerSchool"));
-			Assert.Equal(hero, run.Saved("CurrentChar"));
-			Assert.Equal("Opened", run.Saved("Char_" + hero));
-			Assert.Equal("Opened", run.Saved("Wand_" + run.Saved("CurrentWand_" + hero)));
-			Assert.Equal("Opened", run.Saved("Spell_" + run.Saved("CurrentSpell")));
-			Assert.Equal("1", run.Saved("IsQuizCompleted"));
+			Assert.Equal("SCHOOL_" + school, run.Pref("PlayerSchool"));
+			Assert.Equal(hero, run.Pref("CurrentChar"));
+			Assert.Equal("Opened", run.Pref("Char_" + hero));
+			Assert.Equal("Opened", run.Pref("Wand_" + run.Pref("CurrentWand_" + hero)));
+			Assert.Equal("Opened", run.Pref("Spell_" + run.Pref("CurrentSpell")));
+			Assert.Equal("1", run.Pref("IsQuizCompleted"));
 		}
 
 		[Fact] // J22, J30, J34
@@ -164,7 +164,7 @@ namespace Tests
 			Assert.True(Shown(bank, "/Canvas/PanelShop"));
 			Assert.False(Shown(bank, "/Canvas/PanelChars"));
 			Assert.False(Shown(bank, "/Canvas/PanelTab/GO_NotEnoughCurrency"));
-			Assert.Equal("Closed", run.Saved("Char_luna"));
+			Assert.Equal("Closed", run.Pref("Char_luna"));
 		}
 
 		[Fact] // J20
@@ -176,7 +176,7 @@ namespace Tests
 			Assert.True(Shown(Screen(output, 1), "/Canvas/PopUpNewGame"));
 			Assert.Contains("OpenURL https://www.studio.example/games/magic-heroes-3", output);
 			Assert.False(Shown(Screen(output, 2), "/Canvas/PopUpNewGame"));
-			Assert.Equal("2", run.Saved("NewGamePopUpShown"));
+			Assert.Equal("2", run.Pref("NewGamePopUpShown"));
 		}
 
 		[Fact] // J31
@@ -185,7 +185,7 @@ namespace Tests
 			var run = new GameRun();
 			string output = run.Play(Quiz(0, 0, 0, 0, 0) + "call PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\nshow\nquit\n");
 			Assert.True(Shown(Screen(output, 0), "/Canvas/PanelChars/Panel_ForceClick"));
-			Assert.Equal("1", run.Saved("FirstLoad"));
+			Assert.Equal("1", run.Pref("FirstLoad"));
 			output = run.Play(EndSplash + "wait 3\nshow\nquit\n");
 			var again = Screen(output, 0);
 			Assert.True(Shown(again, "/Canvas/PanelChars"));
@@ -207,7 +207,7 @@ namespace Tests
 				string shown = run.Play("wait 3\n" + scale + "call ButtonOther Button_Click\n" + scale + "quit\n");
 				Assert.Contains("get_name: ok GO_Alert", shown);
 				Assert.Contains("get_localScale: ok (1.00, 1.00, 1.00)\ncall ButtonOther.Button_Click: ok\ncall RectTransform.get_name: ok GO_Alert\ncall RectTransform.get_localScale: ok (0.00, 0.00, 0.00)", shown);
-				Assert.Equal("0", run.Saved("othersState"));
+				Assert.Equal("0", run.Pref("othersState"));
 				Assert.Contains("get_localScale: ok (0.00, 0.00, 0.00)", run.Play("wait 3\n" + scale + "quit\n"));
 
 				// A newer version saying 2: the badge pulses between 0.8 and 1.2.
@@ -280,8 +280,8 @@ namespace Tests
 				Assert.True(points.Count(p => p == points.Max()) > 1, "not a tie: " + string.Join(",", points));
 				var run = new GameRun();
 				run.Play(Quiz(answers) + "quit\n");
-				Assert.Equal("SCHOOL_" + (Array.IndexOf(points, points.Max()) + 1), run.Saved("PlayerSchool"));
-				return run.Saved("PlayerSchool");
+				Assert.Equal("SCHOOL_" + (Array.IndexOf(points, points.Max()) + 1), run.Pref("PlayerSchool"));
+				return run.Pref("PlayerSchool");
 			}).ToArray();
 			Assert.NotEqual(schools[0], schools[1]);
 		}
@@ -303,7 +303,7 @@ namespace Tests
 		{
 			var run = new GameRun();
 			run.Play("wait 3\ncall PopUpNewGame Trigger_ButtonClick_Close\nquit\n");
-			Assert.Equal("1", run.Saved("NewGamePopUpShown"));
+			Assert.Equal("1", run.Pref("NewGamePopUpShown"));
 			string output = run.Play("wait 3\nshow\ncall PopUpNewGame Trigger_ButtonClick_Close\nquit\n");
 			Assert.True(Shown(Screen(output, 0), "/Canvas/PopUpNewGame"));
 			output = run.Play("wait 3\nshow\nquit\n");
@@ -311,7 +311,7 @@ namespace Tests
 
 			var visited = new GameRun();
 			visited.Play("wait 3\ncall PopUpNewGame Trigger_ButtonClick_GoTo\nquit\n");
-			Assert.Equal("2", visited.Saved("NewGamePopUpShown"));
+			Assert.Equal("2", visited.Pref("NewGamePopUpShown"));
 			Assert.False(Shown(Screen(visited.Play("wait 3\nshow\nquit\n"), 0), "/Canvas/PopUpNewGame"));
 		}
 
@@ -324,8 +324,8 @@ namespace Tests
 				"call ScrollItemChar#2 OnPointerClick null\nwait 1\ncall PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 0.2\nshow\nwait 3\nshow\nquit\n");
 			var alert = Screen(output, 0);
 			Assert.Equal("NOT ENOUGH COINS!", TextOf(alert, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
-			Assert.Equal("Opened", run.Saved("Char_luna"));
-			Assert.Equal("Closed", run.Saved("Char_horace"));
+			Assert.Equal("Opened", run.Pref("Char_luna"));
+			Assert.Equal("Closed", run.Pref("Char_horace"));
 			Assert.False(Shown(Screen(output, 1), "/Canvas/PanelTab/GO_NotEnoughCurrency"));
 		}
 

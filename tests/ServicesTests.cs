@@ -35,11 +35,11 @@ namespace Tests
 			var run = new GameRun();
 			Play(run, "wait 3\nquit\n");
 			Assert.Equal(File.ReadAllText(DataFile).Trim(), File.ReadAllText(Path.Combine(run.DataPath, "DataGame.txt")).Trim());
-			Assert.Equal((string)Data["Version"].ToString(), run.Saved("DataVersion"));
+			Assert.Equal((string)Data["Version"].ToString(), run.Pref("DataVersion"));
 			string first = (string)Data["Main"]["OpenedLocations"][0];
-			Assert.Equal("Opened", run.Saved("Location_" + first));
-			Assert.Equal("1", run.Saved("Task_" + first));
-			Assert.Contains(run.Saved("Task_" + first + "_EnemyID"), File.ReadAllText(DataFile));
+			Assert.Equal("Opened", run.Pref("Location_" + first));
+			Assert.Equal("1", run.Pref("Task_" + first));
+			Assert.Contains(run.Pref("Task_" + first + "_EnemyID"), File.ReadAllText(DataFile));
 		}
 
 		[Fact]
@@ -54,14 +54,14 @@ namespace Tests
 			}
 			finally { GameRun.StopServer(); }
 			Assert.Equal(new[] { "1", "1", "1", "30", "90", "3", "2" }, new[] { "canShowRate", "InterstitialAdsAssignedValue",
-				"InterstitialAds", "InterstitialAdsIntervalTime1", "InterstitialAdsIntervalTime2", "version", "othersState" }.Select(run.Saved));
+				"InterstitialAds", "InterstitialAdsIntervalTime1", "InterstitialAdsIntervalTime2", "version", "othersState" }.Select(run.Pref));
 			Assert.Equal("15", (string)JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataPath, "DataGame.txt")))["Version"].ToString());
-			Assert.Equal("14", run.Saved("DataVersion"));
+			Assert.Equal("14", run.Pref("DataVersion"));
 
 			// Next launch, with no server: the game reads the new copy and runs on to the menu.
 			string output = Play(run, Quiz + "show\nquit\n");
-			Assert.Equal("15", run.Saved("DataVersion"));
-			Assert.Equal("3", run.Saved("version"));
+			Assert.Equal("15", run.Pref("DataVersion"));
+			Assert.Equal("3", run.Pref("version"));
 			Assert.Contains("/Canvas/PanelTab/ButtonTab_HEROES", output);
 		}
 
@@ -75,10 +75,10 @@ namespace Tests
 			Assert.Contains("/Manager/CanvasPanels/Panel_OpenChest", shows[1]);
 			Assert.Equal(1, Lines(output, "Ads show REWARDED_VIDEO"));
 			Assert.Contains("CHESTS LEFT: 1", shows[2]);
-			Assert.Equal("2", run.Saved("WonChests"));
+			Assert.Equal("2", run.Pref("WonChests"));
 			var adChests = Data["ChestsForAds"].AsArray().Select(c => (string)c["chestID"]).ToList();
-			Assert.Contains(run.Saved("WonChest_ChestID_1"), adChests);
-			Assert.Equal("1", run.Saved("IndexTime"));
+			Assert.Contains(run.Pref("WonChest_ChestID_1"), adChests);
+			Assert.Equal("1", run.Pref("IndexTime"));
 
 			// Relaunch: the next gift counts down from AdTimes[1], less the few real seconds gone.
 			output = Play(run, Menu + "show\nwait 10\nshow\nquit\n");
@@ -120,7 +120,7 @@ namespace Tests
 			Assert.DoesNotContain(" paid", output);
 			Assert.Equal("Purchase failed. Please try again.", Text(shows[1], "Text_Status"));
 			Assert.Equal("0", Text(shows[1], "Text_CrystalsValue"));
-			Assert.Equal("", run.Saved("HasAtLeastOneInApp"));
+			Assert.Equal("", run.Pref("HasAtLeastOneInApp"));
 		}
 
 		[Fact]
@@ -147,14 +147,14 @@ namespace Tests
 			// Remove ads: its crystals and coins as the bank shows them, and ads off for good.
 			Assert.Equal(Number(1, "Text_CrystalsValue") + Number(0, "PanelShop/Text_Crystals"), Number(2, "Text_CrystalsValue"));
 			Assert.Equal(coins0 + Number(0, "PanelShop/Text_Coins"), Number(2, "Text_CoinsValue"));
-			Assert.Equal("-1", run.Saved("adsOn"));
+			Assert.Equal("-1", run.Pref("adsOn"));
 			// All locations, chars, spells, the quidditch char, and the 800 coins of REVIVE_PURCHASECOINS.
 			foreach (string kind in new[] { "Location", "Char", "Spell" })
-				Assert.All(PrefKeys(run, kind + "_"), k => Assert.Equal("Opened", run.Saved(k)));
-			Assert.Equal("Opened", run.Saved("Char_harryquidditch"));
+				Assert.All(PrefKeys(run, kind + "_"), k => Assert.Equal("Opened", run.Pref(k)));
+			Assert.Equal("Opened", run.Pref("Char_harryquidditch"));
 			Assert.Equal(Number(2, "Text_CoinsValue") + 800, Number(3, "Text_CoinsValue"));
-			Assert.Equal("1", run.Saved("HasAtLeastOneInApp"));
-			Assert.Equal("1", run.Saved("com.prilaria.elfinsmh2.special_all_chars"));
+			Assert.Equal("1", run.Pref("HasAtLeastOneInApp"));
+			Assert.Equal("1", run.Pref("com.prilaria.elfinsmh2.special_all_chars"));
 			// Every purchase was paid; no banner shows in the game once ads are removed.
 			Assert.Equal(7, Lines(output, " paid"));
 			Assert.Equal(0, Lines(output, "Ads show BANNER"));
@@ -167,8 +167,8 @@ namespace Tests
 			string output = Play(run, Quiz + "quit\n");
 			Assert.Contains("Facebook ActivateApp", output);
 			Assert.Contains("Notification 1 in 1.00:00:00 \"Free chest available!\": Open it now!", output);
-			Assert.Equal("DetectorMain", run.Saved("CurrentSelectedSkin"));
-			Assert.Equal("0", run.Saved("canShowRate"));
+			Assert.Equal("DetectorMain", run.Pref("CurrentSelectedSkin"));
+			Assert.Equal("0", run.Pref("canShowRate"));
 			Assert.DoesNotContain("GameAnalytics", output);
 		}
 
@@ -198,9 +198,9 @@ namespace Tests
 			var run = new GameRun();
 			Play(run, Quiz + "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#0\nwait 2\ncall BoostView Trigger_ButtonClick_BuyBoost\nwait 20\npause\nwait 10\nresume\nwait 5\nquit\n");
 			// The free first boost adds one minute; 35 simulated seconds have gone.
-			Assert.InRange(float.Parse(run.Saved("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 24.9f, 25.1f);
+			Assert.InRange(float.Parse(run.Pref("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 24.9f, 25.1f);
 			Play(run, "wait 5\nquit\n");
-			Assert.InRange(float.Parse(run.Saved("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 19.8f, 20.1f);
+			Assert.InRange(float.Parse(run.Pref("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 19.8f, 20.1f);
 		}
 
 		[Fact]
@@ -234,11 +234,11 @@ namespace Tests
 				WriteSettings(folder, 3, 7, 15, interval1: 45);
 				Play(run, "wait 3\nquit\n", server: server);
 				Assert.Equal("15", (string)JsonNode.Parse(File.ReadAllText(copy))["Version"].ToString());
-				Assert.Equal("2", run.Saved("othersState"));
-				Assert.Equal("45", run.Saved("InterstitialAdsIntervalTime1"));
+				Assert.Equal("2", run.Pref("othersState"));
+				Assert.Equal("45", run.Pref("InterstitialAdsIntervalTime1"));
 				WriteSettings(folder, 4, 7, 14);
 				Play(run, "wait 3\nquit\n", server: server);
-				Assert.Equal("7", run.Saved("othersState"));
+				Assert.Equal("7", run.Pref("othersState"));
 				Assert.Equal("15", (string)JsonNode.Parse(File.ReadAllText(copy))["Version"].ToString());
 			}
 			finally { GameRun.StopServer(); }
@@ -252,7 +252,7 @@ namespace Tests
 			int at4 = (int)(new DateTime(2026, 12, 10, 4, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 			int at12 = at4 + 8 * 3600;
 			run.PlayAt(noon, Quiz + Tap + "quit\n");
-			Assert.Equal("1", run.Saved("FirstGiftTaken"));
+			Assert.Equal("1", run.Pref("FirstGiftTaken"));
 
 			// 10 s after the free gift the first video gift counts down from AdTimes[0] (shown after
 			// 9 s of menu time and the launch's few real seconds).
@@ -267,7 +267,7 @@ namespace Tests
 				string output = run.PlayAt(noon, Menu + "show\n" + Tap + "quit\n");
 				Assert.Equal("OPEN", Text(output, "Text_Time"));
 				Assert.Contains("Ads show REWARDED_VIDEO", output);
-				Assert.Equal((i + 1).ToString(), run.Saved("IndexTime"));
+				Assert.Equal((i + 1).ToString(), run.Pref("IndexTime"));
 			}
 
 			// After the last step: not available for the rest of the day.
@@ -286,7 +286,7 @@ namespace Tests
 			try
 			{
 				string ask = "call ManagerAds ShowInterstitial\n";
-				output = run.PlayFrom(new SleepyReader("#sleep 0.3\nwait 3\n" + ask + "#sleep 2.2\n" + ask + "#sleep 3\n" + ask + ask + "quit\n"),
+				output = run.Play("sleep 0.3\nwait 3\n" + ask + "sleep 2.2\n" + ask + "sleep 3\n" + ask + ask + "quit\n",
 					server: GameRun.StartServer(folder));
 			}
 			finally { GameRun.StopServer(); }
@@ -368,21 +368,5 @@ namespace Tests
 			return dir.FullName;
 		}
 
-		/// Commands one a line; a line "#sleep S" lets S seconds of real time pass instead.
-		sealed class SleepyReader : TextReader
-		{
-			readonly StringReader lines;
-			public SleepyReader(string text) { lines = new StringReader(text); }
-			public override string ReadLine()
-			{
-				string line = lines.ReadLine();
-				while (line != null && line.StartsWith("#sleep "))
-				{
-					Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(7), System.Globalization.CultureInfo.InvariantCulture)));
-					line = lines.ReadLine();
-				}
-				return line;
-			}
-		}
 	}
 }

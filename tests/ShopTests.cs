@@ -95,7 +95,7 @@ namespace Tests
 		{
 			var run = new GameRun();
 			string output = run.Play(Quiz + Click(Dumbledore) + "show\nquit\n");
-			Assert.Equal("dumbledore", run.Saved("CurrentChar"));
+			Assert.Equal("dumbledore", run.Pref("CurrentChar"));
 			Assert.Contains("/GO_CharSpawnPoint/ItemChar_dumbledore(Clone)", output);
 			Assert.DoesNotContain("ItemChar_ron(Clone)", output.Substring(output.LastIndexOf("call ScrollItemChar")));
 		}
@@ -107,9 +107,9 @@ namespace Tests
 			string output = run.Play(Quiz + "show\n" + Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
 			int start = int.Parse(Shown(output.Substring(0, output.IndexOf("call ScrollItemChar")), "Text_CoinsValue"));
 			Assert.Equal(start - Price("Chars", "luna"), Coins(output));
-			Assert.Equal((start - Price("Chars", "luna")).ToString(), run.Saved("PlayerCoins"));
-			Assert.Equal("Opened", run.Saved("Char_luna"));
-			Assert.Equal("luna", run.Saved("CurrentChar"));
+			Assert.Equal((start - Price("Chars", "luna")).ToString(), run.Pref("PlayerCoins"));
+			Assert.Equal("Opened", run.Pref("Char_luna"));
+			Assert.Equal("luna", run.Pref("CurrentChar"));
 			Assert.Contains("/GO_BuyButtons/GO_Play", output.Substring(output.LastIndexOf("call PanelChars")));
 		}
 
@@ -122,8 +122,8 @@ namespace Tests
 			string output = run.Play(Launch + Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCrystals\nwait 1\nshow\nquit\n");
 			Assert.Equal(30 - Price("Chars", "luna", crystals: true), Crystals(output));
 			Assert.Equal(start, Coins(output));
-			Assert.Equal("Opened", run.Saved("Char_luna"));
-			Assert.Equal("luna", run.Saved("CurrentChar"));
+			Assert.Equal("Opened", run.Pref("Char_luna"));
+			Assert.Equal("luna", run.Pref("CurrentChar"));
 		}
 
 		[Fact]
@@ -140,16 +140,16 @@ namespace Tests
 			try
 			{
 				// Coming back at once grants nothing; coming back after the RATE row's seconds does.
-				string output = run.PlayFrom(new RealTimeReader(Launch + Click(Dobby) + "show\n" + rate + "resume\nwait 1\nshow\n" +
-					rate + "sleep " + (seconds + 1) + "\nresume\nwait 1\nshow\nquit\n"), server: url);
-				Assert.Equal("1", run.Saved("canShowRate"));
+				string output = run.Play(Launch + Click(Dobby) + "show\n" + rate + "resume\nwait 1\nshow\n" +
+					rate + "sleep " + (seconds + 1) + "\nresume\nwait 1\nshow\nquit\n", server: url);
+				Assert.Equal("1", run.Pref("canShowRate"));
 				string first = output.Substring(0, output.IndexOf("call PanelChars"));
 				Assert.Contains("/GO_BuyButtons/Button_RateGame", first);
 				Assert.Contains("OpenURL https://www.studio.example/games/wizard-duel/rate", output);
 				string early = output.Substring(output.IndexOf("call PopUpRate"), output.LastIndexOf("call PanelChars") - output.IndexOf("call PopUpRate"));
 				Assert.Contains("/GO_BuyButtons/Button_RateGame", early);
-				Assert.Equal("Opened", run.Saved("Char_dobby"));
-				Assert.Equal("dobby", run.Saved("CurrentChar"));
+				Assert.Equal("Opened", run.Pref("Char_dobby"));
+				Assert.Equal("dobby", run.Pref("CurrentChar"));
 				Assert.Contains("/GO_BuyButtons/GO_Play", output.Substring(output.LastIndexOf("call PopUpRate")));
 			}
 			finally
@@ -164,8 +164,8 @@ namespace Tests
 			var run = new GameRun();
 			// Dumbledore takes ron's (opened) wand; ron keeps his own.
 			run.Play(Quiz + Click(Dumbledore) + "call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#3") + "quit\n");
-			Assert.Equal("ron", run.Saved("CurrentWand_dumbledore"));
-			Assert.Equal("ron", run.Saved("CurrentWand_ron"));
+			Assert.Equal("ron", run.Pref("CurrentWand_dumbledore"));
+			Assert.Equal("ron", run.Pref("CurrentWand_ron"));
 		}
 
 		[Fact]
@@ -176,8 +176,8 @@ namespace Tests
 			string output = run.Play(Launch + "call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#0") +
 				"call PanelWands Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
 			Assert.Equal(start - Price("Wands", "dumbledore"), Coins(output));
-			Assert.Equal("Opened", run.Saved("Wand_dumbledore"));
-			Assert.Equal("dumbledore", run.Saved("CurrentWand_ron"));
+			Assert.Equal("Opened", run.Pref("Wand_dumbledore"));
+			Assert.Equal("dumbledore", run.Pref("CurrentWand_ron"));
 			Assert.Contains("/GO_WandSpawnPoint/Wand_dumbledore(Clone)", output);
 		}
 
@@ -188,8 +188,8 @@ namespace Tests
 			// s05 bought first (J36), then the opened s04 picked back.
 			run.Play(Quiz + "call PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" + Click("ScrollItemSpell#1") +
 				"call PanelSpells Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Click("ScrollItemSpell#0") + "quit\n");
-			Assert.Equal("Opened", run.Saved("Spell_s05"));
-			Assert.Equal("s04", run.Saved("CurrentSpell"));
+			Assert.Equal("Opened", run.Pref("Spell_s05"));
+			Assert.Equal("s04", run.Pref("CurrentSpell"));
 		}
 
 		[Fact]
@@ -200,8 +200,8 @@ namespace Tests
 			string output = run.Play(Launch + "call PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" + Click("ScrollItemSpell#1") +
 				"call PanelSpells Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
 			Assert.Equal(start - Price("Spells", "s05"), Coins(output));
-			Assert.Equal("Opened", run.Saved("Spell_s05"));
-			Assert.Equal("s05", run.Saved("CurrentSpell"));
+			Assert.Equal("Opened", run.Pref("Spell_s05"));
+			Assert.Equal("s05", run.Pref("CurrentSpell"));
 			Assert.Contains("/GO_SpellSpawnPoint/spell_core_s05(Clone)", output);
 		}
 
@@ -220,10 +220,10 @@ namespace Tests
 			// Cursed Forest bought first (J37b), then dragged away from and back to; a drag on to the
 			// closed Misty Swamp leaves it current. Item i sits at i * 420 of a 2700 wide range.
 			run.Play(Quiz + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Drag("0") + "quit\n");
-			Assert.Equal("Quidditch", run.Saved("CurrentLocation"));
+			Assert.Equal("Quidditch", run.Pref("CurrentLocation"));
 			run.Play(Launch + Locations + Drag("0.16") + Drag("0.31") + "call PanelLocations Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\nquit\n");
-			Assert.Equal("Evil", run.Saved("CurrentLocation"));
-			Assert.Equal("Closed", run.Saved("Location_Jungle"));
+			Assert.Equal("Evil", run.Pref("CurrentLocation"));
+			Assert.Equal("Closed", run.Pref("Location_Jungle"));
 			Assert.Contains("NOT ENOUGH CRYSTALS!", run.Output);
 		}
 
@@ -234,8 +234,8 @@ namespace Tests
 			int start = Start(run);
 			string output = run.Play(Launch + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
 			Assert.Equal(start - Price("Locations", "Evil"), Coins(output));
-			Assert.Equal("Opened", run.Saved("Location_Evil"));
-			Assert.Equal("Evil", run.Saved("CurrentLocation"));
+			Assert.Equal("Opened", run.Pref("Location_Evil"));
+			Assert.Equal("Evil", run.Pref("CurrentLocation"));
 		}
 
 		[Fact]
@@ -244,10 +244,10 @@ namespace Tests
 			var run = new GameRun();
 			string output = run.Play(Quiz + Locations + "show\n" + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Prev + "quit\n");
 			Assert.Contains("/PanelLocations/GO_NotifierRight", output);
-			Assert.Equal("Opened", run.Saved("Location_Evil"));
-			Assert.Equal("Quidditch", run.Saved("CurrentLocation"));
+			Assert.Equal("Opened", run.Pref("Location_Evil"));
+			Assert.Equal("Quidditch", run.Pref("CurrentLocation"));
 			run.Play(Launch + Locations + Next + "quit\n");
-			Assert.Equal("Evil", run.Saved("CurrentLocation"));
+			Assert.Equal("Evil", run.Pref("CurrentLocation"));
 		}
 
 		[Fact]
@@ -268,7 +268,7 @@ namespace Tests
 			string output = run.Play(Launch + Click(Horace) + buy + "quit\n");
 			Assert.DoesNotContain("Panel_BuyMissingCoins", output);
 			Assert.Contains("\"NOT ENOUGH COINS!\"", output);
-			Assert.Equal("Closed", run.Saved("Char_horace"));
+			Assert.Equal("Closed", run.Pref("Char_horace"));
 
 			// Enough: the popup offers the crystals rounded up and their worth in coins.
 			SaveCrystals(run, crystals);
@@ -277,8 +277,8 @@ namespace Tests
 			Assert.Equal((crystals * Rate).ToString(), Shown(output, "Text_Coins"));
 			Assert.Equal(coins + crystals * Rate - Price("Chars", "horace"), Coins(output));
 			Assert.Equal(0, Crystals(output));
-			Assert.Equal("Opened", run.Saved("Char_horace"));
-			Assert.Equal("horace", run.Saved("CurrentChar"));
+			Assert.Equal("Opened", run.Pref("Char_horace"));
+			Assert.Equal("horace", run.Pref("CurrentChar"));
 		}
 
 		// ------------------------------------------------------------------ the rules they rest on
@@ -296,8 +296,8 @@ namespace Tests
 			Assert.DoesNotContain("Panel_BuyMissingCoins", output);
 			Assert.Equal(start - Price("Chars", "luna"), Coins(output));
 			Assert.Equal(0, Crystals(output));
-			Assert.Equal("Closed", run.Saved("Char_horace"));
-			Assert.Equal("luna", run.Saved("CurrentChar"));
+			Assert.Equal("Closed", run.Pref("Char_horace"));
+			Assert.Equal("luna", run.Pref("CurrentChar"));
 		}
 
 		[Fact]
@@ -339,7 +339,7 @@ namespace Tests
 			Assert.DoesNotContain("Wand_hagrid(Clone)", screens[3]);
 			Assert.Contains("spell_core_s04(Clone)", screens[4]);
 			Assert.DoesNotContain("spell_core_s06(Clone)", screens[4]);
-			Assert.Equal("ron", run.Saved("CurrentChar"));
+			Assert.Equal("ron", run.Pref("CurrentChar"));
 		}
 
 		[Fact]
@@ -354,29 +354,9 @@ namespace Tests
 				"call PanelSpells Trigger_ButtonClick_BuyWithCrystals\nwait 1\n" + Locations + Next +
 				"call PanelLocations Trigger_ButtonClick_BuyWithCrystals\nwait 1\nshow\nquit\n");
 			Assert.Equal(40 - Price("Wands", "dumbledore", true) - Price("Spells", "s05", true) - Price("Locations", "Evil", true), Crystals(output));
-			Assert.Equal("dumbledore", run.Saved("CurrentWand_ron"));
-			Assert.Equal("s05", run.Saved("CurrentSpell"));
-			Assert.Equal("Evil", run.Saved("CurrentLocation"));
-		}
-	}
-
-	/// Commands one a line, where "sleep S" lets S seconds of the machine's clock pass (the game's
-	/// timestamps read it) before the next line.
-	sealed class RealTimeReader : TextReader
-	{
-		readonly StringReader lines;
-
-		public RealTimeReader(string commands) { lines = new StringReader(commands); }
-
-		public override string ReadLine()
-		{
-			string line = lines.ReadLine();
-			while (line != null && line.StartsWith("sleep "))
-			{
-				Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line.Substring(6), CultureInfo.InvariantCulture)));
-				line = lines.ReadLine();
-			}
-			return line;
+			Assert.Equal("dumbledore", run.Pref("CurrentWand_ron"));
+			Assert.Equal("s05", run.Pref("CurrentSpell"));
+			Assert.Equal("Evil", run.Pref("CurrentLocation"));
 		}
 	}
 }
