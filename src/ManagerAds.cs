@@ -336,7 +336,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 			{
 
 				// Nacitanie casu z posledneho cas ked bolo pouzite video reklama
-				int lastTimeStemp = PlayerPrefs.GetInt("LastTimeStemp");
+				int lastTimeStemp = PlayerPrefs.GetInt("LastAdsTimeStemp");
 
 				// Curretn Time
 				DateTime now = DateTime.Now;
@@ -365,7 +365,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 					if (times.Count <= indexTime)
 					{
 						// koniec
-						PlayerPrefs.SetInt("LastTimeStemp", (int)tSpan_Current.TotalSeconds);
+						PlayerPrefs.SetInt("LastAdsTimeStemp", (int)tSpan_Current.TotalSeconds);
 						SetGiftType(GIFT_TYPE.VIDEO);
 						// -100 is the value SetGiftTime maps to NOT_AVAILABLE.
 						SetGiftTime(-100);
@@ -377,7 +377,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 				PlayerPrefs.SetInt("IndexTime", indexTime);
 				// This is stamped on every call, so a day reset fires only on the first check
 				// after 4:00.
-				PlayerPrefs.SetInt("LastTimeStemp", (int)tSpan_Current.TotalSeconds);
+				PlayerPrefs.SetInt("LastAdsTimeStemp", (int)tSpan_Current.TotalSeconds);
 
 				int lastGiftTimeStemp = PlayerPrefs.GetInt("LastGiftTimeStemp");
 				int secondsElapsed = Common.SecondsElapsed(lastGiftTimeStemp);
@@ -518,6 +518,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 		PlayerPrefs.SetInt("FirstGiftTaken", 1);
 		float ctime = Common.TimeCurrent();
 		PlayerPrefs.SetInt("LastGiftTimeStemp", Common.TimeCurrent());
+		PlayerPrefs.SetInt("LastAdsTimeStemp", (int)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
 		indexTime = 0;
 
 		winChestID = ManagerGame.Instance.GetRandomChestForAd();

@@ -245,7 +245,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void GiftTimerStepsThroughAdTimesThenIsNotAvailableForTheDay()
+		public void GiftTimerStepsThroughAdTimesThenIsNotAvailableUntil4OClockTheNextDay()
 		{
 			var run = new GameRun();
 			const string noon = "2026-12-10 12:00:00";
@@ -274,6 +274,11 @@ namespace Tests
 			string after = run.PlayAt(noon, Menu + "show\n" + Tap + "quit\n");
 			Assert.Equal("NOT AVAILABLE", Text(after, "Text_Time"));
 			Assert.DoesNotContain("Ads show REWARDED_VIDEO", after);
+
+			// The next day, still so before 04:00; from 04:00 the steps start again at AdTimes[0].
+			Assert.Equal("NOT AVAILABLE", Text(run.PlayAt("2026-12-11 03:30:00", Menu + "show\nquit\n"), "Text_Time"));
+			Assert.Equal("OPEN", Text(run.PlayAt("2026-12-11 04:30:00", Menu + "show\nquit\n"), "Text_Time"));
+			Assert.Equal("0", run.Pref("IndexTime"));
 		}
 
 		[Fact]
