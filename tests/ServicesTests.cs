@@ -286,17 +286,17 @@ namespace Tests
 		{
 			var run = new GameRun();
 			string folder = Temp();
-			WriteSettings(folder, 3, 0, 14, interval1: 1, interval2: 3);
+			WriteSettings(folder, 3, 0, 14, interval1: 3, interval2: 6);
 			string output;
 			try
 			{
 				string ask = "call ManagerAds ShowInterstitial\n";
-				output = run.Play("sleep 0.3\nwait 3\n" + ask + "sleep 2.2\n" + ask + "sleep 3\n" + ask + ask + "quit\n",
+				output = run.Play("sleep 0.3\nwait 3\n" + ask + "sleep 4\n" + ask + "sleep 3.5\n" + ask + ask + "quit\n",
 					server: GameRun.StartServer(folder));
 			}
 			finally { GameRun.StopServer(); }
-			// Real seconds since launch: ~0.4 refused (interval 1); ~2.6 refused, as the second check
-			// already waits interval 2; ~5.6 shown; at once after that refused again.
+			// Real seconds since launch: ~0.5 refused (interval 1); ~4.5 refused, as the second check
+			// already waits interval 2; ~8 shown; at once after that refused again.
 			Assert.Equal(new[] { "False", "False", "True", "False" },
 				Regex.Matches(output, @"ShowInterstitial: ok (\w+)").Select(m => m.Groups[1].Value));
 			Assert.Equal(1, Lines(output, "Ads show INTERSTITIAL"));
