@@ -2,21 +2,16 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
+using static Tests.GameRun;
 
 namespace Tests
 {
 	/// Menu boosts (J40, J41), won chests (J43), the bank (J44–J47) and the weekend offer (J24).
 	public class ChestsBankTests
 	{
-		const string Launch = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\nwait 3\n";
-		const string Quiz = "call PanelQuiz Trigger_ButtonClick_StartQuiz\nwait 1\n"
-			+ "call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n"
-			+ "call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n"
-			+ "call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 2\ncall PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\n";
 		const string BoostsTab = "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#0\nwait 2\n";
 		const string BankTab = "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#3\nwait 2\n";
 		const string Status = "/Manager/CanvasPanels/Panel_InAppPurchaseStatus/Text_Status";
@@ -31,40 +26,27 @@ namespace Tests
 		static GameRun NewPlayer()
 		{
 			var run = new GameRun();
-			run.Play(Launch + Quiz + "quit\n");
+			run.Play(QuizToMenu + "quit\n");
 			return run;
 		}
 
 		// Saves won chests as a finished game saves them (kind Buy), in this order; the last opens first.
 		static void SaveWonChests(GameRun run, params string[] chestIds)
 		{
-			string file = Path.Combine(run.DataPath, "prefs.json");
-			var prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-			int count = prefs["WonChests"]?["int"]?.GetValue<int>() ?? 0;
+			int count = run.PrefInt("WonChests");
 			foreach (string id in chestIds)
 			{
-				prefs["WonChest_WonType_" + count] = new JsonObject { ["string"] = "Buy" };
-				prefs["WonChest_ChestID_" + count] = new JsonObject { ["string"] = id };
-				count++;
+				run.SavePref("WonChest_WonType_" + count, "Buy");
+				run.SavePref("WonChest_ChestID_" + count++, id);
 			}
-			prefs["WonChests"] = new JsonObject { ["int"] = count };
-			File.WriteAllText(file, prefs.ToJsonString());
+			run.SavePref("WonChests", count);
 		}
 
 		// Opens the shown chest, picks card n, and prints the cards.
 		static string OpenCard(int n) => "call PanelOpenChestReal Trigger_ButtonClick_OpenChest\nwait 2\n"
 			+ "call PanelOpenChestReal Trigger_ButtonClick_OpenCard ItemCard#" + n + "\nwait 3\nshow\n";
 
-		// The text the last `show` printed for this path ("" when the object was not shown).
-		static string Shown(string output, string path)
-		{
-			var m = Regex.Matches(output, "^" + Regex.Escape(path) + " \"(.*)\"$", RegexOptions.Multiline);
-			return m.Count == 0 ? "" : m[m.Count - 1].Groups[1].Value;
-		}
-
-		static int ShownInt(string output, string path) => int.Parse(Regex.Match(Shown(output, path), "-?\\d+").Value);
-
-		static bool IsShown(string output, string path) => Regex.IsMatch(output, "^" + Regex.Escape(path) + "( |$)", RegexOptions.Multiline);
+		static int ShownInt(string output, string path) => int.Parse(Regex.Match(Text(output, path), "-?\\d+").Value);
 
 		static string BoostView(string id) => "/Canvas/PanelBoostsMenu/BoostView_" + id + "/";
 
@@ -98,11 +80,11 @@ namespace Tests
 			var run = NewPlayer();
 			string output = run.Play(Launch + BoostsTab + "show\n" + string.Concat(Enumerable.Repeat("call BoostView Trigger_ButtonClick_BuyBoost\n", 3)) + "show\nquit\n");
 			int before = ShownInt(output.Substring(0, output.IndexOf("call BoostView")), Coins);
-			Assert.Equal("2:00", Shown(output, BoostView("X2") + "Text_Time"));
+			Assert.Equal("2:00", Text(output, BoostView("X2") + "Text_Time"));
 			Assert.Equal(before - BoostPrice("X2"), ShownInt(output, Coins));
 			string after = output.Substring(output.LastIndexOf("call BoostView"));
-			Assert.True(IsShown(after, BoostView("X2") + "GO_Paid") && !IsShown(after, BoostView("X2") + "GO_Free"), output);
-			Assert.Equal("NOT ENOUGH COINS!", Shown(output, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
+			Assert.True(Shown(after, BoostView("X2") + "GO_Paid") && !Shown(after, BoostView("X2") + "GO_Free"), output);
+			Assert.Equal("NOT ENOUGH COINS!", Text(output, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
 			Assert.Equal(-1, run.PrefInt("BoostFirst_X2"));
 		}
 
@@ -114,13 +96,13 @@ namespace Tests
 			try
 			{
 				string output = run.Play(Launch + BigwandToPermanentOffer() + "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n", server: server);
-				Assert.True(IsShown(output, "/Manager/CanvasPanels/Panel_PermanentBoost"), output);
+				Assert.True(Shown(output, "/Manager/CanvasPanels/Panel_PermanentBoost"), output);
 				Assert.Contains("Store com.prilaria.elfinsmh2.permaboost_bigwand failed", output);
-				Assert.Equal("Purchase failed. Please try again.", Shown(output, Status));
+				Assert.Equal("Purchase failed. Please try again.", Text(output, Status));
 			}
 			finally { GameRun.StopServer(); }
 			Assert.Equal("", run.Pref("BoostPermanent_BIGWAND"));
-			Assert.True(IsShown(run.Output, BoostView("BIGWAND") + "GO_Consumable"), run.Output);
+			Assert.True(Shown(run.Output, BoostView("BIGWAND") + "GO_Consumable"), run.Output);
 		}
 
 		[Fact]
@@ -128,16 +110,16 @@ namespace Tests
 		{
 			var run = PlayerWithChestCoins();
 			string unpaid = run.Play(Launch + BigwandToPermanentOffer() + "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n");
-			Assert.Equal("No internet connection.", Shown(unpaid, Status));
+			Assert.Equal("No internet connection.", Text(unpaid, Status));
 			Assert.Equal("", run.Pref("BoostPermanent_BIGWAND"));
 
 			// The granting path: the store pays (past 540 s still, the boost kept its time).
 			string paid = run.Play(Launch + BoostsTab + "call BoostView#1 Trigger_ButtonClick_BuyBoost\nwait 1\n"
 				+ "call PanelPermanentBoost Trigger_ButtonClick_BuyPermanentBoost\nwait 1\nshow\nquit\n", storePays: true);
 			Assert.Contains("Store com.prilaria.elfinsmh2.permaboost_bigwand paid", paid);
-			Assert.Equal("Purchase successful!", Shown(paid, Status));
+			Assert.Equal("Purchase successful!", Text(paid, Status));
 			Assert.Equal(1, run.PrefInt("BoostPermanent_BIGWAND"));
-			Assert.True(IsShown(paid, BoostView("BIGWAND") + "GO_Permanent") && !IsShown(paid, BoostView("BIGWAND") + "GO_Consumable"), paid);
+			Assert.True(Shown(paid, BoostView("BIGWAND") + "GO_Permanent") && !Shown(paid, BoostView("BIGWAND") + "GO_Consumable"), paid);
 		}
 
 		[Fact]
@@ -147,7 +129,7 @@ namespace Tests
 			var run = NewPlayer();
 			run.Play(Launch + BoostsTab + "call BoostView#3 Trigger_ButtonClick_BuyBoost\nquit\n");
 			string again = run.Play(Launch + BoostsTab + "show\ncall BoostView#3 Trigger_ButtonClick_BuyBoost\nshow\nquit\n");
-			Assert.True(IsShown(again.Substring(0, again.IndexOf("call BoostView")), BoostView("POWERSHOT") + "GO_Paid"), again);
+			Assert.True(Shown(again.Substring(0, again.IndexOf("call BoostView")), BoostView("POWERSHOT") + "GO_Paid"), again);
 			int before = ShownInt(again.Substring(0, again.IndexOf("call BoostView")), Coins);
 			Assert.Equal(before - BoostPrice("POWERSHOT"), ShownInt(again, Coins));
 
@@ -156,7 +138,7 @@ namespace Tests
 			var rich = PlayerWithChestCoins();
 			int coins = ShownInt(rich.Output, Coins);
 			string top = rich.Play(Launch + BigwandToPermanentOffer() + "quit\n");
-			Assert.Equal("10:00", Shown(top, BoostView("BIGWAND") + "Text_Time"));
+			Assert.Equal("10:00", Text(top, BoostView("BIGWAND") + "Text_Time"));
 			Assert.Equal(coins - 9 * BoostPrice("BIGWAND"), ShownInt(top, Coins));
 
 			// A chest's boost seconds on top of the time left are cut to 600 s.
@@ -165,7 +147,7 @@ namespace Tests
 			float x2 = PrefFloat(rich, "Boost_X2");
 			SaveWonChests(rich, "characterswands");
 			string opened = rich.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0) + "call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 1\nquit\n");
-			Assert.Equal("Boost X2", Shown(opened, Cards + "ItemCard0/Text_PriceName"));
+			Assert.Equal("Boost X2", Text(opened, Cards + "ItemCard0/Text_PriceName"));
 			Assert.True(x2 - 15 + ShownInt(opened, Cards + "ItemCard0/Text_PriceValue") > 600, opened);
 			float capped = PrefFloat(rich, "Boost_X2");
 			Assert.True(capped <= 600f && capped > 595f, "Boost_X2 " + capped);
@@ -181,14 +163,14 @@ namespace Tests
 			string output = run.Play(Launch + "show\ncall PanelsManager OpenLastChest\nwait 2\n" + OpenCard(1)
 				+ "call PanelOpenChestReal Trigger_ButtonClick_Collect\nwait 3\nshow\nquit\n");
 			int before = ShownInt(output.Substring(0, output.IndexOf("call PanelsManager")), Coins);
-			Assert.Equal("COINS", Shown(output, Cards + "ItemCard1/Text_PriceName"));
+			Assert.Equal("COINS", Text(output, Cards + "ItemCard1/Text_PriceName"));
 			int won = ShownInt(output, Cards + "ItemCard1/Text_PriceValue");
 			Assert.Equal(before + won, ShownInt(output, Coins));
 			Assert.Equal(before + won, run.PrefInt("PlayerCoins"));
 			Assert.Equal(0, run.PrefInt("WonChests"));
 			Assert.Equal("", run.Pref("WonChest_ChestID_0"));
-			Assert.False(IsShown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Manager/CanvasPanels/Panel_OpenChest"));
-			Assert.True(IsShown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Canvas/PanelChars"), output);
+			Assert.False(Shown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Manager/CanvasPanels/Panel_OpenChest"));
+			Assert.True(Shown(output.Substring(output.LastIndexOf("call PanelOpenChestReal")), "/Canvas/PanelChars"), output);
 		}
 
 		[Fact]
@@ -208,8 +190,8 @@ namespace Tests
 				for (int card = 0; card < 3; card++)
 				{
 					// Every card holds a prize of the chest's data, its value in that prize's range.
-					string name = Shown(shown, Cards + "ItemCard" + card + "/Text_PriceName");
-					string value = Shown(shown, Cards + "ItemCard" + card + "/Text_PriceValue");
+					string name = Text(shown, Cards + "ItemCard" + card + "/Text_PriceName") ?? "";
+					string value = Text(shown, Cards + "ItemCard" + card + "/Text_PriceValue");
 					string type = name == "GEMS" ? "RandCrystals" : name == "COINS" ? "RandCoins" : name.StartsWith("Boost ") ? "Boost_" + name.Substring(6) : null;
 					if (type == null) continue; // a hero, wand or spell card
 					int v = int.Parse(Regex.Match(value, "\\d+").Value);
@@ -225,7 +207,7 @@ namespace Tests
 			SaveWonChests(heroes, "spells2");
 			string hero = heroes.Play(Launch + "call PanelsManager OpenLastChest\nwait 2\n" + OpenCard(0)
 				+ "call PanelOpenChestReal Trigger_ButtonClick_Select\nwait 3\nquit\n");
-			Assert.Equal("Character", Shown(hero, Cards + "ItemCard0/Text_PriceName"));
+			Assert.Equal("Character", Text(hero, Cards + "ItemCard0/Text_PriceName"));
 			string drawn = heroes.Pref("CurrentChar");
 			Assert.Contains(ChestRewards("spells2").EnumerateArray(), r => r.GetProperty("valueID").GetString() == drawn);
 			Assert.Equal("Opened", heroes.Pref("Char_" + drawn));
@@ -238,11 +220,11 @@ namespace Tests
 		{
 			var run = NewPlayer();
 			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyProduct ShopItemInAppProduct#2\nshow\nwait 1\nshow\nquit\n");
-			Assert.Equal("$2.99", Shown(output, "/Canvas/PanelShop/Gems/ShopItem_ITEM_GEMS3/Text_Price"));
+			Assert.Equal("$2.99", Text(output, "/Canvas/PanelShop/Gems/ShopItem_ITEM_GEMS3/Text_Price"));
 			int processing = output.IndexOf(Status + " \"Processing...\"");
 			Assert.True(processing > 0, output);
 			Assert.True(output.IndexOf("Store com.prilaria.elfinsmh2.gem_pack3 failed") > processing, output);
-			Assert.Equal("No internet connection.", Shown(output, Status));
+			Assert.Equal("No internet connection.", Text(output, Status));
 			Assert.Equal(0, run.PrefInt("PlayerCrystals"));
 		}
 
@@ -251,7 +233,7 @@ namespace Tests
 		{
 			var run = NewPlayer();
 			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyProduct ShopItemInAppProduct#2\nwait 1\nshow\nquit\n", storePays: true);
-			Assert.Equal("Purchase successful!", Shown(output, Status));
+			Assert.Equal("Purchase successful!", Text(output, Status));
 			Assert.Equal(ShownInt(output, "/Canvas/PanelShop/Gems/ShopItem_ITEM_GEMS3/Text_Crystals"), run.PrefInt("PlayerCrystals"));
 		}
 
@@ -261,12 +243,12 @@ namespace Tests
 			var run = NewPlayer();
 			string unpaid = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 1\nshow\nquit\n");
 			Assert.Contains("Store com.prilaria.elfinsmh2.gems_ads_coins failed", unpaid);
-			Assert.Equal("No internet connection.", Shown(unpaid, Status));
+			Assert.Equal("No internet connection.", Text(unpaid, Status));
 			Assert.NotEqual(-1, run.PrefInt("adsOn"));
 
 			int coins = ShownInt(unpaid, Coins);
 			string paid = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 1\nshow\nquit\n", storePays: true);
-			Assert.Equal("Purchase successful!", Shown(paid, Status));
+			Assert.Equal("Purchase successful!", Text(paid, Status));
 			Assert.Equal(-1, run.PrefInt("adsOn"));
 			Assert.Equal(ShownInt(paid, "/Canvas/PanelShop/Text_Crystals"), run.PrefInt("PlayerCrystals"));
 			Assert.Equal(coins + ShownInt(paid, "/Canvas/PanelShop/Text_Coins"), run.PrefInt("PlayerCoins"));
@@ -277,7 +259,7 @@ namespace Tests
 		{
 			var run = NewPlayer();
 			string poor = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyCoins ShopItemCoins#0\nwait 1\nshow\nquit\n");
-			Assert.Equal("NOT ENOUGH CRYSTALS!", Shown(poor, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
+			Assert.Equal("NOT ENOUGH CRYSTALS!", Text(poor, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
 
 			// Gems won in two chests pay for the first pack.
 			SaveWonChests(run, "PURPLE", "PURPLE");
@@ -289,7 +271,7 @@ namespace Tests
 			string output = run.Play(Launch + BankTab + "call PanelShop Trigger_ButtonClick_BuyCoins ShopItemCoins#0\nwait 1\nshow\nquit\n");
 			Assert.Equal(coins + pack.GetProperty("coins").GetInt32(), ShownInt(output, Coins));
 			Assert.Equal(gems - pack.GetProperty("crystals").GetInt32(), ShownInt(output, Crystals));
-			Assert.Equal("Purchase successful!", Shown(output, Status));
+			Assert.Equal("Purchase successful!", Text(output, Status));
 		}
 
 
@@ -345,24 +327,24 @@ namespace Tests
 			string server = GameRun.StartServer(Path.Combine(run.DataPath, "server"));
 			try
 			{
-				string saturday = run.PlayAt("2026-12-12 12:00:00", Launch + Quiz + "show\ncall PanelsManager Trigger_ButtonClick_OpenSpecialOfferPanel\nwait 2\nshow\n"
+				string saturday = run.PlayAt("2026-12-12 12:00:00", QuizToMenu + "show\ncall PanelsManager Trigger_ButtonClick_OpenSpecialOfferPanel\nwait 2\nshow\n"
 					+ "call PanelSpecialOffer Trigger_ButtonClick_BuySpecialOffer\nwait 1\nshow\nquit\n", server);
 				Assert.DoesNotContain("Exception", saturday);
-				Assert.True(IsShown(saturday.Substring(0, saturday.IndexOf("call PanelsManager")), "/Canvas/GO_SpecialOffer"), saturday);
+				Assert.True(Shown(saturday.Substring(0, saturday.IndexOf("call PanelsManager")), "/Canvas/GO_SpecialOffer"), saturday);
 				string offer = run.Pref("SpecialOfferID");
 				Assert.StartsWith("PACK_SPECIAL", offer);
-				Assert.True(IsShown(saturday, "/Canvas/PanelSpecialOffer/Button_Buy"), saturday); // shown once the banner is loaded
-				Assert.Matches("^\\$\\d+\\.\\d\\d$", Shown(saturday, "/Canvas/PanelSpecialOffer/Text_Price"));
+				Assert.True(Shown(saturday, "/Canvas/PanelSpecialOffer/Button_Buy"), saturday); // shown once the banner is loaded
+				Assert.Matches("^\\$\\d+\\.\\d\\d$", Text(saturday, "/Canvas/PanelSpecialOffer/Text_Price"));
 				Assert.Matches("Store com\\.prilaria\\.elfinsmh2\\.special_\\S+ failed", saturday);
-				Assert.Equal("Purchase failed. Please try again.", Shown(saturday, Status));
+				Assert.Equal("Purchase failed. Please try again.", Text(saturday, Status));
 
 				// Sunday keeps Saturday's pick; a Thursday shows none.
 				string sunday = run.PlayAt("2026-12-13 12:00:00", Launch + "show\nquit\n", server);
-				Assert.True(IsShown(sunday, "/Canvas/GO_SpecialOffer"), sunday);
+				Assert.True(Shown(sunday, "/Canvas/GO_SpecialOffer"), sunday);
 				Assert.Equal(offer, run.Pref("SpecialOfferID"));
 				string thursday = run.PlayAt("2026-12-17 12:00:00", Launch + "show\nquit\n", server);
-				Assert.True(IsShown(thursday, "/Canvas/PanelUpper"), thursday);
-				Assert.False(IsShown(thursday, "/Canvas/GO_SpecialOffer"), thursday);
+				Assert.True(Shown(thursday, "/Canvas/PanelUpper"), thursday);
+				Assert.False(Shown(thursday, "/Canvas/GO_SpecialOffer"), thursday);
 			}
 			finally { GameRun.StopServer(); }
 		}

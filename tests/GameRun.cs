@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.Json.Nodes;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -118,6 +119,77 @@ namespace Tests
 		/// The lines of a run's output that contain a text.
 		public static IEnumerable<string> Lines(string text, string contains) =>
 			text.Split('\n').Where(l => l.Contains(contains));
+
+		// ------------------------------------------------------------------ command scripts
+
+		/// The splash, played to its end.
+		public const string Splash = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\n";
+		/// A later launch: the splash, then the menu on the heroes.
+		public const string Launch = Splash + "wait 3\n";
+
+		/// First launch: the splash, then the quiz with these answers, up to its outro.
+		public static string Quiz(params int[] answers) =>
+			Splash + "wait 1\ncall PanelQuiz Trigger_ButtonClick_StartQuiz\nwait 1\n" +
+			string.Concat(answers.Select(a => $"call PanelQuiz Trigger_ButtonClick_ChooseAnswer {a}\nwait 1\n"));
+
+		/// First launch into the menu: the quiz answered 0 five times (SCHOOL_1, hero ron), then the heroes panel.
+		public static readonly string QuizToMenu = Quiz(0, 0, 0, 0, 0) + "call PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\n";
+
+		// ------------------------------------------------------------------ what `show` printed
+
+		/// Every `show` of a run, in order: its lines, one object a line (`/Path/To/Object`, then ` "text"`
+		/// when it has a Text), starting at the persistent root /Manager.
+		public static string[][] Screens(string output)
+		{
+			var screens = new List<string[]>();
+			string[] lines = output.Split('\n');
+			for (int i = 0; i < lines.Length; i++)
+				if (lines[i] == "/Manager")
+					screens.Add(lines.Skip(i + 1).TakeWhile(l => l.StartsWith("/") && l != "/Manager").Prepend("/Manager").ToArray());
+			return screens.ToArray();
+		}
+
+		// A shown object's line: its path, and its text (null when it has no Text).
+		static (string path, string text) Parse(string line)
+		{
+			int q = line.IndexOf(" \"");
+			return q < 0 || line.Length < q + 3 || !line.EndsWith("\"") ? (line, null) : (line.Substring(0, q), line.Substring(q + 2, line.Length - q - 3));
+		}
+
+		// The shown objects at `path`: from the root ("/Canvas/PanelUpper") the object itself; any other
+		// ("Text_Status", "PanelShop/Text_Price") those whose path ends in it.
+		static IEnumerable<(string path, string text)> At(IEnumerable<string> lines, string path) =>
+			lines.Where(l => l.StartsWith("/")).Select(Parse)
+				.Where(o => path.StartsWith("/") ? o.path == path : o.path.EndsWith("/" + path));
+
+		/// Whether the object at `path` is on a screen (or in any part of the output).
+		public static bool Shown(string[] screen, string path) => At(screen, path).Any();
+		public static bool Shown(string output, string path) => Shown(output.Split('\n'), path);
+
+		/// The texts the objects at `path` show, in order.
+		public static IEnumerable<string> Texts(string[] screen, string path) =>
+			At(screen, path).Where(o => o.text != null).Select(o => o.text);
+
+		/// The text the last object at `path` shows, null when none shows one.
+		public static string Text(string[] screen, string path) => Texts(screen, path).LastOrDefault();
+		public static string Text(string output, string path) => Text(output.Split('\n'), path);
+
+		// ------------------------------------------------------------------ saved prefs
+
+		/// Sets a saved PlayerPrefs value between two runs, as the engine writes it: {"int": 1}, {"float": 1.5}
+		/// or {"string": "x"} by the value's type.
+		public void SavePref(string key, object value)
+		{
+			string file = Path.Combine(DataPath, "prefs.json");
+			var prefs = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+			string kind = value switch { int => "int", float => "float", string => "string", _ => throw new ArgumentException(key + ": " + value) };
+			prefs[key] = new JsonObject { [kind] = JsonValue.Create(value) };
+			File.WriteAllText(file, prefs.ToJsonString());
+		}
+
+		/// The keys of the saved PlayerPrefs that start with a prefix.
+		public string[] PrefKeys(string prefix = "") =>
+			JsonNode.Parse(File.ReadAllText(Path.Combine(DataPath, "prefs.json"))).AsObject().Select(p => p.Key).Where(k => k.StartsWith(prefix)).ToArray();
 
 		sealed class RealTime : TextReader
 		{

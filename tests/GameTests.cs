@@ -1,9 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
+using static Tests.GameRun;
 
 namespace Tests
 {
@@ -17,7 +17,6 @@ namespace Tests
 		static readonly JsonNode Params = Data["GameParams"];
 
 		const double Head = 0.1, Body = 0.03, Miss = 0.3;
-		const string Splash = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\n";
 		// Into the game as the doors do it (the tutorial round on a fresh player).
 		const string Enter = Splash + "wait 2\ncall PanelDoorGlobal CloseDoorsLoadGame\nwait 4\n";
 		// Enter, hit the tutorial rival and wait for the normal game to reach its first rival.
@@ -42,25 +41,6 @@ namespace Tests
 
 		static string Shots(params double[] holds) => string.Concat(holds.Select(Shot));
 
-		// Every `show` of a run (each starts with the persistent root /Manager).
-		static List<string[]> Screens(string output)
-		{
-			var screens = new List<string[]>();
-			List<string> current = null;
-			foreach (string line in output.Split('\n'))
-			{
-				if (line == "/Manager") screens.Add((current = new List<string>()).ToArray());
-				if (current != null && line.StartsWith("/")) current.Add(line);
-				if (screens.Count > 0) screens[^1] = current.ToArray();
-			}
-			return screens;
-		}
-
-		static bool Shown(string[] screen, string path) => screen.Any(l => l == path || l.StartsWith(path + " \""));
-
-		static string Text(string[] screen, string path) =>
-			screen.Where(l => l.StartsWith(path + " \"")).Select(l => l.Substring(path.Length + 2).TrimEnd('"')).LastOrDefault();
-
 		static int Number(string[] screen, string path) => int.Parse(Text(screen, path).Split(' ').Last());
 
 		static int Param(string key) => (int)Params[key];
@@ -73,29 +53,13 @@ namespace Tests
 			return run;
 		}
 
-		// Sets saved prefs as the game itself writes them (between two runs).
-		static void WritePrefs(GameRun run, params (string key, string type, object value)[] prefs)
-		{
-			string file = Path.Combine(run.DataPath, "prefs.json");
-			var root = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-			foreach (var (key, type, value) in prefs)
-				root[key] = new JsonObject { [type] = JsonValue.Create(value) };
-			File.WriteAllText(file, root.ToJsonString());
-		}
-
-		static IEnumerable<string> SavedKeys(GameRun run) =>
-			JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataPath, "prefs.json"))).AsObject().Select(p => p.Key);
-
 		// ------------------------------------------------------------------ one test a job
 
 		[Fact] // J38
 		public void J38_PlayOrDefendLoadsTheGameOnTheSelectedLocation()
 		{
 			var run = new GameRun();
-			string output = run.Play(Splash + "wait 3\ncall PanelQuiz Trigger_ButtonClick_StartQuiz\n" +
-				string.Concat(Enumerable.Repeat("call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n", 5)) +
-				"wait 1\ncall PanelQuiz Trigger_ButtonClick_StartGame\nwait 6\n" +
-				"call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#2\nwait 2\ncall PanelLocations Trigger_ButtonClick_PlayOrDefend\nwait 4\nshow\nquit\n");
+			string output = run.Play(QuizToMenu + "wait 3\ncall PanelTab Trigger_ButtonClick_SelectTab ButtonTab#2\nwait 2\ncall PanelLocations Trigger_ButtonClick_PlayOrDefend\nwait 4\nshow\nquit\n");
 			var screen = Screens(output).Last();
 			string location = (string)Data["Main"]["OpenedLocations"][0];
 			Assert.Equal(location, run.Pref("CurrentLocation"));
@@ -157,8 +121,9 @@ namespace Tests
 			var task = Data["Locations"].AsArray().First(l => (string)l["locationID"] == location)["tasks"].AsArray()
 				.First(t => (string)t["enemyID"] == "dementor" && (int)t["levelMin"] == 1);
 			int total = (int)task["enemyTotalCount"];
-			WritePrefs(run, ("Task_" + location + "_EnemyID", "string", "dementor"),
-				("Task_" + location + "_EnemyTotalCount", "int", total), ("Task_" + location + "_EnemyCount", "int", total - 1));
+			run.SavePref("Task_" + location + "_EnemyID", "dementor");
+			run.SavePref("Task_" + location + "_EnemyTotalCount", total);
+			run.SavePref("Task_" + location + "_EnemyCount", total - 1);
 			var s = Screens(run.Play(Tutorial + Shots(Head, Head, Head, Head) + "quit\n"));
 			Assert.Contains(s, screen => Text(screen, Task) == total + " / " + total);
 			int chests = run.PrefInt("WonChests");
@@ -179,7 +144,7 @@ namespace Tests
 			Assert.Equal("2", run.Pref("PlayerLevel"));
 			Assert.Equal("0", run.Pref("CoinsInLevel"));
 			Assert.Equal("", run.Pref("ChestTaken_1"));
-			Assert.Contains(SavedKeys(run), k => k.StartsWith("ProductShownCount_"));
+			Assert.Contains(run.PrefKeys(), k => k.StartsWith("ProductShownCount_"));
 		}
 
 		[Fact] // J54
@@ -303,7 +268,7 @@ namespace Tests
 			var s = Screens(run.Play(Tutorial + Shots(Enumerable.Repeat(Head, towers).ToArray()) + Shot(Body) + "wait 2\nshow\n" +
 				"call PanelNewItems Trigger_ButtonClick_ShowNewItems\nwait 8\nshow\nquit\n"));
 			Assert.Equal("2", Text(s[^2], panel + "/Text_Level"));
-			int fresh = SavedKeys(run).Count(k => k.StartsWith("ProductShownCount_"));
+			int fresh = run.PrefKeys().Count(k => k.StartsWith("ProductShownCount_"));
 			Assert.Equal(fresh + " NEW ITEMS ARE AVAILABLE", Text(s[^2], panel + "/Text_NewItemsAvailable"));
 			Assert.True(Shown(s[^1], "/Canvas/PanelChars"));
 		}
@@ -386,7 +351,8 @@ namespace Tests
 			// A dementor task one kill short: two dementors fall, the count stops at the total and
 			// only one task chest is won.
 			var run = Saved();
-			WritePrefs(run, ("Task_Quidditch_EnemyID", "string", "dementor"), ("Task_Quidditch_EnemyCount", "int", 3));
+			run.SavePref("Task_Quidditch_EnemyID", "dementor");
+			run.SavePref("Task_Quidditch_EnemyCount", 3);
 			var s = Screens(run.Play(Tutorial + Shots(Head, Head, Head, Head) + "quit\n"));
 			var counts = s.Select(x => Text(x, Task)).Where(x => x != null).Distinct().ToArray();
 			Assert.Equal(new[] { "4 / 5", "5 / 5" }, counts);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Xunit;
+using static Tests.GameRun;
 
 namespace Tests
 {
@@ -10,38 +11,17 @@ namespace Tests
 	/// J26, J30, J31, J34, J48), each driven through the Player.
 	public class MenuTests
 	{
-		const string EndSplash = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\n";
 		static readonly string Resources = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
 
 		// ------------------------------------------------------------------ helpers
-
-		// Splash, then the quiz with these answers, up to its outro.
-		static string Quiz(params int[] answers) =>
-			EndSplash + "wait 1\ncall PanelQuiz Trigger_ButtonClick_StartQuiz\nwait 1\n" +
-			string.Concat(answers.Select(a => $"call PanelQuiz Trigger_ButtonClick_ChooseAnswer {a}\nwait 1\n"));
 
 		// A player who has taken the quiz and entered the menu once; the next Play is a relaunch.
 		static GameRun PlayerInMenu()
 		{
 			var run = new GameRun();
-			run.Play(Quiz(0, 0, 0, 0, 0) + "call PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\nquit\n");
+			run.Play(QuizToMenu + "quit\n");
 			return run;
 		}
-
-		// The n-th `show` of a run's output (each starts with the persistent root /Manager).
-		static string[] Screen(string output, int n)
-		{
-			string[] lines = output.Split('\n');
-			for (int i = 0, seen = 0; i < lines.Length; i++)
-				if (lines[i] == "/Manager" && seen++ == n)
-					return lines.Skip(i + 1).TakeWhile(l => l.StartsWith("/") && l != "/Manager").Prepend("/Manager").ToArray();
-			throw new InvalidOperationException("no show #" + n + " in:\n" + output);
-		}
-
-		static bool Shown(string[] screen, string path) => screen.Any(l => l == path || l.StartsWith(path + " \""));
-
-		static string TextOf(string[] screen, string path) =>
-			screen.Single(l => l.StartsWith(path + " \"")).Substring(path.Length + 2).TrimEnd('"');
 
 		// The index `call Type#n` takes for the object at `path` on this screen: every object has one
 		// RectTransform; only objects printed with a text have a Text.
@@ -74,18 +54,18 @@ namespace Tests
 		{
 			var fresh = new GameRun();
 			string output = fresh.Play("wait 3\nshow\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\nwait 1\nshow\nquit\n");
-			Assert.True(Shown(Screen(output, 0), "/Canvas/Splash"));
-			var quiz = Screen(output, 1);
+			Assert.True(Shown(Screens(output)[0], "/Canvas/Splash"));
+			var quiz = Screens(output)[1];
 			Assert.False(Shown(quiz, "/Canvas/Splash"));
 			Assert.True(Shown(quiz, "/Canvas/PanelQuiz/GO_Intro"));
 			Assert.False(Shown(quiz, "/Canvas/PanelChars"));
 
 			var run = PlayerInMenu();
-			output = run.Play(EndSplash + "wait 0.1\nshow\nwait 3\nshow\nquit\n");
-			var closing = Screen(output, 0);
+			output = run.Play(Splash + "wait 0.1\nshow\nwait 3\nshow\nquit\n");
+			var closing = Screens(output)[0];
 			Assert.True(Shown(closing, "/Canvas/PanelDoorMenu/GO_Doors"));
 			Assert.False(Shown(closing, "/Canvas/PanelChars"));
-			var menu = Screen(output, 1);
+			var menu = Screens(output)[1];
 			Assert.True(Shown(menu, "/Canvas/PanelChars"));
 			Assert.True(Shown(menu, "/Canvas/PanelTab"));
 			Assert.False(Shown(menu, "/Canvas/PanelQuiz"));
@@ -104,12 +84,12 @@ namespace Tests
 			var run = new GameRun();
 			string output = run.Play(Quiz(answers) + "show\ncall AnimationEventHelper AnimationEvent_OnQuizCharAppeared\nshow\n" +
 				"call PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\nshow\nquit\n");
-			var outro = Screen(output, 0);
-			Assert.Equal(modo.ToUpper(), TextOf(outro, "/Canvas/PanelQuiz/GO_Outro/Text_SchoolText"));
+			var outro = Screens(output)[0];
+			Assert.Equal(modo.ToUpper(), Texts(outro, "/Canvas/PanelQuiz/GO_Outro/Text_SchoolText").Single());
 			string model = $"/Canvas/PanelQuiz/GO_Outro/GO_CharSpawnPoint/ItemChar_{hero}(Clone)";
 			Assert.False(Shown(outro, model));
-			Assert.True(Shown(Screen(output, 1), model));
-			var menu = Screen(output, 2);
+			Assert.True(Shown(Screens(output)[1], model));
+			var menu = Screens(output)[2];
 			Assert.True(Shown(menu, "/Canvas/PanelChars"));
 			Assert.False(Shown(menu, "/Canvas/PanelQuiz"));
 
@@ -138,13 +118,13 @@ namespace Tests
 				("PanelSpells Trigger_ButtonClick_GoBack", "PanelChars"),
 			};
 			var run = PlayerInMenu();
-			string output = run.Play(EndSplash + "wait 3\n" + string.Concat(steps.Select(s => $"call {s.call}\nwait 0.1\nshow\nwait 2\nshow\n")) + "quit\n");
+			string output = run.Play(Launch + string.Concat(steps.Select(s => $"call {s.call}\nwait 0.1\nshow\nwait 2\nshow\n")) + "quit\n");
 			Assert.DoesNotContain("Exception", output);
 			string before = "PanelChars";
 			for (int i = 0; i < steps.Length; i++)
 			{
-				Assert.True(Shown(Screen(output, 2 * i), "/Canvas/" + before), steps[i].call + ": switched before the doors closed");
-				var screen = Screen(output, 2 * i + 1);
+				Assert.True(Shown(Screens(output)[2 * i], "/Canvas/" + before), steps[i].call + ": switched before the doors closed");
+				var screen = Screens(output)[2 * i + 1];
 				foreach (string panel in panels)
 					Assert.True(Shown(screen, "/Canvas/" + panel) == (panel == steps[i].panel), steps[i].call + ": " + panel);
 				before = steps[i].panel;
@@ -155,12 +135,12 @@ namespace Tests
 		public void BuyingWithoutCrystalsShowsTheAlertWhichOpensTheBank()
 		{
 			var run = PlayerInMenu();
-			string output = run.Play(EndSplash + "wait 3\ncall ScrollItemChar#1 OnPointerClick null\nwait 1\n" +
+			string output = run.Play(Launch + "call ScrollItemChar#1 OnPointerClick null\nwait 1\n" +
 				"call PanelChars Trigger_ButtonClick_BuyWithCrystals\nwait 0.2\nshow\ncall PanelTab Trigger_ButtonClick_NotEnoughCurrency\nwait 2\nshow\nquit\n");
-			var alert = Screen(output, 0);
-			Assert.Equal("0", TextOf(alert, "/Canvas/PanelUpper/Text_CrystalsValue"));
-			Assert.Equal("NOT ENOUGH CRYSTALS!", TextOf(alert, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
-			var bank = Screen(output, 1);
+			var alert = Screens(output)[0];
+			Assert.Equal("0", Texts(alert, "/Canvas/PanelUpper/Text_CrystalsValue").Single());
+			Assert.Equal("NOT ENOUGH CRYSTALS!", Texts(alert, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text").Single());
+			var bank = Screens(output)[1];
 			Assert.True(Shown(bank, "/Canvas/PanelShop"));
 			Assert.False(Shown(bank, "/Canvas/PanelChars"));
 			Assert.False(Shown(bank, "/Canvas/PanelTab/GO_NotEnoughCurrency"));
@@ -172,10 +152,10 @@ namespace Tests
 		{
 			var run = new GameRun();
 			string output = run.Play("wait 1\nshow\nwait 2\nshow\ncall PopUpNewGame Trigger_ButtonClick_GoTo\nshow\nquit\n");
-			Assert.False(Shown(Screen(output, 0), "/Canvas/PopUpNewGame"));
-			Assert.True(Shown(Screen(output, 1), "/Canvas/PopUpNewGame"));
+			Assert.False(Shown(Screens(output)[0], "/Canvas/PopUpNewGame"));
+			Assert.True(Shown(Screens(output)[1], "/Canvas/PopUpNewGame"));
 			Assert.Contains("OpenURL https://www.studio.example/games/magic-heroes-3", output);
-			Assert.False(Shown(Screen(output, 2), "/Canvas/PopUpNewGame"));
+			Assert.False(Shown(Screens(output)[2], "/Canvas/PopUpNewGame"));
 			Assert.Equal("2", run.Pref("NewGamePopUpShown"));
 		}
 
@@ -183,11 +163,11 @@ namespace Tests
 		public void HeroesShowTheForcedClickOverlayOnlyOnTheirFirstOpening()
 		{
 			var run = new GameRun();
-			string output = run.Play(Quiz(0, 0, 0, 0, 0) + "call PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\nshow\nquit\n");
-			Assert.True(Shown(Screen(output, 0), "/Canvas/PanelChars/Panel_ForceClick"));
+			string output = run.Play(QuizToMenu + "show\nquit\n");
+			Assert.True(Shown(Screens(output)[0], "/Canvas/PanelChars/Panel_ForceClick"));
 			Assert.Equal("1", run.Pref("FirstLoad"));
-			output = run.Play(EndSplash + "wait 3\nshow\nquit\n");
-			var again = Screen(output, 0);
+			output = run.Play(Launch + "show\nquit\n");
+			var again = Screens(output)[0];
 			Assert.True(Shown(again, "/Canvas/PanelChars"));
 			Assert.False(Shown(again, "/Canvas/PanelChars/Panel_ForceClick"));
 		}
@@ -197,7 +177,7 @@ namespace Tests
 		{
 			string folder = Directory.CreateTempSubdirectory("studio-").FullName;
 			string alert = "/Canvas/ButtonOther/GO_Alert";
-			int n = Index(Screen(new GameRun().Play("wait 3\nshow\nquit\n"), 0), alert, false);
+			int n = Index(Screens(new GameRun().Play("wait 3\nshow\nquit\n"))[0], alert, false);
 			string scale = $"call RectTransform#{n} get_name\ncall RectTransform#{n} get_localScale\n";
 			var run = new GameRun();
 			try
@@ -228,7 +208,7 @@ namespace Tests
 			// AudioSource#1 is the music the loader started (#0 is the sound manager's silent item);
 			// #2 the effects' item, which the switches' click sounds use.
 			var run = PlayerInMenu();
-			string output = run.Play(EndSplash + "wait 3\n" +
+			string output = run.Play(Launch +
 				"call PanelSettings Trigger_ButtonClick_ToggleBackgroundMusic 0\ncall AudioSource#1 get_volume\n" +
 				"call PanelSettings Trigger_ButtonClick_ToggleBackgroundMusic 1\ncall AudioSource#1 get_volume\n" +
 				"call PanelSettings Trigger_ButtonClick_ToggleSoundFX 0\ncall AudioSource#2 get_volume\n" +
@@ -243,7 +223,7 @@ namespace Tests
 		[Fact] // J25
 		public void SuggestionFormPostsTheMessageToTheServerAndThanks()
 		{
-			string open = EndSplash + "wait 1\ncall PanelsManager Trigger_ButtonClick_SuggestIdea\n";
+			string open = Splash + "wait 1\ncall PanelsManager Trigger_ButtonClick_SuggestIdea\n";
 			string folder = Directory.CreateTempSubdirectory("studio-").FullName;
 			string output;
 			try
@@ -252,10 +232,10 @@ namespace Tests
 					"call PanelSuggestIdea Trigger_ButtonClick_Send\nwait 0.5\nshow\nwait 1\nshow\nquit\n", server: GameRun.StartServer(folder));
 			}
 			finally { GameRun.StopServer(); }
-			var form = Screen(output, 0);
+			var form = Screens(output)[0];
 			Assert.True(Shown(form, "/Canvas/PanelSuggestIdea/Content"));
-			Assert.True(Shown(Screen(output, 1), "/Canvas/PanelSuggestIdea/Text_Thanks"));
-			Assert.False(Shown(Screen(output, 2), "/Canvas/PanelSuggestIdea"));
+			Assert.True(Shown(Screens(output)[1], "/Canvas/PanelSuggestIdea/Text_Thanks"));
+			Assert.False(Shown(Screens(output)[2], "/Canvas/PanelSuggestIdea"));
 			string posted = File.ReadAllText(Path.Combine(folder, "feedback.txt"));
 			Assert.Contains("id=Magic_Hero_2", posted);
 			Assert.Contains("More+dragons+please", posted);
@@ -265,7 +245,7 @@ namespace Tests
 		// identical fresh run (runs repeat exactly).
 		static string TypeIdea(string open, string message)
 		{
-			int n = Index(Screen(new GameRun().Play(open + "show\nquit\n"), 0), "/Canvas/PanelSuggestIdea/Text_Message", true);
+			int n = Index(Screens(new GameRun().Play(open + "show\nquit\n"))[0], "/Canvas/PanelSuggestIdea/Text_Message", true);
 			return $"call Text#{n} set_text \"{message}\"\n";
 		}
 
@@ -290,11 +270,11 @@ namespace Tests
 		public void SoundSettingsSurviveARestart()
 		{
 			var run = PlayerInMenu();
-			run.Play(EndSplash + "wait 3\ncall PanelSettings Trigger_ButtonClick_ToggleBackgroundMusic 0\ncall PanelSettings Trigger_ButtonClick_ToggleSoundFX 0\nquit\n");
+			run.Play(Launch + "call PanelSettings Trigger_ButtonClick_ToggleBackgroundMusic 0\ncall PanelSettings Trigger_ButtonClick_ToggleSoundFX 0\nquit\n");
 			string output = run.Play("wait 3\nshow\ncall AudioSource#1 get_volume\nquit\n");
-			var settings = Screen(output, 0);
-			Assert.Equal("OFF", TextOf(settings, "/Canvas/PanelSettings/Slider_BackgroundMusic/Text_Handle"));
-			Assert.Equal("OFF", TextOf(settings, "/Canvas/PanelSettings/Slider_SoundFX/Text_Handle"));
+			var settings = Screens(output)[0];
+			Assert.Equal("OFF", Texts(settings, "/Canvas/PanelSettings/Slider_BackgroundMusic/Text_Handle").Single());
+			Assert.Equal("OFF", Texts(settings, "/Canvas/PanelSettings/Slider_SoundFX/Text_Handle").Single());
 			Assert.Contains("call AudioSource.get_volume: ok 0", output);
 		}
 
@@ -305,14 +285,14 @@ namespace Tests
 			run.Play("wait 3\ncall PopUpNewGame Trigger_ButtonClick_Close\nquit\n");
 			Assert.Equal("1", run.Pref("NewGamePopUpShown"));
 			string output = run.Play("wait 3\nshow\ncall PopUpNewGame Trigger_ButtonClick_Close\nquit\n");
-			Assert.True(Shown(Screen(output, 0), "/Canvas/PopUpNewGame"));
+			Assert.True(Shown(Screens(output)[0], "/Canvas/PopUpNewGame"));
 			output = run.Play("wait 3\nshow\nquit\n");
-			Assert.False(Shown(Screen(output, 0), "/Canvas/PopUpNewGame"));
+			Assert.False(Shown(Screens(output)[0], "/Canvas/PopUpNewGame"));
 
 			var visited = new GameRun();
 			visited.Play("wait 3\ncall PopUpNewGame Trigger_ButtonClick_GoTo\nquit\n");
 			Assert.Equal("2", visited.Pref("NewGamePopUpShown"));
-			Assert.False(Shown(Screen(visited.Play("wait 3\nshow\nquit\n"), 0), "/Canvas/PopUpNewGame"));
+			Assert.False(Shown(Screens(visited.Play("wait 3\nshow\nquit\n"))[0], "/Canvas/PopUpNewGame"));
 		}
 
 		[Fact] // J23: the coins alert names coins, and the alert hides itself.
@@ -320,19 +300,19 @@ namespace Tests
 		{
 			// Luna (#1) costs less than the starting coins; Horace (#2) then costs more than is left.
 			var run = PlayerInMenu();
-			string output = run.Play(EndSplash + "wait 3\ncall ScrollItemChar#1 OnPointerClick null\nwait 1\ncall PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\n" +
+			string output = run.Play(Launch + "call ScrollItemChar#1 OnPointerClick null\nwait 1\ncall PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\n" +
 				"call ScrollItemChar#2 OnPointerClick null\nwait 1\ncall PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 0.2\nshow\nwait 3\nshow\nquit\n");
-			var alert = Screen(output, 0);
-			Assert.Equal("NOT ENOUGH COINS!", TextOf(alert, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
+			var alert = Screens(output)[0];
+			Assert.Equal("NOT ENOUGH COINS!", Texts(alert, "/Canvas/PanelTab/GO_NotEnoughCurrency/Text").Single());
 			Assert.Equal("Opened", run.Pref("Char_luna"));
 			Assert.Equal("Closed", run.Pref("Char_horace"));
-			Assert.False(Shown(Screen(output, 1), "/Canvas/PanelTab/GO_NotEnoughCurrency"));
+			Assert.False(Shown(Screens(output)[1], "/Canvas/PanelTab/GO_NotEnoughCurrency"));
 		}
 
 		[Fact] // J25: an empty message sends nothing; with the server down the form shows its error.
 		public void SuggestionFormIgnoresAnEmptyMessageAndShowsTheErrorWhenTheServerIsDown()
 		{
-			string open = EndSplash + "wait 1\ncall PanelsManager Trigger_ButtonClick_SuggestIdea\n";
+			string open = Splash + "wait 1\ncall PanelsManager Trigger_ButtonClick_SuggestIdea\n";
 			string folder = Directory.CreateTempSubdirectory("studio-").FullName;
 			string output;
 			try
@@ -340,19 +320,19 @@ namespace Tests
 				output = new GameRun().Play(open + "call PanelSuggestIdea Trigger_ButtonClick_Send\nwait 1\nshow\nquit\n", server: GameRun.StartServer(folder));
 			}
 			finally { GameRun.StopServer(); }
-			var empty = Screen(output, 0);
+			var empty = Screens(output)[0];
 			Assert.True(Shown(empty, "/Canvas/PanelSuggestIdea/Content"));
 			Assert.False(Shown(empty, "/Canvas/PanelSuggestIdea/Text_Sending"));
 			Assert.False(File.Exists(Path.Combine(folder, "feedback.txt")));
 
 			output = new GameRun().Play(open + TypeIdea(open, "More dragons please") +
 				"call PanelSuggestIdea Trigger_ButtonClick_Send\nwait 0.5\nshow\nwait 1\nshow\nquit\n");
-			var error = Screen(output, 0);
+			var error = Screens(output)[0];
 			Assert.True(Shown(error, "/Canvas/PanelSuggestIdea/Text_Error"));
 			Assert.False(Shown(error, "/Canvas/PanelSuggestIdea/Text_Thanks"));
-			var back = Screen(output, 1);
+			var back = Screens(output)[1];
 			Assert.True(Shown(back, "/Canvas/PanelSuggestIdea/Content"));
-			Assert.Equal("More dragons please", TextOf(back, "/Canvas/PanelSuggestIdea/Text_Message"));
+			Assert.Equal("More dragons please", Texts(back, "/Canvas/PanelSuggestIdea/Text_Message").Single());
 		}
 	}
 }

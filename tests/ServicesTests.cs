@@ -5,6 +5,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
+using static Tests.GameRun;
 
 namespace Tests
 {
@@ -16,12 +17,8 @@ namespace Tests
 		static readonly JsonNode Data = JsonNode.Parse(File.ReadAllText(DataFile));
 		static readonly int[] AdTimes = Data["AdTimes"].AsArray().Select(t => (int)t).ToArray();
 
-		const string Splash = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\n";
-		// First launch: the quiz, answered through its buttons, leads to the menu.
-		const string Quiz = Splash + "wait 3\ncall PanelQuiz Trigger_ButtonClick_StartQuiz\n" +
-			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n" +
-			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n" +
-			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 2\ncall PanelQuiz Trigger_ButtonClick_StartGame\nwait 6\n";
+		// First launch: the quiz leads to the menu, the gift button appears 3 s later.
+		static readonly string FirstLaunch = QuizToMenu + "wait 3\n";
 		// A later launch: the splash leads straight to the menu, the gift button appears 3 s later.
 		const string Menu = Splash + "wait 6\n";
 		const string Tap = "call ButtonAds Trigger_ButtonClick_ShowVideo\nwait 2\n";
@@ -59,7 +56,7 @@ namespace Tests
 			Assert.Equal("14", run.Pref("DataVersion"));
 
 			// Next launch, with no server: the game reads the new copy and runs on to the menu.
-			string output = Play(run, Quiz + "show\nquit\n");
+			string output = Play(run, FirstLaunch + "show\nquit\n");
 			Assert.Equal("15", run.Pref("DataVersion"));
 			Assert.Equal("3", run.Pref("version"));
 			Assert.Contains("/Canvas/PanelTab/ButtonTab_HEROES", output);
@@ -69,12 +66,12 @@ namespace Tests
 		public void J5_J6_FreeGiftThenRewardedVideoWinChestsAndTheTimerCountsDownFromAdTimes()
 		{
 			var run = new GameRun();
-			string output = Play(run, Quiz + "show\n" + Tap + "show\nwait " + (AdTimes[0] + 1) + "\n" + Tap + "show\nquit\n");
-			string[] shows = Shows(output);
+			string output = Play(run, FirstLaunch + "show\n" + Tap + "show\nwait " + (AdTimes[0] + 1) + "\n" + Tap + "show\nquit\n");
+			var shows = Screens(output);
 			Assert.Equal("OPEN", Text(shows[0], "ButtonAds/GO_Content/Text_Time"));
-			Assert.Contains("/Manager/CanvasPanels/Panel_OpenChest", shows[1]);
+			Assert.Contains("/Manager/CanvasPanels/Panel_OpenChest", string.Join("\n", shows[1]));
 			Assert.Equal(1, Lines(output, "Ads show REWARDED_VIDEO"));
-			Assert.Contains("CHESTS LEFT: 1", shows[2]);
+			Assert.Contains("CHESTS LEFT: 1", string.Join("\n", shows[2]));
 			Assert.Equal("2", run.Pref("WonChests"));
 			var adChests = Data["ChestsForAds"].AsArray().Select(c => (string)c["chestID"]).ToList();
 			Assert.Contains(run.Pref("WonChest_ChestID_1"), adChests);
@@ -82,7 +79,7 @@ namespace Tests
 
 			// Relaunch: the next gift counts down from AdTimes[1], less the few real seconds gone.
 			output = Play(run, Menu + "show\nwait 10\nshow\nquit\n");
-			shows = Shows(output);
+			shows = Screens(output);
 			int left = Seconds(Text(shows[0], "Text_Time"));
 			Assert.InRange(left, AdTimes[1] - 30, AdTimes[1]);
 			Assert.InRange(Seconds(Text(shows[1], "Text_Time")), left - 11, left - 9);
@@ -92,7 +89,7 @@ namespace Tests
 		public void J7_BannerShowsInGameHidesInMenuAndInterstitialIsRefusedByDefault()
 		{
 			var run = new GameRun();
-			string output = Play(run, Quiz + "call ManagerAds ShowInterstitial\n" + ToGame +
+			string output = Play(run, FirstLaunch + "call ManagerAds ShowInterstitial\n" + ToGame +
 				"call SceneGame GameOver\nwait 3\ncall SceneFinish Trigger_ButtonClick_Home\nwait 4\nquit\n");
 			Assert.Contains("call ManagerAds.ShowInterstitial: ok False", output);
 			int shown = output.IndexOf("Ads show BANNER_BOTTOM");
@@ -107,12 +104,12 @@ namespace Tests
 			string output;
 			try
 			{
-				output = Play(run, Quiz + "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#3\nwait 3\nshow\n" +
+				output = Play(run, FirstLaunch + "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#3\nwait 3\nshow\n" +
 					"call PanelShop Trigger_ButtonClick_BuyProduct ShopItemInAppProduct#1\nwait 2\n" +
 					"call PanelSettings Trigger_ButtonClick_RestorePurchases\nwait 1\nshow\nquit\n", server: GameRun.StartServer(Temp()));
 			}
 			finally { GameRun.StopServer(); }
-			string[] shows = Shows(output);
+			var shows = Screens(output);
 			for (int i = 1; i <= 6; i++)
 				Assert.Matches(@"^\$\d+\.\d\d$", Text(shows[0], "ShopItem_ITEM_GEMS" + i + "/Text_Price"));
 			Assert.Matches(@"^\$\d+\.\d\d$", Text(shows[0], "PanelShop/Text_Price"));
@@ -131,7 +128,7 @@ namespace Tests
 			string output;
 			try
 			{
-				output = Play(run, Quiz + "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#3\nwait 3\nshow\n" +
+				output = Play(run, FirstLaunch + "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#3\nwait 3\nshow\n" +
 					"call PanelShop Trigger_ButtonClick_BuyProduct ShopItemInAppProduct#1\nwait 2\nshow\n" +
 					"call PanelShop Trigger_ButtonClick_BuyRemoveAds\nwait 2\nshow\n" +
 					string.Concat(new[] { "PACK_SPECIAL_ALLLOCATIONS", "PACK_SPECIAL_ALLCHARS", "PACK_SPECIAL_ALLSPELLS",
@@ -140,7 +137,7 @@ namespace Tests
 					storePays: true, server: GameRun.StartServer(Temp()));
 			}
 			finally { GameRun.StopServer(); }
-			string[] shows = Shows(output);
+			var shows = Screens(output);
 			int Number(int show, string path) => int.Parse(Regex.Match(Text(shows[show], path), @"\d+").Value);
 			int coins0 = Number(0, "Text_CoinsValue");
 			Assert.Equal(Number(0, "ShopItem_ITEM_GEMS2/Text_Crystals"), Number(1, "Text_CrystalsValue"));
@@ -150,7 +147,7 @@ namespace Tests
 			Assert.Equal("-1", run.Pref("adsOn"));
 			// All locations, chars, spells, the quidditch char, and the 800 coins of REVIVE_PURCHASECOINS.
 			foreach (string kind in new[] { "Location", "Char", "Spell" })
-				Assert.All(PrefKeys(run, kind + "_"), k => Assert.Equal("Opened", run.Pref(k)));
+				Assert.All(run.PrefKeys(kind + "_"), k => Assert.Equal("Opened", run.Pref(k)));
 			Assert.Equal("Opened", run.Pref("Char_harryquidditch"));
 			Assert.Equal(Number(2, "Text_CoinsValue") + 800, Number(3, "Text_CoinsValue"));
 			Assert.Equal("1", run.Pref("HasAtLeastOneInApp"));
@@ -164,7 +161,7 @@ namespace Tests
 		public void J11_J12_J13_J17_LaunchActivatesFacebookSchedulesTheChestNotificationAndSavesTheSkin()
 		{
 			var run = new GameRun();
-			string output = Play(run, Quiz + "quit\n");
+			string output = Play(run, FirstLaunch + "quit\n");
 			Assert.Contains("Facebook ActivateApp", output);
 			Assert.Contains("Notification 1 in 1.00:00:00 \"Free chest available!\": Open it now!", output);
 			Assert.Equal("DetectorMain", run.Pref("CurrentSelectedSkin"));
@@ -196,7 +193,7 @@ namespace Tests
 		public void J14_ABoostsTimeRunsDownAndIsSavedAcrossALaunch()
 		{
 			var run = new GameRun();
-			Play(run, Quiz + "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#0\nwait 2\ncall BoostView Trigger_ButtonClick_BuyBoost\nwait 20\npause\nwait 10\nresume\nwait 5\nquit\n");
+			Play(run, FirstLaunch + "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#0\nwait 2\ncall BoostView Trigger_ButtonClick_BuyBoost\nwait 20\npause\nwait 10\nresume\nwait 5\nquit\n");
 			// The free first boost adds one minute; 35 simulated seconds have gone.
 			Assert.InRange(float.Parse(run.Pref("Boost_X2"), System.Globalization.CultureInfo.InvariantCulture), 24.9f, 25.1f);
 			Play(run, "wait 5\nquit\n");
@@ -251,19 +248,19 @@ namespace Tests
 			const string noon = "2026-12-10 12:00:00";
 			int at4 = (int)(new DateTime(2026, 12, 10, 4, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 			int at12 = at4 + 8 * 3600;
-			run.PlayAt(noon, Quiz + Tap + "quit\n");
+			run.PlayAt(noon, FirstLaunch + Tap + "quit\n");
 			Assert.Equal("1", run.Pref("FirstGiftTaken"));
 
 			// 10 s after the free gift the first video gift counts down from AdTimes[0] (shown after
 			// 9 s of menu time and the launch's few real seconds).
-			SetPref(run, "LastGiftTimeStemp", at12 - 10);
+			run.SavePref("LastGiftTimeStemp", at12 - 10);
 			int left = Seconds(Text(run.PlayAt(noon, Menu + "show\nquit\n"), "Text_Time"));
 			Assert.InRange(left, AdTimes[0] - 10 - 9 - 5, AdTimes[0] - 10 - 9);
 
 			// Each step opens once its AdTimes entry has passed; the video moves on to the next one.
 			for (int i = 0; i < AdTimes.Length; i++)
 			{
-				SetPref(run, "LastGiftTimeStemp", at12 - AdTimes[i] - 1);
+				run.SavePref("LastGiftTimeStemp", at12 - AdTimes[i] - 1);
 				string output = run.PlayAt(noon, Menu + "show\n" + Tap + "quit\n");
 				Assert.Equal("OPEN", Text(output, "Text_Time"));
 				Assert.Contains("Ads show REWARDED_VIDEO", output);
@@ -333,31 +330,6 @@ namespace Tests
 				},
 			};
 			File.WriteAllText(Path.Combine(folder, "settings.json"), settings.ToJsonString());
-		}
-
-		/// Writes an int pref the game itself keeps (a past timestamp) before the next launch.
-		static void SetPref(GameRun run, string key, int value)
-		{
-			string file = Path.Combine(run.DataPath, "prefs.json");
-			var prefs = JsonNode.Parse(File.ReadAllText(file));
-			prefs[key] = new JsonObject { ["int"] = value };
-			File.WriteAllText(file, prefs.ToJsonString());
-		}
-
-		static string[] PrefKeys(GameRun run, string prefix) =>
-			JsonNode.Parse(File.ReadAllText(Path.Combine(run.DataPath, "prefs.json"))).AsObject()
-				.Select(kv => kv.Key).Where(k => k.StartsWith(prefix)).ToArray();
-
-		/// The screens printed by `show`, in order (each starts at the root "/Manager" line).
-		static string[] Shows(string output) =>
-			Regex.Split(output, @"(?m)^(?=/Manager\r?$)").Skip(1).ToArray();
-
-		/// The text of the last printed object whose path ends with `path`.
-		static string Text(string screen, string path)
-		{
-			var m = Regex.Matches(screen, "(?m)^\\S*" + Regex.Escape(path) + " \"(.*)\"\r?$");
-			Assert.True(m.Count > 0, "no " + path + " on screen");
-			return m[m.Count - 1].Groups[1].Value;
 		}
 
 		static int Lines(string output, string contains) => GameRun.Lines(output, contains).Count();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
 using Xunit;
+using static Tests.GameRun;
 
 namespace Tests
 {
@@ -13,15 +14,6 @@ namespace Tests
 	/// from the shipped Assets/Resources/Data/Data.txt.
 	public class ShopTests
 	{
-		// First launch: the splash, then the quiz (answer 0 five times gives SCHOOL_1, hero ron), then
-		// the heroes panel.
-		const string Quiz = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\nwait 1\n" +
-			"call PanelQuiz Trigger_ButtonClick_StartQuiz\nwait 1\n" +
-			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n" +
-			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\n" +
-			"call PanelQuiz Trigger_ButtonClick_ChooseAnswer 0\nwait 1\ncall PanelQuiz Trigger_ButtonClick_StartGame\nwait 3\n";
-		// A later launch: the splash, then the heroes panel.
-		const string Launch = "wait 3\ncall AnimationEventHelper AnimationEvent_OnSplashEnded\nwait 3\n";
 		// Cards as the scrolls list them (data order; the first eight heroes are in view).
 		const string Luna = "ScrollItemChar#1", Horace = "ScrollItemChar#2", Dumbledore = "ScrollItemChar#4",
 			Dobby = "ScrollItemChar#5", Minerva = "ScrollItemChar#6";
@@ -49,13 +41,6 @@ namespace Tests
 
 		static string Click(string card) => "call " + card + " OnPointerClick null\nwait 1\n";
 
-		// The text of the last shown object whose path ends in `name`, "" when it was not shown.
-		static string Shown(string output, string name)
-		{
-			string line = output.Split('\n').LastOrDefault(l => l.Contains("/" + name + " \""));
-			return line == null ? "" : line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
-		}
-
 		// What was printed up to the first `marker` after the first shown object.
 		static string Before(string output, string marker)
 		{
@@ -64,24 +49,21 @@ namespace Tests
 			return at < 0 ? output : output.Substring(0, at);
 		}
 
-		static int Coins(string output) => int.Parse(Shown(output, "Text_CoinsValue"));
-		static int Crystals(string output) => int.Parse(Shown(output, "Text_CrystalsValue"));
+		static int Coins(string output) => int.Parse(Text(output, "Text_CoinsValue"));
+		static int Crystals(string output) => int.Parse(Text(output, "Text_CrystalsValue"));
 
 		// After the quiz; returns the coins the game starts the player with, read from the screen.
 		static int Start(GameRun run, string more = "")
 		{
-			string output = run.Play(Quiz + "show\n" + more + "quit\n");
-			return int.Parse(Shown(Before(output, "call "), "Text_CoinsValue"));
+			string output = run.Play(QuizToMenu + "show\n" + more + "quit\n");
+			return int.Parse(Text(Before(output, "call "), "Text_CoinsValue"));
 		}
 
 		// Crystals won (a chest, the bank) as the game saves them (DataPlayer.AddCrystals): the
 		// prefs and dt1.dat, which the next launch reads.
 		static void SaveCrystals(GameRun run, int crystals)
 		{
-			string prefs = Path.Combine(run.DataPath, "prefs.json");
-			JsonNode p = JsonNode.Parse(File.ReadAllText(prefs));
-			p["PlayerCrystals"] = new JsonObject { ["int"] = crystals };
-			File.WriteAllText(prefs, p.ToJsonString());
+			run.SavePref("PlayerCrystals", crystals);
 			string dat = Path.Combine(run.DataPath, "dt1.dat");
 			JsonNode d = JsonNode.Parse(File.ReadAllText(dat));
 			d["encCrystals"] = crystals;
@@ -94,7 +76,7 @@ namespace Tests
 		public void J28a_PickingAnOpenedHeroMakesItCurrentAndLoadsItsModel()
 		{
 			var run = new GameRun();
-			string output = run.Play(Quiz + Click(Dumbledore) + "show\nquit\n");
+			string output = run.Play(QuizToMenu + Click(Dumbledore) + "show\nquit\n");
 			Assert.Equal("dumbledore", run.Pref("CurrentChar"));
 			Assert.Contains("/GO_CharSpawnPoint/ItemChar_dumbledore(Clone)", output);
 			Assert.DoesNotContain("ItemChar_ron(Clone)", output.Substring(output.LastIndexOf("call ScrollItemChar")));
@@ -104,8 +86,8 @@ namespace Tests
 		public void J28b_BuyingAHeroWithCoinsOpensItAndMakesItCurrent()
 		{
 			var run = new GameRun();
-			string output = run.Play(Quiz + "show\n" + Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
-			int start = int.Parse(Shown(output.Substring(0, output.IndexOf("call ScrollItemChar")), "Text_CoinsValue"));
+			string output = run.Play(QuizToMenu + "show\n" + Click(Luna) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\nquit\n");
+			int start = int.Parse(Text(output.Substring(0, output.IndexOf("call ScrollItemChar")), "Text_CoinsValue"));
 			Assert.Equal(start - Price("Chars", "luna"), Coins(output));
 			Assert.Equal((start - Price("Chars", "luna")).ToString(), run.Pref("PlayerCoins"));
 			Assert.Equal("Opened", run.Pref("Char_luna"));
@@ -163,7 +145,7 @@ namespace Tests
 		{
 			var run = new GameRun();
 			// Dumbledore takes ron's (opened) wand; ron keeps his own.
-			run.Play(Quiz + Click(Dumbledore) + "call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#3") + "quit\n");
+			run.Play(QuizToMenu + Click(Dumbledore) + "call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#3") + "quit\n");
 			Assert.Equal("ron", run.Pref("CurrentWand_dumbledore"));
 			Assert.Equal("ron", run.Pref("CurrentWand_ron"));
 		}
@@ -186,7 +168,7 @@ namespace Tests
 		{
 			var run = new GameRun();
 			// s05 bought first (J36), then the opened s04 picked back.
-			run.Play(Quiz + "call PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" + Click("ScrollItemSpell#1") +
+			run.Play(QuizToMenu + "call PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" + Click("ScrollItemSpell#1") +
 				"call PanelSpells Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Click("ScrollItemSpell#0") + "quit\n");
 			Assert.Equal("Opened", run.Pref("Spell_s05"));
 			Assert.Equal("s04", run.Pref("CurrentSpell"));
@@ -219,7 +201,7 @@ namespace Tests
 			var run = new GameRun();
 			// Cursed Forest bought first (J37b), then dragged away from and back to; a drag on to the
 			// closed Misty Swamp leaves it current. Item i sits at i * 420 of a 2700 wide range.
-			run.Play(Quiz + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Drag("0") + "quit\n");
+			run.Play(QuizToMenu + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Drag("0") + "quit\n");
 			Assert.Equal("Quidditch", run.Pref("CurrentLocation"));
 			run.Play(Launch + Locations + Drag("0.16") + Drag("0.31") + "call PanelLocations Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\nquit\n");
 			Assert.Equal("Evil", run.Pref("CurrentLocation"));
@@ -242,7 +224,7 @@ namespace Tests
 		public void J37c_TheTaskNotifiersSnapToThePreviousAndNextLocationWithATask()
 		{
 			var run = new GameRun();
-			string output = run.Play(Quiz + Locations + "show\n" + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Prev + "quit\n");
+			string output = run.Play(QuizToMenu + Locations + "show\n" + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Prev + "quit\n");
 			Assert.Contains("/PanelLocations/GO_NotifierRight", output);
 			Assert.Equal("Opened", run.Pref("Location_Evil"));
 			Assert.Equal("Quidditch", run.Pref("CurrentLocation"));
@@ -273,8 +255,8 @@ namespace Tests
 			// Enough: the popup offers the crystals rounded up and their worth in coins.
 			SaveCrystals(run, crystals);
 			output = run.Play(Launch + Click(Horace) + buy + "call PanelBuyMissingCoins Trigger_ButtonClick_BuyMissingCoins\nwait 1\nshow\nquit\n");
-			Assert.Equal(crystals.ToString(), Shown(output.Substring(0, output.IndexOf("call PanelBuyMissingCoins")), "Text_Crystals"));
-			Assert.Equal((crystals * Rate).ToString(), Shown(output, "Text_Coins"));
+			Assert.Equal(crystals.ToString(), Text(output.Substring(0, output.IndexOf("call PanelBuyMissingCoins")), "Text_Crystals"));
+			Assert.Equal((crystals * Rate).ToString(), Text(output, "Text_Coins"));
 			Assert.Equal(coins + crystals * Rate - Price("Chars", "horace"), Coins(output));
 			Assert.Equal(0, Crystals(output));
 			Assert.Equal("Opened", run.Pref("Char_horace"));
@@ -291,8 +273,8 @@ namespace Tests
 			string output = run.Play(Launch + Click(Horace) + "call PanelChars Trigger_ButtonClick_BuyWithCoins\nwait 0.1\nshow\n" +
 				"call PanelChars Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\nquit\n");
 			string coinsTry = output.Substring(0, output.LastIndexOf("call PanelChars"));
-			Assert.Equal("NOT ENOUGH COINS!", Shown(coinsTry, "GO_NotEnoughCurrency/Text"));
-			Assert.Equal("NOT ENOUGH CRYSTALS!", Shown(output, "GO_NotEnoughCurrency/Text"));
+			Assert.Equal("NOT ENOUGH COINS!", Text(coinsTry, "GO_NotEnoughCurrency/Text"));
+			Assert.Equal("NOT ENOUGH CRYSTALS!", Text(output, "GO_NotEnoughCurrency/Text"));
 			Assert.DoesNotContain("Panel_BuyMissingCoins", output);
 			Assert.Equal(start - Price("Chars", "luna"), Coins(output));
 			Assert.Equal(0, Crystals(output));
@@ -306,18 +288,18 @@ namespace Tests
 			// Player level 1: a level 1 hero offers both prices; dobby (level 3, no rate offer), the
 			// hermione wand (level 2) and Fairy Ward (level 2) only "UNLOCK NOW <crystals>".
 			var run = new GameRun();
-			string output = run.Play(Quiz + Click(Luna) + "show\n" + Click(Dobby) + "show\n" +
+			string output = run.Play(QuizToMenu + Click(Luna) + "show\n" + Click(Dobby) + "show\n" +
 				"call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#1") + "show\n" +
 				"call PanelWands Trigger_ButtonClick_GoBack\nwait 2\ncall PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" +
 				Click("ScrollItemSpell#2") + "show\nquit\n");
 			string[] screens = output.Split("call ScrollItem");
-			Assert.Equal(Price("Chars", "luna").ToString(), Shown(screens[1], "GO_BuyWithCoins/Text"));
-			Assert.Equal(Price("Chars", "luna", true).ToString(), Shown(screens[1], "GO_BuyWithCrystals/Text"));
-			Assert.Equal("UNLOCK NOW " + Price("Chars", "dobby", true), Shown(screens[2], "GO_BuyWithCrystalsOnly/Text"));
+			Assert.Equal(Price("Chars", "luna").ToString(), Text(screens[1], "GO_BuyWithCoins/Text"));
+			Assert.Equal(Price("Chars", "luna", true).ToString(), Text(screens[1], "GO_BuyWithCrystals/Text"));
+			Assert.Equal("UNLOCK NOW " + Price("Chars", "dobby", true), Text(screens[2], "GO_BuyWithCrystalsOnly/Text"));
 			Assert.DoesNotContain("GO_BuyWithCoins", screens[2]);
-			Assert.Equal("UNLOCK NOW " + Price("Wands", "hermione", true), Shown(screens[3], "GO_BuyWithCrystalsOnly/Text"));
+			Assert.Equal("UNLOCK NOW " + Price("Wands", "hermione", true), Text(screens[3], "GO_BuyWithCrystalsOnly/Text"));
 			Assert.DoesNotContain("GO_BuyWithCoins", screens[3]);
-			Assert.Equal("UNLOCK NOW " + Price("Spells", "s16", true), Shown(screens[4], "GO_BuyWithCrystalsOnly/Text"));
+			Assert.Equal("UNLOCK NOW " + Price("Spells", "s16", true), Text(screens[4], "GO_BuyWithCrystalsOnly/Text"));
 			Assert.DoesNotContain("GO_BuyWithCoins", screens[4]);
 		}
 
@@ -327,14 +309,14 @@ namespace Tests
 			// Level 1: minerva (level 4), the hagrid wand (level 6) and Cold Death (level 4) stay
 			// unselected; the hero shown and the buttons stay those of the card picked before.
 			var run = new GameRun();
-			string output = run.Play(Quiz + Click(Luna) + Click(Minerva) + "show\n" +
+			string output = run.Play(QuizToMenu + Click(Luna) + Click(Minerva) + "show\n" +
 				"call PanelChars Trigger_ButtonClick_OpenPanelWands\nwait 2\n" + Click("ScrollItemWand#4") + "show\n" +
 				"call PanelWands Trigger_ButtonClick_GoBack\nwait 2\ncall PanelChars Trigger_ButtonClick_OpenPanelSpells\nwait 2\n" +
 				Click("ScrollItemSpell#3") + "show\nquit\n");
 			string[] screens = output.Split("call ScrollItem");
 			Assert.Contains("ItemChar_luna(Clone)", screens[2]);
 			Assert.DoesNotContain("ItemChar_minerva", output);
-			Assert.Equal(Price("Chars", "luna").ToString(), Shown(screens[2], "GO_BuyWithCoins/Text"));
+			Assert.Equal(Price("Chars", "luna").ToString(), Text(screens[2], "GO_BuyWithCoins/Text"));
 			Assert.Contains("Wand_ron(Clone)", screens[3]);
 			Assert.DoesNotContain("Wand_hagrid(Clone)", screens[3]);
 			Assert.Contains("spell_core_s04(Clone)", screens[4]);
