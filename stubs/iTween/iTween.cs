@@ -238,34 +238,18 @@ public class iTween
     private void Begin()
     {
         Transform tr = _go.transform;
-        if (_kind == Kind.Move)
-        {
-            _startVec = _isLocal ? tr.localPosition : tr.position;
-            _endVec = _startVec;
-            if (_args.ContainsKey("position"))
-                _endVec = ToVector3(_args["position"]);
-            if (_args.ContainsKey("x"))
-                _endVec.x = ToFloat(_args["x"]);
-            if (_args.ContainsKey("y"))
-                _endVec.y = ToFloat(_args["y"]);
-            if (_args.ContainsKey("z"))
-                _endVec.z = ToFloat(_args["z"]);
-            StopOthersOfKind();
-        }
-        else if (_kind == Kind.Scale)
-        {
-            _startVec = tr.localScale;
-            _endVec = _startVec;
-            if (_args.ContainsKey("scale"))
-                _endVec = ToVector3(_args["scale"]);
-            if (_args.ContainsKey("x"))
-                _endVec.x = ToFloat(_args["x"]);
-            if (_args.ContainsKey("y"))
-                _endVec.y = ToFloat(_args["y"]);
-            if (_args.ContainsKey("z"))
-                _endVec.z = ToFloat(_args["z"]);
-            StopOthersOfKind();
-        }
+        if (_kind != Kind.Move && _kind != Kind.Scale)
+            return;
+        string target = _kind == Kind.Move ? "position" : "scale";
+        _startVec = _kind == Kind.Scale ? tr.localScale : _isLocal ? tr.localPosition : tr.position;
+        _endVec = _args.ContainsKey(target) ? ToVector3(_args[target]) : _startVec;
+        if (_args.ContainsKey("x"))
+            _endVec.x = ToFloat(_args["x"]);
+        if (_args.ContainsKey("y"))
+            _endVec.y = ToFloat(_args["y"]);
+        if (_args.ContainsKey("z"))
+            _endVec.z = ToFloat(_args["z"]);
+        StopOthersOfKind();
     }
 
     /// <summary>A new move (or scale) replaces one already running on the same object.</summary>
