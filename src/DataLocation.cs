@@ -81,7 +81,7 @@ public class DataLocation : DataProduct
 
     /// <summary>
     /// Picks a random task whose level range contains the player level, capped at 24. If none
-    /// match, indexing the empty list throws instead of returning false.
+    /// match, the location stays without a task and the call returns false.
     /// </summary>
     public bool ActivateNewTask(int playerLevel)
     {
@@ -99,6 +99,11 @@ public class DataLocation : DataProduct
             }
         }
         
+        if (availableTasks.Count == 0)
+        {
+            return false;
+        }
+
         DataTask dataTask = availableTasks[UnityEngine.Random.Range(0, availableTasks.Count)];
         _dataLiveTask.NewTask(dataTask);
 

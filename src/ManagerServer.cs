@@ -76,19 +76,19 @@ public class ManagerServer : MonoBehaviour
 							{
 								PlayerPrefs.SetInt("InterstitialAdsAssignedValue", 1);
 
-								if(json_Data["InterstitialAds"])
+								if(json_Data["InterstitialAds"] != null)
 								{
 									bool value = json_Data["InterstitialAds"].AsBool;
 									PlayerPrefs.SetInt("InterstitialAds", value == true ? 1 : 0);
 								}
 
-								if(json_Data["InterstitialAdsIntervalTime1"])
+								if(json_Data["InterstitialAdsIntervalTime1"] != null)
 								{
 									int value = json_Data["InterstitialAdsIntervalTime1"].AsInt;
 									PlayerPrefs.SetInt("InterstitialAdsIntervalTime1", value);
 								}
 
-								if(json_Data["InterstitialAdsIntervalTime2"])
+								if(json_Data["InterstitialAdsIntervalTime2"] != null)
 								{
 									int value = json_Data["InterstitialAdsIntervalTime2"].AsInt;
 									PlayerPrefs.SetInt("InterstitialAdsIntervalTime2", value);

@@ -113,6 +113,9 @@ public class PanelLevel : MonoBehaviour {
 
 		this.dataLevel = dataLevel;
 
+		ItemLevelFrom.SetLevel(dataLevel.Level);
+		ItemLevelTo.SetLevel(dataLevel.Level + 1);
+
 		RemoveChests ();
 		_arrayChests = new  List<ItemChestOnLine> ();
 		_arrayChestsTowers = new List<int> ();

@@ -50,7 +50,7 @@ public class PanelLocations : SceneBase
 	float _buttonsStartFadingOutDistance = 150f;
 	/// <summary>
 	/// Makes the fade-out happen once per scroll, and lets OnItemSnapped fade back in only after a
-	/// scroll that actually crossed the threshold.
+	/// scroll that actually crossed the threshold or a notifier tap.
 	/// </summary>
 	bool _isFadingOutDistanceReached;
 
@@ -162,7 +162,7 @@ public class PanelLocations : SceneBase
 	//--------------------------------------
 	void OnItemSnapped()
 	{
-		// Snaps that happen without a large enough scroll leave the buttons as they are.
+		// Snaps after a scroll too short to fade the buttons out leave them as they are.
 		if (_isFadingOutDistanceReached)
 		{
 			_isFadingOutDistanceReached = false;
@@ -392,7 +392,8 @@ public class PanelLocations : SceneBase
 	//--------------------------------------
 	public void Trigger_ButtonClick_SnapToPrevLocationWithTasks()
 	{
-		// Buttons fade out while the scroll snaps; fading back in is left to OnItemSnapped.
+		// Buttons fade out while the scroll snaps; OnItemSnapped fades them back in.
+		_isFadingOutDistanceReached = true;
 		FadeOutButtons();
 
 		_scrollLocations.SnapToPrevLocationWithTasks();
@@ -405,6 +406,7 @@ public class PanelLocations : SceneBase
 	//--------------------------------------
 	public void Trigger_ButtonClick_SnapToNextLocationWithTasks()
 	{
+		_isFadingOutDistanceReached = true;
 		FadeOutButtons();
 
 		_scrollLocations.SnapToNextLocationWithTasks();

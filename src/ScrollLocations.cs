@@ -357,7 +357,7 @@ public class ScrollLocations : MonoBehaviour
 
 		if (Input.touchCount == 1)
 		{
-			_pointerPos = Input.GetTouch(0).position;
+			_scrollStartPointerPos = Input.GetTouch(0).position;
 		}
 	}
 

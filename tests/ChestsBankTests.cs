@@ -22,10 +22,10 @@ namespace Tests
 		static readonly JsonElement Data = JsonDocument.Parse(File.ReadAllText(
 			Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Data", "Data.txt"))).RootElement;
 
-		// A player who has done the quiz and sits in the menu.
+		// A player who has done the quiz and sits in the menu; the chests they open draw as the tests expect.
 		static GameRun NewPlayer()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			run.Play(QuizToMenu + "quit\n");
 			return run;
 		}
@@ -347,6 +347,71 @@ namespace Tests
 				Assert.False(Shown(thursday, "/Canvas/GO_SpecialOffer"), thursday);
 			}
 			finally { GameRun.StopServer(); }
+		}
+
+		// ---------------------------------------------------------------- J42: chests on sale
+
+		const string ChestsTab = "call PanelTab Trigger_ButtonClick_SelectTab ButtonTab#4\nwait 2\n";
+
+		static string PickChest(int i) => "call PanelChests Trigger_ButtonClick_SelectChest " + i + "\nwait 1\nshow\n";
+
+		static JsonElement Chest(int i) => Data.GetProperty("Chests")[i];
+
+		[Fact]
+		public void ChestsTabShowsThePickedChestAndBuysItWithCoinsNotWithTooFewCrystals()
+		{
+			var run = NewPlayer();
+			string output = run.Play(Launch + ChestsTab + "show\n" + PickChest(6) + "call PanelChests Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\n"
+				+ PickChest(0) + "call PanelChests Trigger_ButtonClick_BuyWithCoins\nwait 2\nshow\n" + OpenCard(0) + "quit\n");
+			string[][] screens = Screens(output);
+			int coins = ShownInt(string.Join("\n", screens[0]), Coins);
+			// Each pick shows its name, its prices and one card a reward type, in the data's order.
+			foreach (var (screen, chest) in new[] { (screens[1], Chest(6)), (screens[3], Chest(0)) })
+			{
+				Assert.Equal(chest.GetProperty("name").GetString(), Text(screen, "PanelChests/Text_Name"));
+				Assert.Equal(chest.GetProperty("priceInCoins").ToString(), Text(screen, "PanelChests/Text_BuyWithCoinsPrice"));
+				Assert.Equal(chest.GetProperty("priceInCristals").ToString(), Text(screen, "PanelChests/Text_BuyWithCrystalsPrice"));
+				var types = chest.GetProperty("rewards").EnumerateArray().Select(r => r.GetProperty("rewardType").GetString()).Distinct();
+				Assert.Equal(types.Select(t => t == "RandCoins" ? "COINS" : t == "RandCrystals" ? "GEMS" : t.Substring(6)), Texts(screen, "ChestRewardCard(Clone)/Text_Name"));
+			}
+			// No crystals: the alert, and nothing is taken or opened.
+			Assert.Equal("NOT ENOUGH CRYSTALS!", Text(screens[2], "/Canvas/PanelTab/GO_NotEnoughCurrency/Text"));
+			Assert.Equal(coins, ShownInt(string.Join("\n", screens[2]), Coins));
+			Assert.False(Shown(screens[2], "/Manager/CanvasPanels/Panel_OpenChest"));
+
+			// Coins: the price is taken and the chest opens with prizes drawn from its own rewards.
+			Assert.True(Shown(screens[4], "/Manager/CanvasPanels/Panel_OpenChest"), output);
+			Assert.Equal(coins - Chest(0).GetProperty("priceInCoins").GetInt32(), run.PrefInt("PlayerCoins"));
+			string drawn = output.Substring(output.LastIndexOf("call PanelOpenChestReal"));
+			for (int card = 0; card < 3; card++)
+			{
+				string name = Text(drawn, Cards + "ItemCard" + card + "/Text_PriceName");
+				int v = ShownInt(drawn, Cards + "ItemCard" + card + "/Text_PriceValue");
+				string type = name == "GEMS" ? "RandCrystals" : name == "COINS" ? "RandCoins" : "Boost_" + name.Substring(6);
+				Assert.Contains(Chest(0).GetProperty("rewards").EnumerateArray(), r => r.GetProperty("rewardType").GetString() == type
+					&& v >= r.GetProperty("min").GetInt32() && v <= r.GetProperty("max").GetInt32());
+			}
+		}
+
+		[Fact]
+		public void ChestShortOfCoinsIsBoughtAfterTheCrystalExchange()
+		{
+			// One coin short of the gold chest, with one crystal (without dt1.dat the game reads the prefs).
+			var run = NewPlayer();
+			int price = Chest(1).GetProperty("priceInCoins").GetInt32(), rate = Data.GetProperty("OneCrystalInCoins").GetInt32();
+			File.Delete(Path.Combine(run.DataPath, "dt1.dat"));
+			run.SavePref("PlayerCoins", price - 1);
+			run.SavePref("PlayerCrystals", 1);
+			string output = run.Play(Launch + ChestsTab + PickChest(1) + "call PanelChests Trigger_ButtonClick_BuyWithCoins\nwait 1\nshow\n"
+				+ "call PanelBuyMissingCoins Trigger_ButtonClick_BuyMissingCoins\nwait 2\nshow\nquit\n");
+			string popup = output.Substring(0, output.IndexOf("call PanelBuyMissingCoins"));
+			Assert.Equal("1", Text(popup, "Panel_BuyMissingCoins/Text_Crystals"));
+			Assert.Equal(rate.ToString(), Text(popup, "Panel_BuyMissingCoins/Text_Coins"));
+			Assert.False(Shown(popup, "/Manager/CanvasPanels/Panel_OpenChest"), popup);
+			Assert.True(Shown(output.Substring(popup.Length), "/Manager/CanvasPanels/Panel_OpenChest"), output);
+			Assert.Equal(rate - 1, run.PrefInt("PlayerCoins"));
+			Assert.Equal(0, run.PrefInt("PlayerCrystals"));
+			Assert.Equal(Chest(1).GetProperty("chestID").GetString(), run.Pref("WonChest_ChestID_0"));
 		}
 	}
 }

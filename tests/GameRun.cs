@@ -19,6 +19,10 @@ namespace Tests
 
 		public string DataPath { get; }
 		public string Output { get; private set; } = "";
+		/// Fixes the game's random draws (UnityEngine.Random.InitState) in Play; without it they differ at each start.
+		public int? Seed { get; init; }
+		/// The seed whose draws the tests that need a fixed draw were written for.
+		public const int FixedSeed = 20240611;
 
 		public GameRun(string dataPath = null)
 		{
@@ -39,6 +43,8 @@ namespace Tests
 				game.GetType("UnityEngine.EngineLoop").GetProperty("DataPath").SetValue(null, DataPath);
 				if (storePays)
 					game.GetType("UnityEngine.Purchasing.UnityPurchasing").GetField("StandInPays").SetValue(null, true);
+				if (Seed != null)
+					game.GetType("UnityEngine.Random").GetMethod("InitState").Invoke(null, new object[] { Seed.Value });
 				Console.SetOut(writer);
 				string[] args = scene == null ? new string[0] : new[] { scene };
 				game.GetType("Player").GetMethod("Run").Invoke(null, new object[] { args, new RealTime(commands), writer });

@@ -9,7 +9,7 @@ namespace Tests
 {
 	/// Issue 8: the game scene (JOBS.md J38, J49–J65): enter a location, the tutorial, the levels
 	/// and the finish screen. Shots are played as a player plays them (touch down, hold, touch up);
-	/// the bullet hits or misses by the game's own arithmetic. Runs repeat exactly (fixed seed), so
+	/// the bullet hits or misses by the game's own arithmetic. Runs repeat exactly (a fixed seed), so
 	/// the hold times below hit the head, the body or miss the rivals this seed brings.
 	public class GameTests
 	{
@@ -48,7 +48,7 @@ namespace Tests
 		// A player who has entered the game once; the tutorial left a save on disk.
 		static GameRun Saved(string commands = "quit\n")
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			run.Play(Splash + commands);
 			return run;
 		}
@@ -58,7 +58,7 @@ namespace Tests
 		[Fact] // J38
 		public void J38_PlayOrDefendLoadsTheGameOnTheSelectedLocation()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			string output = run.Play(QuizToMenu + "wait 3\ncall PanelTab Trigger_ButtonClick_SelectTab ButtonTab#2\nwait 2\ncall PanelLocations Trigger_ButtonClick_PlayOrDefend\nwait 4\nshow\nquit\n");
 			var screen = Screens(output).Last();
 			string location = (string)Data["Main"]["OpenedLocations"][0];
@@ -86,7 +86,7 @@ namespace Tests
 		[Fact] // J50
 		public void J50_TutorialMissTriesAgainAndAHitPaysAndStartsTheNormalGame()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			var s = Screens(run.Play(Enter + "show\ncall SceneGame Trigger_TouchDown\nwait 0.35\ncall SceneGame Trigger_TouchUp\nwait 1.8\nshow\nwait 1.5\nshow\n" +
 				"call SceneGame Trigger_TouchDown\nwait 0.1\ncall SceneGame Trigger_TouchUp\nwait 0.7\nshow\nwait 5\nshow\nquit\n"));
 			Assert.True(Shown(s[1], "/Canvas/Game_Tutorial/Message_TryAgain"));
@@ -101,7 +101,7 @@ namespace Tests
 		[Fact] // J51
 		public void J51_AHeadHitKillsTheRivalPaysAndRaisesTheScore()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			var s = Screens(run.Play(Tutorial + Shot(Head) + "wait 2\nshow\nquit\n"));
 			Assert.Equal("Score: 0", Text(s[0], Score));
 			Assert.Equal("Score: 1", Text(s[1], Score));
@@ -136,11 +136,13 @@ namespace Tests
 		public void J53_KillingTheLevelsTowerCountLevelsUp()
 		{
 			int towers = (int)Data["Levels"][0]["towerCount"];
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			var s = Screens(run.Play(Tutorial + Shots(Enumerable.Repeat(Head, towers).ToArray()) + "quit\n"));
 			for (int k = 0; k < towers - 1; k++)
 				Assert.False(Shown(s[1 + 2 * k], LevelUp));
 			Assert.Equal("2", Text(s[2 * towers - 1], LevelUp));
+			// The level bar reads 2 -> 3 at once.
+			Assert.Equal(("2", "3"), (Text(s[2 * towers - 1], "ItemLevelFrom/Text_Level"), Text(s[2 * towers - 1], "ItemLevelTo/Text_Level")));
 			Assert.Equal("2", run.Pref("PlayerLevel"));
 			Assert.Equal("0", run.Pref("CoinsInLevel"));
 			Assert.Equal("", run.Pref("ChestTaken_1"));
@@ -150,12 +152,12 @@ namespace Tests
 		[Fact] // J54
 		public void J54_AMissIsAnsweredByTheRivalAndEndsTheRunUnlessTheShieldTakesIt()
 		{
-			var dead = Screens(new GameRun().Play(Tutorial + Shot(Head) + Shot(Miss) + "wait 2\nshow\nquit\n")).Last();
+			var dead = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + Shot(Head) + Shot(Miss) + "wait 2\nshow\nquit\n")).Last();
 			Assert.Equal("1", Text(dead, Finish));
 			Assert.Equal("Best:1", Text(dead, "/Canvas/SceneFinish/GO_Content/Text_BestScore"));
 			Assert.Equal("REVIVE FOR  " + Param("ReviveCoins"), Text(dead, ReviveFor));
 
-			var shielded = Screens(new GameRun().Play(Tutorial + OpenBoosts + "call BoostView#2 Trigger_ButtonClick_BuyBoost\nwait 0.5\n" +
+			var shielded = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + OpenBoosts + "call BoostView#2 Trigger_ButtonClick_BuyBoost\nwait 0.5\n" +
 				"call PanelBoostsInGame Trigger_ButtonClick_Close\nwait 1\n" + Shot(Miss) + "wait 2\nshow\n" + Shot(Miss) + "wait 2\nshow\nquit\n"));
 			Assert.False(Shown(shielded[^3], Finish));
 			Assert.Equal("Score: 0", Text(shielded[^3], Score));
@@ -165,7 +167,7 @@ namespace Tests
 		[Fact] // J55
 		public void J55_TheBoostsPanelOpensInARunAndBuysAsInTheMenu()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			string view = "/Canvas/GO_Content/PanelBoostsInGame(Clone)/Container/BoostView_SHIELD/";
 			var s = Screens(run.Play(Tutorial + OpenBoosts + "show\ncall BoostView#2 Trigger_ButtonClick_BuyBoost\nwait 0.5\nshow\n" +
 				"call BoostView#2 Trigger_ButtonClick_BuyBoost\nwait 0.5\nshow\nquit\n"));
@@ -178,14 +180,14 @@ namespace Tests
 			Assert.Equal(Number(s[0], Coins) - (int)shield["priceInCoins"], Number(s[3], Coins));
 			Assert.Equal("-1", run.Pref("BoostFirst_SHIELD"));
 
-			var finish = Screens(new GameRun().Play(Tutorial + Shot(Miss) + "wait 2\ncall SceneFinish Trigger_ButtonClick_Boost\nwait 1\nshow\nquit\n")).Last();
+			var finish = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + Shot(Miss) + "wait 2\ncall SceneFinish Trigger_ButtonClick_Boost\nwait 1\nshow\nquit\n")).Last();
 			Assert.True(Shown(finish, view + "Text_Name"));
 		}
 
 		[Fact] // J56
 		public void J56_NextSpellCyclesTheTestSpellAndLoadSpellLoadsIt()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			var spells = Enum.GetNames(typeof(Spells)).ToArray();
 			var s = Screens(run.Play(Tutorial + "call SceneGame Trigger_ButtonClick_NextSpell\nwait 0.5\nshow\ncall SceneGame Trigger_ButtonClick_NextSpell\n" +
 				"call SceneGame Trigger_ButtonClick_LoadSpell\nwait 0.5\nshow\nquit\n"));
@@ -199,7 +201,7 @@ namespace Tests
 		public void J58_ReviveChargesTheReviveCoinsWhichDoubleEachTime()
 		{
 			int price = Param("ReviveCoins");
-			var s = Screens(new GameRun().Play(Tutorial + Shot(Miss) + "wait 2\nshow\n" + Revive + "show\n" + Shot(Miss) + "wait 2\nshow\n" +
+			var s = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + Shot(Miss) + "wait 2\nshow\n" + Revive + "show\n" + Shot(Miss) + "wait 2\nshow\n" +
 				Revive + Shot(Miss) + "wait 2\nshow\nquit\n"));
 			Assert.Equal("REVIVE FOR  " + price, Text(s[3], ReviveFor));
 			Assert.Equal(Number(s[3], Coins) - price, Number(s[4], Coins));
@@ -216,7 +218,7 @@ namespace Tests
 		[Fact] // J59
 		public void J59_WithoutEnoughCoinsReviveOffersCoinsForMoneyAndAnUnpaidStoreDoesNotRevive()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			string output = run.Play(Broke + "show\ncall SceneFinish Trigger_ButtonClick_Revive\nwait 1\nshow\ncall PanelNotEnoughCoins Trigger_ButtonClick_Buy\nwait 2\nshow\nquit\n");
 			var s = Screens(output);
 			string panel = "/Canvas/SceneFinish/PanelNotEnoughCoins(Clone)";
@@ -230,7 +232,7 @@ namespace Tests
 		[Fact] // J60
 		public void J60_ShortOfCoinsForABoostInARunOffersCoinsForMoney()
 		{
-			string output = new GameRun().Play(Broke + "call SceneFinish Trigger_ButtonClick_Boost\nwait 1\n" +
+			string output = new GameRun { Seed = FixedSeed }.Play(Broke + "call SceneFinish Trigger_ButtonClick_Boost\nwait 1\n" +
 				"call BoostView#0 Trigger_ButtonClick_BuyBoost\nwait 0.5\ncall BoostView#0 Trigger_ButtonClick_BuyBoost\nwait 1\nshow\n" +
 				"call PanelNotEnoughCoinsForBoost Trigger_ButtonClick_Buy\nwait 2\nshow\nquit\n");
 			var s = Screens(output);
@@ -243,7 +245,7 @@ namespace Tests
 		[Fact] // J61
 		public void J61_ReplayStartsANewRun()
 		{
-			var s = Screens(new GameRun().Play(Tutorial + Shot(Head) + Shot(Miss) + "wait 2\nshow\n" +
+			var s = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + Shot(Head) + Shot(Miss) + "wait 2\nshow\n" +
 				"call SceneFinish Trigger_ButtonClick_Replay\ncall SceneFinish Trigger_Animation_Hide\nwait 4\nshow\n" + Shot(Head) + "quit\n"));
 			Assert.Equal("1", Text(s[5], Finish));
 			Assert.False(Shown(s[6], Finish));
@@ -254,7 +256,7 @@ namespace Tests
 		[Fact] // J62
 		public void J62_HomeLoadsTheMenuOnTheHeroes()
 		{
-			var screen = Screens(new GameRun().Play(Tutorial + Shot(Miss) + "wait 2\ncall SceneFinish Trigger_ButtonClick_Home\nwait 8\nshow\nquit\n")).Last();
+			var screen = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + Shot(Miss) + "wait 2\ncall SceneFinish Trigger_ButtonClick_Home\nwait 8\nshow\nquit\n")).Last();
 			Assert.True(Shown(screen, "/Canvas/PanelChars"));
 			Assert.False(Shown(screen, "/SceneGame"));
 		}
@@ -263,7 +265,7 @@ namespace Tests
 		public void J63_AfterALevelUpTheFinishShowsTheNewItemsWhoseButtonGoesToTheMenu()
 		{
 			int towers = (int)Data["Levels"][0]["towerCount"];
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			string panel = "/Canvas/SceneFinish/PanelNewItems(Clone)";
 			var s = Screens(run.Play(Tutorial + Shots(Enumerable.Repeat(Head, towers).ToArray()) + Shot(Body) + "wait 2\nshow\n" +
 				"call PanelNewItems Trigger_ButtonClick_ShowNewItems\nwait 8\nshow\nquit\n"));
@@ -276,7 +278,7 @@ namespace Tests
 		[Fact] // J64
 		public void J64_TheWonChestOpensFromTheFinishAndReturnsToIt()
 		{
-			var run = new GameRun();
+			var run = new GameRun { Seed = FixedSeed };
 			var s = Screens(run.Play(Tutorial + Shots(Head, Head, Miss) + "wait 2\nshow\ncall PanelChestsButton Trigger_ButtonClick_OpenChest\nwait 2\nshow\n" +
 				"call PanelOpenChestReal Trigger_ButtonClick_OpenChest\nwait 2\ncall PanelOpenChestReal Trigger_ButtonClick_OpenCard ItemCard#0\nwait 3\n" +
 				"call PanelOpenChestReal Trigger_ButtonClick_Continue\nwait 2\nshow\nquit\n"));
@@ -288,11 +290,27 @@ namespace Tests
 			Assert.Equal("0", run.Pref("WonChests"));
 		}
 
+		[Fact] // J57
+		public void J57_TheArcTestTurnsToTheSolvedAngleAndEachClickFiresABulletThatFliesByItsOwnStep()
+		{
+			// The scene: TestAngle at the origin (speed 15, gravity 9.8), its target at (10, 2). The
+			// low arc: tan(a) = (s^2 - sqrt(s^4 - g (g x^2 + 2 y s^2))) / (g x).
+			double sq = 15 * 15, a = Math.Atan2(sq - Math.Sqrt(sq * sq - 9.8 * (9.8 * 100 + 2 * 2 * sq)), 9.8 * 10);
+			string output = new GameRun().Play("wait 0.1\ncall RectTransform#1 get_eulerAngles\nclick 540 960\nwait 1\n" +
+				"call RectTransform#4 get_position\nclick 540 960\nwait 0.0167\ncall RectTransform#5 get_position\nquit\n", "TestAngle");
+			Assert.Contains($"ok (0.00, 0.00, {a * 180 / Math.PI:F2})\n", output);
+			// 59 steps after the frame that fires it, by TestBullet's Verlet step (gravity 3.5):
+			// n v dt + n (n + 1) / 2 g dt^2.
+			double dt = 1 / 60.0, n = 59;
+			Assert.Contains($"ok ({n * dt * 15 * Math.Cos(a):F2}, {n * dt * 15 * Math.Sin(a) - n * (n + 1) / 2 * 3.5 * dt * dt:F2}, 0.00)\n" +
+				"call RectTransform.get_position: ok (0.00, 0.00, 0.00)\n", output);
+		}
+
 		[Fact] // J65
 		public void J65_ShareOnlyRecordsAnAnalyticsEvent()
 		{
 			string before = Tutorial + Shot(Miss) + "wait 2\nshow\n";
-			string output = new GameRun().Play(before + "call SceneFinish Trigger_ButtonClick_Share\nwait 1\nshow\nquit\n");
+			string output = new GameRun { Seed = FixedSeed }.Play(before + "call SceneFinish Trigger_ButtonClick_Share\nwait 1\nshow\nquit\n");
 			var s = Screens(output);
 			Assert.Contains("call SceneFinish.Trigger_ButtonClick_Share: ok", output);
 			Assert.Equal(s[^2].Where(l => l.Contains("SceneFinish")), s[^1].Where(l => l.Contains("SceneFinish")));
@@ -305,7 +323,7 @@ namespace Tests
 		public void HitCoinsGoByPlaceAndTheThirdHeadShotInARowPaysTheBonus()
 		{
 			int[] head = { Param("MinHeadShot"), Param("MaxHeadShot") - 1 }, body = { Param("MinBodyShot"), Param("MaxBodyShot") - 1 };
-			var s = Screens(new GameRun().Play(Tutorial + Shots(Head, Head, Head, Body) + "quit\n"));
+			var s = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + Shots(Head, Head, Head, Body) + "quit\n"));
 			int Paid(int shot) => Number(s[2 + 2 * shot], Coins) - Number(s[2 * shot], Coins);
 			Assert.InRange(Paid(0), head[0], head[1]);
 			Assert.Equal("HEADSHOT x2", Text(s[3], HeadShot));
@@ -321,7 +339,7 @@ namespace Tests
 			Assert.False(Shown(s[7], BonusText));
 
 			// A body hit ends the streak: the next head shot pays the plain head amount.
-			var t = Screens(new GameRun().Play(Tutorial + Shots(Head, Head, Body, Head) + "quit\n"));
+			var t = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + Shots(Head, Head, Body, Head) + "quit\n"));
 			Assert.InRange(Number(t[6], Coins) - Number(t[4], Coins), body[0], body[1]);
 			Assert.InRange(Number(t[8], Coins) - Number(t[6], Coins), head[0], head[1]);
 		}
@@ -329,7 +347,7 @@ namespace Tests
 		[Fact]
 		public void TheX2BoostDoublesWhatAHitPays()
 		{
-			var s = Screens(new GameRun().Play(Tutorial + OpenBoosts + "call BoostView#0 Trigger_ButtonClick_BuyBoost\nwait 0.3\n" +
+			var s = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + OpenBoosts + "call BoostView#0 Trigger_ButtonClick_BuyBoost\nwait 0.3\n" +
 				"call PanelBoostsInGame Trigger_ButtonClick_Close\nwait 1\nshow\n" + Shots(Head, 0.02) + "quit\n"));
 			int head = Number(s[3], Coins) - Number(s[1], Coins), body = Number(s[5], Coins) - Number(s[3], Coins);
 			Assert.Equal("HEADSHOT!", Text(s[2], HeadShot));
@@ -342,7 +360,7 @@ namespace Tests
 		public void TheTaskCountsOnlyItsOwnRivalAndStopsAtItsTotal()
 		{
 			// The task the game handed out (its rival is not among the first four): the count stays.
-			var own = new GameRun();
+			var own = new GameRun { Seed = FixedSeed };
 			own.Play(Tutorial + Shots(Head, Head, Head, Head) + "quit\n");
 			Assert.Equal("4", own.Pref("TotalKills"));
 			Assert.Equal("0", own.Pref("Task_Quidditch_EnemyCount"));

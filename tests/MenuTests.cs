@@ -205,19 +205,18 @@ namespace Tests
 		[Fact] // J48
 		public void SettingsSwitchMusicAndEffectsOffAndOn()
 		{
-			// AudioSource#1 is the music the loader started (#0 is the sound manager's silent item);
-			// #2 the effects' item, which the switches' click sounds use.
+			// Slider#0 is the music's, #1 the effects'. AudioSource#1 is the music the loader started
+			// (#0 is the sound manager's silent item); #2 the effects' item, which the switches' click
+			// sounds use.
 			var run = PlayerInMenu();
 			string output = run.Play(Launch +
-				"call PanelSettings Trigger_ButtonClick_ToggleBackgroundMusic 0\ncall AudioSource#1 get_volume\n" +
-				"call PanelSettings Trigger_ButtonClick_ToggleBackgroundMusic 1\ncall AudioSource#1 get_volume\n" +
-				"call PanelSettings Trigger_ButtonClick_ToggleSoundFX 0\ncall AudioSource#2 get_volume\n" +
-				"call PanelSettings Trigger_ButtonClick_ToggleSoundFX 1\ncall AudioSource#2 get_volume\ncall AudioSource#2 get_clip\nquit\n");
-			Assert.Contains("ToggleBackgroundMusic: ok\ncall AudioSource.get_volume: ok 0\n", output);
-			Assert.Contains("ToggleBackgroundMusic: ok\ncall AudioSource.get_volume: ok 1\n", output);
+				"call Slider#0 set_value 0\ncall AudioSource#1 get_volume\n" +
+				"call Slider#0 set_value 1\ncall AudioSource#1 get_volume\n" +
+				"call Slider#1 set_value 0\ncall AudioSource#2 get_volume\n" +
+				"call Slider#1 set_value 1\ncall AudioSource#2 get_volume\ncall AudioSource#2 get_clip\nquit\n");
 			// The click still sounding from the music switch is muted; the next click is heard.
-			Assert.Contains("ToggleSoundFX: ok\ncall AudioSource.get_volume: ok 0\n", output);
-			Assert.Contains("ToggleSoundFX: ok\ncall AudioSource.get_volume: ok 1\ncall AudioSource.get_clip: ok fx_buttonclick", output);
+			Assert.Contains(string.Concat(new[] { "0", "1", "0", "1" }.Select(v => "call Slider.set_value: ok\ncall AudioSource.get_volume: ok " + v + "\n")) +
+				"call AudioSource.get_clip: ok fx_buttonclick", output);
 		}
 
 		[Fact] // J25

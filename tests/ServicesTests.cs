@@ -237,8 +237,29 @@ namespace Tests
 				Play(run, "wait 3\nquit\n", server: server);
 				Assert.Equal("7", run.Pref("othersState"));
 				Assert.Equal("15", (string)JsonNode.Parse(File.ReadAllText(copy))["Version"].ToString());
+				// The server switches interstitials off again, and an interval of 0 is stored too.
+				WriteSettings(folder, 4, 7, 14, interval1: 0, interstitials: false);
+				Play(run, "wait 3\nquit\n", server: server);
+				Assert.Equal(("0", "0"), (run.Pref("InterstitialAds"), run.Pref("InterstitialAdsIntervalTime1")));
 			}
 			finally { GameRun.StopServer(); }
+		}
+
+		[Fact]
+		public void TheDailyResetLeavesALocationWithoutATaskWhenNoneFitsThePlayersLevel()
+		{
+			// A level-1 player with Snow opened (bought with crystals): Snow has no level-1 task. The
+			// last check was the day before, so the launch at noon resets the tasks.
+			var run = new GameRun();
+			Play(run, FirstLaunch + "quit\n");
+			run.SavePref("Location_Snow", "Opened");
+			run.SavePref("LastTimeStemp", (int)(new DateTime(2026, 12, 11, 12, 0, 0) - new DateTime(1970, 1, 1)).TotalSeconds);
+			string output = run.PlayAt("2026-12-12 12:00:00", Menu + "show\nquit\n");
+			Assert.DoesNotContain("Exception", output);
+			Assert.Contains("/Canvas/PanelTab/ButtonTab_HEROES", output);
+			Assert.Equal(0, run.PrefInt("Task_Snow"));
+			Assert.Equal("1", run.Pref("Task_" + (string)Data["Main"]["OpenedLocations"][0]));
+			Assert.Equal((int)(new DateTime(2026, 12, 12, 12, 0, 0) - new DateTime(1970, 1, 1)).TotalSeconds / 100, run.PrefInt("LastTimeStemp") / 100);
 		}
 
 		[Fact]
@@ -316,7 +337,7 @@ namespace Tests
 		}
 
 		/// settings.json for the studio server: the settings and a GameData copy of the shipped data.
-		static void WriteSettings(string folder, int version, int othersState, int dataVersion, int interval1 = 30, int interval2 = 90)
+		static void WriteSettings(string folder, int version, int othersState, int dataVersion, int interval1 = 30, int interval2 = 90, bool interstitials = true)
 		{
 			var gameData = JsonNode.Parse(File.ReadAllText(DataFile));
 			gameData["Version"] = dataVersion;
@@ -325,7 +346,7 @@ namespace Tests
 				["version"] = version,
 				["data"] = new JsonObject
 				{
-					["canShowRate"] = true, ["othersState"] = othersState, ["InterstitialAds"] = true,
+					["canShowRate"] = true, ["othersState"] = othersState, ["InterstitialAds"] = interstitials,
 					["InterstitialAdsIntervalTime1"] = interval1, ["InterstitialAdsIntervalTime2"] = interval2, ["GameData"] = gameData,
 				},
 			};

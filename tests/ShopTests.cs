@@ -191,21 +191,25 @@ namespace Tests
 		const string Next = "call PanelLocations Trigger_ButtonClick_SnapToNextLocationWithTasks\nwait 2\n";
 		const string Prev = "call PanelLocations Trigger_ButtonClick_SnapToPrevLocationWithTasks\nwait 2\n";
 
-		// A finger dragging the locations to `position` (0 the first location, 1 the end of the scroll).
-		static string Drag(string position) =>
-			"call ScrollLocations BeginDrag\ncall ScrollRect set_horizontalNormalizedPosition " + position + "\nwait 0.2\ncall ScrollLocations EngDrag\nwait 1\n";
+		// A finger dragging the locations by `items` places (420 px each; positive towards the later
+		// ones) across the middle of the screen, held still before it lifts so that it does not fling.
+		static string Drag(int items) => $"down {540 + 210 * items} 960\nmove {540 - 210 * items} 960 1\nwait 0.3\nup\nwait 1.5\n";
+		// The alpha of the locations' buy buttons (the second CanvasGroup on the menu).
+		const string ButtonsAlpha = "call CanvasGroup#1 get_alpha\n";
 
 		[Fact]
 		public void J37a_DraggingToAnOpenedLocationMakesItCurrentAndToAClosedOneOnlySelectsIt()
 		{
 			var run = new GameRun();
 			// Cursed Forest bought first (J37b), then dragged away from and back to; a drag on to the
-			// closed Misty Swamp leaves it current. Item i sits at i * 420 of a 2700 wide range.
-			run.Play(QuizToMenu + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Drag("0") + "quit\n");
+			// closed Misty Swamp leaves it current and brings back its buy buttons.
+			run.Play(QuizToMenu + Locations + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Drag(-1) + "quit\n");
 			Assert.Equal("Quidditch", run.Pref("CurrentLocation"));
-			run.Play(Launch + Locations + Drag("0.16") + Drag("0.31") + "call PanelLocations Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\nquit\n");
+			string output = run.Play(Launch + Locations + Drag(1) + Drag(1) + "show\n" + ButtonsAlpha + "call PanelLocations Trigger_ButtonClick_BuyWithCrystals\nwait 0.1\nshow\nquit\n");
 			Assert.Equal("Evil", run.Pref("CurrentLocation"));
 			Assert.Equal("Closed", run.Pref("Location_Jungle"));
+			Assert.Equal(Price("Locations", "Jungle").ToString(), Text(output, "GO_BuyWithCoins/Text"));
+			Assert.Contains("get_alpha: ok 1\n", output);
 			Assert.Contains("NOT ENOUGH CRYSTALS!", run.Output);
 		}
 
@@ -224,8 +228,14 @@ namespace Tests
 		public void J37c_TheTaskNotifiersSnapToThePreviousAndNextLocationWithATask()
 		{
 			var run = new GameRun();
-			string output = run.Play(QuizToMenu + Locations + "show\n" + Next + "call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Prev + "quit\n");
-			Assert.Contains("/PanelLocations/GO_NotifierRight", output);
+			// The tap snaps to Cursed Forest and brings back its buy buttons; the notifiers follow.
+			string output = run.Play(QuizToMenu + Locations + "show\n" + Next + "wait 1\nshow\n" + ButtonsAlpha +
+				"call PanelLocations Trigger_ButtonClick_BuyWithCoins\nwait 1\n" + Prev + "quit\n");
+			Assert.True(Shown(Screens(output)[0], "/Canvas/PanelLocations/GO_NotifierRight"));
+			Assert.Equal(Price("Locations", "Evil").ToString(), Text(Screens(output)[1], "GO_BuyWithCoins/Text"));
+			Assert.True(Shown(Screens(output)[1], "/Canvas/PanelLocations/GO_NotifierLeft"));
+			Assert.False(Shown(Screens(output)[1], "/Canvas/PanelLocations/GO_NotifierRight"));
+			Assert.Contains("get_alpha: ok 1\n", output);
 			Assert.Equal("Opened", run.Pref("Location_Evil"));
 			Assert.Equal("Quidditch", run.Pref("CurrentLocation"));
 			run.Play(Launch + Locations + Next + "quit\n");
@@ -301,6 +311,23 @@ namespace Tests
 			Assert.DoesNotContain("GO_BuyWithCoins", screens[3]);
 			Assert.Equal("UNLOCK NOW " + Price("Spells", "s16", true), Text(screens[4], "GO_BuyWithCrystalsOnly/Text"));
 			Assert.DoesNotContain("GO_BuyWithCoins", screens[4]);
+		}
+
+		[Fact]
+		public void AFlungLocationGlidesOnAndSnapsAndAShortDragLeavesTheButtonsAsTheyWere()
+		{
+			// Level 1: the fling (900 px in 0.3 s) glides past the finger and snaps to a location more
+			// than two levels above, sold for crystals only; a 60 px drag snaps back without fading.
+			string output = new GameRun().Play(QuizToMenu + Locations + "down 1000 960\nmove 100 960 0.3\nup\nwait 4\nshow\n" +
+				"down 540 960\nmove 600 960 0.2\nup\nwait 0.1\n" + ButtonsAlpha + "wait 3\nshow\nquit\n");
+			var locations = Data["Locations"].AsArray();
+			string unlock = Text(Screens(output)[0], "GO_BuyWithCrystalsOnly/Text");
+			JsonNode shown = locations.Single(l => "UNLOCK NOW " + l["priceInCristals"] == unlock);
+			// Without the glide the finger's 900 px would end on Misty Swamp (level 3).
+			Assert.True(shown["level"].GetValue<int>() - 1 > 2, unlock);
+			Assert.False(Shown(Screens(output)[0], "GO_BuyWithCoins"));
+			Assert.Contains("get_alpha: ok 1\n", output);
+			Assert.Equal(unlock, Text(Screens(output)[1], "GO_BuyWithCrystalsOnly/Text"));
 		}
 
 		[Fact]

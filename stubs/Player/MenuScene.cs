@@ -1,5 +1,5 @@
 // Stands in for the Unity scene file "MainMenu" and the menu's prefab files: PanelsManager with its
-// panels (quiz, locations, heroes, wands, spells, boosts, bank), the splash, the tab bar, the
+// panels (quiz, locations, heroes, wands, spells, boosts, bank, chests), the splash, the tab bar, the
 // header, the menu doors, settings and the menu popups; the scroll item prefabs; and the prefabs
 // the menu loads by Resources path (Canvas_Rewards, Wands/Shop/Prefabs/Wand_<id>,
 // Spells/Shop/Prefabs/spell_core_<id>). Built in code by Player.Run through MenuScene.Register().
@@ -57,7 +57,8 @@ public static class MenuScene
         PanelSpells spells = BuildSpells(canvas);
         PanelBoostsMenu boosts = BuildBoosts(canvas);
         PanelShop shop = BuildShop(canvas);
-        manager.arrayScenes = new List<SceneBase> { quiz, locations, chars, wands, spells, boosts, shop };
+        PanelChests chests = BuildChests(canvas);
+        manager.arrayScenes = new List<SceneBase> { quiz, locations, chars, wands, spells, boosts, shop, chests };
         manager.currentScene = quiz; // hidden like the others; SetScene hides it before switching
 
         Set(manager, "GO_ItemBackShadow", Child(canvas, "GO_ItemBackShadow", false));
@@ -185,6 +186,13 @@ public static class MenuScene
         scroll.content.SetParent(viewport.transform, false);
         ScrollLocations locations = scroll.gameObject.AddComponent<ScrollLocations>();
         Set(locations, "_prefabItem", Prefab("ScrollItemLocation", BuildItemLocation).transform);
+        // Its EventTrigger: a finger's drag begins and ends the carousel's drag.
+        EventTrigger trigger = scroll.gameObject.AddComponent<EventTrigger>();
+        EventTrigger.Entry begin = new EventTrigger.Entry { eventID = EventTriggerType.BeginDrag };
+        begin.callback.AddListener(e => locations.BeginDrag());
+        EventTrigger.Entry end = new EventTrigger.Entry { eventID = EventTriggerType.EndDrag };
+        end.callback.AddListener(e => locations.EngDrag());
+        trigger.triggers.AddRange(new[] { begin, end });
         Set(panel, "_scrollLocations", locations);
         return panel;
     }
@@ -267,6 +275,21 @@ public static class MenuScene
         return panel;
     }
 
+    // The chests on sale; the picked chest's reward cards go under its blank _content.
+    static PanelChests BuildChests(GameObject canvas)
+    {
+        PanelChests panel = Panel<PanelChests>(canvas, "PanelChests", AppScene.CHESTS);
+        Set(panel, "_prefabCard", Prefab("ChestRewardCard", () =>
+        {
+            GameObject card = EngineLoop.NewPrefab("ChestRewardCard");
+            ChestRewardCard item = card.AddComponent<ChestRewardCard>();
+            foreach (string name in new[] { "Image_Background", "Image_Icon" }) Set(item, name, Add<Image>(card, name));
+            foreach (string name in new[] { "Text_Name", "Text_Value" }) Set(item, name, Add<Text>(card, name));
+            return card;
+        }).GetComponent<ChestRewardCard>());
+        return panel;
+    }
+
     // ------------------------------------------------------------------ header, tabs, doors, settings
 
     static GameObject BuildUpper(GameObject canvas)
@@ -289,7 +312,7 @@ public static class MenuScene
         Set(tabs, "_startTab", AppScene.HEROES);
         Set(tabs, "_panelChars", panelChars);
         List<ButtonTab> buttons = new List<ButtonTab>();
-        foreach (AppScene id in new[] { AppScene.BOOSTS, AppScene.HEROES, AppScene.LOCATIONS, AppScene.BANK })
+        foreach (AppScene id in new[] { AppScene.BOOSTS, AppScene.HEROES, AppScene.LOCATIONS, AppScene.BANK, AppScene.CHESTS })
         {
             ButtonTab button = Add<ButtonTab>(tabs.gameObject, "ButtonTab_" + id);
             button.sceneID = id;
@@ -322,6 +345,8 @@ public static class MenuScene
             SliderSettings label = slider.gameObject.AddComponent<SliderSettings>();
             Set(label, "Text_Handle", Add<Text>(slider.gameObject, "Text_Handle"));
             Set(settings, name, slider);
+            // As the scene file joins them: the slider's onValueChanged calls its PanelSettings trigger.
+            slider.onValueChanged.AddListener(name == "Slider_SoundFX" ? (UnityEngine.Events.UnityAction<float>)settings.Trigger_ButtonClick_ToggleSoundFX : settings.Trigger_ButtonClick_ToggleBackgroundMusic);
         }
     }
 

@@ -1,7 +1,8 @@
 // Stands in for the Unity player: the executable that loads the first scene and runs the frames.
-// Here it registers the scenes (built in code, see LoaderScene/MenuScene/GameScene/EditorScene),
-// loads the first one, then reads commands one per line (wait, call, pause, resume, show, quit)
-// standing in for time passing, taps and animation events, app switches and the screen.
+// Here it registers the scenes (built in code, see LoaderScene/MenuScene/GameScene/EditorScene/
+// TestAngleScene), loads the first one, then reads commands one per line (wait, call, down, move,
+// up, click, pause, resume, show, quit) standing in for time passing, taps and animation events, a
+// finger, app switches and the screen.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +29,7 @@ public static class Player
         MenuScene.Register();
         GameScene.Register();
         EditorScene.Register();
+        TestAngleScene.Register();
 
         EngineLoop.LoadScene(args.Length > 0 ? args[0] : "Loader");
         EngineLoop.Step();
@@ -51,6 +53,14 @@ public static class Player
                     break;
                 case "call":
                     output.WriteLine(Call(words));
+                    break;
+                case "down":
+                case "move":
+                case "click":
+                    Finger(command, words, output);
+                    break;
+                case "up":
+                    Input.FingerUp();
                     break;
                 case "pause":
                     EngineLoop.SendApplicationPause(true);
@@ -88,6 +98,41 @@ public static class Player
         while (input.ReadLine() != null) { }
         StudioServer.Stop();
         return 0;
+    }
+
+    // ---------------------------------------------------------------- the finger
+
+    static Vector2 finger;
+
+    // `down X Y` puts the finger on the screen at pixel (X, Y), 0 0 being the bottom left;
+    // `move X Y [S]` moves it there, frame by frame over S simulated seconds; `click X Y` is a tap
+    // (down, then up before the next frame).
+    static void Finger(string command, List<string> words, TextWriter output)
+    {
+        CultureInfo inv = CultureInfo.InvariantCulture;
+        float x, y, seconds = 0f;
+        if (words.Count < 3 || words.Count > (command == "move" ? 4 : 3) ||
+            !float.TryParse(words[1], NumberStyles.Float, inv, out x) || !float.TryParse(words[2], NumberStyles.Float, inv, out y) ||
+            (words.Count == 4 && !float.TryParse(words[3], NumberStyles.Float, inv, out seconds)))
+        {
+            output.WriteLine("error: usage: " + (command == "move" ? "move X Y [SECONDS]" : command + " X Y"));
+            return;
+        }
+        Vector2 from = finger;
+        finger = new Vector2(x, y);
+        if (command != "move")
+        {
+            Input.FingerDown(finger);
+            if (command == "click") Input.FingerUp();
+            return;
+        }
+        int frames = (int)Math.Round(seconds / EngineLoop.FrameTime);
+        for (int i = 1; i <= frames; i++)
+        {
+            Input.FingerMove(from + (finger - from) * ((float)i / frames));
+            EngineLoop.Step();
+        }
+        Input.FingerMove(finger);
     }
 
     // ---------------------------------------------------------------- call

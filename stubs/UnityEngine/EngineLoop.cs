@@ -2,9 +2,9 @@
 // prefab registries, the frame loop over simulated time, lifecycle message dispatch by
 // reflection, Destroy/Instantiate, coroutines and the scene-load fill of unset serialized fields.
 //
-// Frame order (Step): Start for components that have not started, FixedUpdate (+ 2D trigger
-// contacts) once per 1/60 s of scaled time, Update, coroutines, FrameTick, LateUpdate,
-// end-of-frame coroutines, pending Destroy, pending scene loads.
+// Frame order (Step): the finger's touch (Input), Start for components that have not started,
+// FixedUpdate (+ 2D trigger contacts) once per 1/60 s of scaled time, Update, coroutines,
+// FrameTick, LateUpdate, end-of-frame coroutines, pending Destroy, pending scene loads.
 // An exception thrown by a message or coroutine is printed to stderr and the loop goes on.
 using System;
 using System.Collections;
@@ -331,6 +331,7 @@ namespace UnityEngine
             float dt = FrameTime * Time.timeScale;
             Time.deltaTime = dt;
             Time.timeD += dt;
+            Input.NextFrame();
 
             for (int i = timedDestroy.Count - 1; i >= 0; i--)
                 if (timedDestroy[i].at <= Time.timeD + 1e-6) { DestroyDeferred(timedDestroy[i].obj); timedDestroy.RemoveAt(i); }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's math value types and helpers: Vector2, Vector3, Quaternion, Mathf, Rect,
-// Color, Ray and Random (Random uses a FIXED seed so runs repeat exactly).
+// Color, Ray and Random (seeded anew at each start, as in Unity; InitState fixes a draw).
 using System;
 
 namespace UnityEngine
@@ -254,11 +254,10 @@ namespace UnityEngine
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     }
 
-    /// <summary>Seeded once with a fixed seed: every run draws the same numbers.</summary>
+    /// <summary>Seeded anew at each start, as Unity does; InitState(seed) makes the draws repeat.</summary>
     public static class Random
     {
-        public const int Seed = 20240611;
-        static System.Random rng = new System.Random(Seed);
+        static System.Random rng = new System.Random();
         public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>In [0, 1], both ends included.</summary>
         public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);

@@ -2,7 +2,8 @@
 // CanvasScaler and the layout groups. Nothing is laid out or drawn: each component keeps its state
 // (Instantiate copies it, listeners of the events included). A Button runs onClick through its
 // OnPointerClick (while active and interactable); a Slider runs onValueChanged when its value
-// changes; a ScrollRect runs onValueChanged in LateUpdate when its content has moved.
+// changes; a ScrollRect follows the Player's finger and runs onValueChanged in LateUpdate when its
+// content has moved.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -102,14 +103,19 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : MonoBehaviour
+    public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        // Unity's defaults: inertia on, deceleration rate 0.135 (the velocity left after a second).
+        const float DecelerationRate = 0.135f;
 
         [SerializeField] private RectTransform m_Content;
         private ScrollRectEvent _onValueChanged;
         private Vector2 _velocity;
         private Vector2 _prevPosition;
+        private bool _dragging;
+        private Vector2 _pointerStart, _contentStart;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public Vector2 velocity { get { return _velocity; } set { _velocity = value; } }
@@ -121,28 +127,43 @@ namespace UnityEngine.UI
 
         public void StopMovement() { _velocity = Vector2.zero; }
 
-        // Where a horizontal drag leaves the content, as a fraction of the scroll range (0 at the
-        // start, 1 at the end); the Player sets it (set_horizontalNormalizedPosition) for a finger
-        // dragging the view.
-        public float horizontalNormalizedPosition
+        // A finger drags the content along with it, horizontally (the game's scroll views are
+        // horizontal); the content is not held within bounds.
+        public virtual void OnBeginDrag(PointerEventData eventData)
         {
-            get { return m_Content == null ? 0f : NormalizedPosition(m_Content.anchoredPosition).x; }
-            set
-            {
-                if (m_Content == null) return;
-                RectTransform view = transform as RectTransform;
-                float range = m_Content.rect.width - (view != null ? view.rect.width : 0f);
-                m_Content.anchoredPosition = new Vector2(range > 0f ? -value * range : 0f, m_Content.anchoredPosition.y);
-            }
+            if (m_Content == null) return;
+            _pointerStart = EventSystem.ScreenToLocal((RectTransform)transform, eventData.position);
+            _contentStart = m_Content.anchoredPosition;
+            _dragging = true;
         }
 
-        // There is no dragging, so the velocity stays as set. As in Unity, whenever the content
-        // has moved since the last frame, LateUpdate runs onValueChanged with the normalized
-        // position (0 at the start of the scroll range, 1 at its end).
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (!_dragging) return;
+            float dx = EventSystem.ScreenToLocal((RectTransform)transform, eventData.position).x - _pointerStart.x;
+            m_Content.anchoredPosition = new Vector2(_contentStart.x + dx, m_Content.anchoredPosition.y);
+        }
+
+        public virtual void OnEndDrag(PointerEventData eventData) { _dragging = false; }
+
+        // As in Unity: while dragged, the velocity follows the content's movement; released, the
+        // content glides on at a velocity that decays by DecelerationRate a second (under 1 it
+        // stops). Whenever the content has moved since the last frame, onValueChanged runs with
+        // the normalized position (0 at the start of the scroll range, 1 at its end).
         private void LateUpdate()
         {
             if (m_Content == null) return;
+            float dt = Time.unscaledDeltaTime;
             Vector2 pos = m_Content.anchoredPosition;
+            if (_dragging)
+                _velocity += ((pos - _prevPosition) / dt - _velocity) * (dt * 10f);
+            else if (_velocity.x != 0f)
+            {
+                _velocity.x *= Mathf.Pow(DecelerationRate, dt);
+                if (Mathf.Abs(_velocity.x) < 1f) _velocity.x = 0f;
+                pos.x += _velocity.x * dt;
+                m_Content.anchoredPosition = pos;
+            }
             if (pos.x == _prevPosition.x && pos.y == _prevPosition.y) return;
             _prevPosition = pos;
             onValueChanged.Invoke(NormalizedPosition(pos));
