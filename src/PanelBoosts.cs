@@ -132,6 +132,8 @@ public class PanelBoosts : MonoBehaviour
 	{
 		// Saves before hiding, because Update stops saving once _active is false.
 		ManagerGame.Instance.Player.SaveBoostValues();
+		// Stops a reveal still running, which would set _active again.
+		if (_coroutine != null) StopCoroutine(_coroutine);
 		_active = false;
 		
 		GO_Content.SetActive(false);
@@ -140,7 +142,8 @@ public class PanelBoosts : MonoBehaviour
 	public void Trigger_ButtonClick_AddBoost()
 	{
 		// Pauses ticking and saving while the shop panel is open; CallBackBoost resumes it when
-		// that panel closes.
+		// that panel closes, and Update then shows the icons that the stopped reveal left hidden.
+		if (_coroutine != null) StopCoroutine(_coroutine);
 		_active = false;
 		
 		var panelChest = SceneGame.Instance.CreatePanelBoosts();

@@ -122,6 +122,7 @@ public class PanelChestsButton : MonoBehaviour
 			_lastCount = count;
 			return;
 		}
+		_lastCount = count;
 		
 		// Pops the icon to 1.4 times its base (20 to 28) and back, changing the sprite to the
 		// latest chest at the peak.

@@ -216,13 +216,12 @@ public class PanelSpells : SceneBase
 
 	void SetSpellName()
 	{
-		// A name is split at spaces across two labels; if it has one word or more than two, the
-		// right label keeps its old text.
+		// A name is split at its first space across two labels; a one-word name leaves the right
+		// label empty.
 		string[] spellNameParts = Shop.SelectedSpell.Name.Split(' ');
 		Text_SpellName_LeftPart.text = spellNameParts[0];
 
-		if (spellNameParts.Length == 2)
-			Text_SpellName_RightPart.text = spellNameParts[1];
+		Text_SpellName_RightPart.text = string.Join(" ", spellNameParts, 1, spellNameParts.Length - 1);
 	}
 
 	public void Trigger_ButtonClick_GoBack()

@@ -56,9 +56,9 @@ public class PanelSuggestIdea : MonoBehaviour
         Text_Sending.gameObject.SetActive(false);
         Text_Error.gameObject.SetActive(false);
 
-        // Only network errors show the error text and bring the form back; any other outcome
-        // counts as sent and closes the panel.
-        if (www.isNetworkError)
+        // Network and HTTP errors show the error text and bring the form back; a success closes
+        // the panel.
+        if (www.isNetworkError || www.isHttpError)
         {
             Text_Error.gameObject.SetActive(true);
             ManagerTime.Instance.Delay(0.8f, () => {
@@ -73,5 +73,6 @@ public class PanelSuggestIdea : MonoBehaviour
                 this.gameObject.SetActive(false);
             });
         }
+        www.Dispose();
     }
 }

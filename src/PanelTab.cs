@@ -146,8 +146,9 @@ public class PanelTab : MonoBehaviour
     {
         yield return new WaitForSeconds(1.0f);
         _animatorNotEnoughCurrency.SetTrigger("FadeOut");
-        // Waits for the length of the state playing right after the FadeOut trigger, then hides
-        // the object.
+        // The trigger takes effect at the animator's next update; then waits for the length of the
+        // state it entered, and hides the object.
+        yield return null;
         yield return new WaitForSeconds(_animatorNotEnoughCurrency.GetCurrentAnimatorStateInfo(0).length);
         GO_NotEnoughCurrency.SetActive(false);
     }

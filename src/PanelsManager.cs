@@ -106,7 +106,7 @@ public class PanelsManager : MonoBehaviour {
 		if (ManagerApp.currentSceneID == AppScene.BANK && GO_SpecialOffer.activeSelf) {
 			GO_SpecialOffer.SetActive(false);
 		}
-		else if (_inAppAction != null && !GO_SpecialOffer.activeSelf) {
+		else if (ManagerApp.currentSceneID != AppScene.BANK && _inAppAction != null && !GO_SpecialOffer.activeSelf) {
 			GO_SpecialOffer.SetActive(true);	
 		}
         GO_ItemBackShadow.SetActive(false);

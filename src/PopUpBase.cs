@@ -26,9 +26,11 @@ public class PopUpBase : ViewBase
 	#region Activating/Hiding
 	public virtual void Activate(bool animation = false)
 	{
-		// Only ACTIVE blocks this, so a call during the opening tween starts a second tween.
+		// Only ACTIVE blocks this; a running opening or hiding tween is stopped and the popup opens
+		// again.
 		if (popUpState == POPUP_STATE.ACTIVE) return;
 
+		iTween.Stop(gameObject);
 		ViewEnable();
 
 
@@ -73,6 +75,8 @@ public class PopUpBase : ViewBase
 
 		if (animation)
 		{
+			// Activate may open it again while it shrinks.
+			popUpState = POPUP_STATE.IN_PROCESS;
 			iTween.ValueTo(gameObject, iTween.Hash("from", 1f, "to", 0f, "time", 0.1f, "onupdate", (System.Action<object>)((newValue) =>
 			{
 				float scale = (float)newValue;

@@ -16,6 +16,7 @@ public class PopUpLoader : PopUpBase {
     void Awake() {
         if (_instance != null && _instance != this) {
             Destroy(this.gameObject);
+            return;
         }
 
         _instance = this;

@@ -14,6 +14,7 @@ public class PopUpOk : PopUpBase {
     void Awake() {
         if (_instance != null && _instance != this) {
             Destroy(this.gameObject);
+            return;
         }
 
         _instance = this;
