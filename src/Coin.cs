@@ -144,9 +144,9 @@ public class CoinParticles : MonoBehaviour
             }
         }
 
-        // Fires once per Activate, when fewer than half the coins are still moving (integer
-        // division). With 10 coins it fires once 4 remain.
-        if ((arrayCoins.Count < (_totalCoins / 2)) && (!empty))
+        // Fires once per Activate, when fewer than half the coins are still moving. With 10 coins
+        // it fires once 4 remain; with 1 coin once it arrives.
+        if ((arrayCoins.Count * 2 < _totalCoins) && (!empty))
         {
             empty = true;
             if (_callBackFinish != null)

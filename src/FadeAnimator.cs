@@ -94,8 +94,8 @@ public class FadeAnimator : MonoBehaviour
                 }
 
                 // Remaining time maps to opacity; for example, with 0.5 s total and 0.1 s left,
-                // alpha is 0.8.
-                SetAlpha(1 - this.currentTimeValue / this.currentTimeTotal);
+                // alpha is 0.8. A zero fade time shows the panel at once.
+                SetAlpha(1 - (this.currentTimeTotal > 0 ? this.currentTimeValue / this.currentTimeTotal : 0));
             }
                 break;
             case FadeState.FADE_OUT:
@@ -106,8 +106,8 @@ public class FadeAnimator : MonoBehaviour
                     this.currentTimeValue = 0;
                 }
 
-                // A zero fade time gives 0/0 here; the NaN fails every comparison in SetAlpha.
-                SetAlpha(this.currentTimeValue / this.currentTimeTotal);
+                // A zero fade time hides the panel at once.
+                SetAlpha(this.currentTimeTotal > 0 ? this.currentTimeValue / this.currentTimeTotal : 0);
             }
                 break;
         }

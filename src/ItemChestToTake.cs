@@ -87,11 +87,12 @@ public class ItemChestToTake : MonoBehaviour
 
         // Clear destroys the object and nulls the callback, so the callback is copied to a local
         // first and called after the object is gone.
+        Action<ItemChestToTake> callBackFinish = _callBackFinish;
         Clear();
 
-        if (_callBackFinish != null)
+        if (callBackFinish != null)
         {
-          _callBackFinish.Invoke(this);
+          callBackFinish.Invoke(this);
         }
       })
       ));
@@ -135,11 +136,12 @@ public class ItemChestToTake : MonoBehaviour
       {
         PanelChestsButton.Instance.UpdateChestCount();
 
+        Action<ItemChestToTake> callBackFinish = _callBackFinish;
         Clear();
 
-        if (_callBackFinish != null)
+        if (callBackFinish != null)
         {
-          _callBackFinish.Invoke(this);
+          callBackFinish.Invoke(this);
         }
       })
       ));

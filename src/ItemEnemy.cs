@@ -290,7 +290,7 @@ public class ItemEnemy : Character
   {
     // This toggles the sign of the X scale, so calling it twice brings back the original facing.
     _charDirection *= -1;
-    _goChar.transform.localScale = new Vector3(_goChar.transform.localScale.x * _charDirection, _goChar.transform.localScale.y, _goChar.transform.localScale.z);
+    _goChar.transform.localScale = new Vector3(_goChar.transform.localScale.x * -1, _goChar.transform.localScale.y, _goChar.transform.localScale.z);
   }
 
   public override void Hit(BulletCallBack hitPlace, Spells spellID)
@@ -299,6 +299,8 @@ public class ItemEnemy : Character
     {
       return;
     }
+    // Dead at once, so a second bullet in the same frame finds it no longer IDLE.
+    this.charState = CharState.DEAD;
     StartCoroutine(DelayKill(0, hitPlace));
   }
 

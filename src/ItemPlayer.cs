@@ -162,9 +162,10 @@ public class ItemPlayer : Character {
 			bulletInterval = bulletInterval + 0.32f;
 		}
 
-		// The bound is read each pass, so a power-shot boost toggled mid-volley changes how many
-		// bullets go out, while _bulletCount keeps the value from Shoot.
-		for ( int i = 0; i < _itemSpell.countBullets + _additionalBullet  ; i ++ ) {
+		// The bound is read once, so a power-shot boost toggled mid-volley does not change how many
+		// bullets go out: it stays the _bulletCount that Shoot set.
+		int bullets = _itemSpell.countBullets + _additionalBullet;
+		for ( int i = 0; i < bullets  ; i ++ ) {
 			angleWand = _itemWand.transform.eulerAngles.z;
 			// When flipped the wand points the other way, so the firing angle is turned by half a
 			// circle.
@@ -292,9 +293,8 @@ public class ItemPlayer : Character {
 
 	public void Flip() {
 		_charDirection *= -1;
-		// Multiplying by the new direction flips the sign each call, because the direction
-		// alternates between 1 and -1.
-		_goChar.transform.localScale = new Vector3(_goChar.transform.localScale.x * _charDirection, _goChar.transform.localScale.y, _goChar.transform.localScale.z);
+		// The X scale changes sign on each call, as the direction does.
+		_goChar.transform.localScale = new Vector3(_goChar.transform.localScale.x * -1, _goChar.transform.localScale.y, _goChar.transform.localScale.z);
 	}
 
 	public void LoadWand(Wands wandID) {

@@ -119,9 +119,10 @@ public class ItemShield : MonoBehaviour {
 		collider2DShield.enabled = true;
 		sprite.enabled = true;
 		iTween.Stop(gameObject);
+		float time;
 		if ( opacity != opacityMax && anim ) {
-			// This computed time goes unused; the tween below always runs for 0.2 s.
-			float time = timeForEnable * Math.Abs(opacityMax - opacity) / opacityMax;
+			// Scales the fade by how far the opacity is from opacityMax.
+			time = timeForEnable * Math.Abs(opacityMax - opacity) / opacityMax;
 		} else {
 			opacity = opacityMax;
 			sprite.color = new Color(1, 1, 1, opacity);
@@ -133,7 +134,7 @@ public class ItemShield : MonoBehaviour {
 			iTween.Hash(
 				"from", opacity,
 				"to", opacityMax,
-				"time", 0.2f,
+				"time", time,
 				"easetype", iTween.EaseType.easeInBounce,
 				"onupdate",
 				(Action<float>) ( (newValue) => {

@@ -22,11 +22,11 @@ public class PanelCoins : MonoBehaviour
 	
 	void Awake()
 	{
-		// Another copy destroys its own object, but the next line still makes this copy the
-		// instance.
+		// Another copy destroys its own object and leaves the instance as it is.
 		if ((instance != null) && (instance != this))
 		{	
 			Destroy(gameObject);
+			return;
 		}
 		
 		instance = this;
@@ -100,6 +100,8 @@ public class PanelCoins : MonoBehaviour
 		
 		iTween.Stop(GO_Icon);
 		iTween.Stop(GO_Content);
+		// A shake stopped here no longer turns the text back to white, so it is done here.
+		Text_Coins.color = new Color(1f, 1f, 1f);
 		
 		// A zero difference falls into the shake branch too, so an unchanged balance also flashes
 		// red.

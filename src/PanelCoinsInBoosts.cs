@@ -44,6 +44,8 @@ public class PanelCoinsInBoosts : MonoBehaviour
 		
 		iTween.Stop(GO_Icon);
 		iTween.Stop(GO_Content);
+		// A shake stopped here no longer turns the text back to white, so it is done here.
+		Text_Coins.color = new Color(1f, 1f, 1f);
 		
 		// Gain pops the icon to 1.4 times and back, 0.2 s each way; no change or a loss shakes
 		// red.

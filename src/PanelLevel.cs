@@ -357,12 +357,11 @@ public class PanelLevel : MonoBehaviour {
 
 	public void SetColor(Color color){
 
-		// Keeps each icon's alpha and only replaces RGB. The second icon also takes its alpha from
-		// PlayerKilled.
+		// Keeps each icon's alpha and only replaces RGB.
 		float alpha = PlayerKilled.GetComponent<Image>().color.a;
 		PlayerKilled.GetComponent<Image> ().color = new Color (color.r, color.g, color.b, alpha);
 
-		alpha = PlayerKilled.GetComponent<Image>().color.a;
+		alpha = PlayerCurrent.GetComponent<Image>().color.a;
 		PlayerCurrent.GetComponent<Image> ().color = new Color (color.r, color.g, color.b, alpha);
 	}
 	#endregion

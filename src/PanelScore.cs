@@ -40,6 +40,7 @@ public class PanelScore : MonoBehaviour {
 		GO_Content.SetActive (false);
 
 		iTween.Stop (GO_Content);
+		iTween.Stop (gameObject);
 		iTween.ValueTo(gameObject,iTween.Hash("from",0.0f,"to",1.0f,"time",time,"easetype", "linear", "onupdate", new Action<float>((float newValue) => {
 		}), "onComplete", new Action(() => {
 			_isHiden = false;

@@ -121,9 +121,9 @@ public class SceneFinish : MonoBehaviour {
 
 	public void Show(){
 
-		// Stops tweens on GO_Content, but the fade runs on canvasGroup's object, so only a shared
-		// object gets its fade stopped.
+		// Stops tweens on GO_Content and the fade that runs on canvasGroup's object.
 		iTween.Stop (GO_Content.gameObject);
+		iTween.Stop (this.canvasGroup.gameObject);
 
 		iTween.ValueTo (this.canvasGroup.gameObject, iTween.Hash ("from", 0.0f, "to", 1.0f, "time", 0.2f, "easetype", iTween.EaseType.linear, "onupdate", (System.Action<float>)((float newValue) => {
 			this.canvasGroup.alpha = newValue;
@@ -134,6 +134,7 @@ public class SceneFinish : MonoBehaviour {
 
 	public void JustHide(){
 		iTween.Stop (GO_Content.gameObject);
+		iTween.Stop (this.canvasGroup.gameObject);
 
 		iTween.ValueTo (this.canvasGroup.gameObject, iTween.Hash ("from", 1.0f, "to", 0.0f, "time", 0.2f, "easetype", iTween.EaseType.linear, "onupdate", (System.Action<float>)((float newValue) => {
 			this.canvasGroup.alpha = newValue;

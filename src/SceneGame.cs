@@ -341,8 +341,8 @@ public class SceneGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The rival stays referenced after removal. FixedUpdate keeps calling EnterFrame on it while
-	/// the field is not null.
+	/// The rival goes back to the pool and the field is cleared, so FixedUpdate stops calling
+	/// EnterFrame on it.
 	/// </summary>
 	private void TutorialEnemyRemove()
 	{
@@ -350,6 +350,8 @@ public class SceneGame : MonoBehaviour
 		{
 			_itemEnemyTutorial.RemoveStand();
 			_itemEnemyTutorial.UnloadAll();
+			_arrayItemEnemyLib.Add( _itemEnemyTutorial );
+			_itemEnemyTutorial = null;
 		}
 	}
 
@@ -719,7 +721,7 @@ public class SceneGame : MonoBehaviour
 		}
 		Panel_Level.Show();
 		UI_Game.SetActive( true );
-		if( background.gameObject.name != "Background_Sea" )
+		if( background.gameObject.name != "Background_Sea(Clone)" )
 		{
 			Image_Shadow.SetActive( true );
 		}

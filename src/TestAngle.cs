@@ -20,15 +20,14 @@ public class TestAngle : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject objBullet = Instantiate(prefabBullet);
-            TestBullet bullet = objBullet.GetComponent<TestBullet>();
-
             // fts.solve_ballistic_arc fills up to two launch velocities; only the first is used
-            // when any solution exists.
+            // when any solution exists, and only then is a bullet made.
             var solutions = new Vector3[2];
             var numSolutions = fts.solve_ballistic_arc(transform.position, velocity, TargetPoint.position, gravity, out solutions[0], out solutions[1]);
             if (numSolutions > 0)
             {
+                GameObject objBullet = Instantiate(prefabBullet);
+                TestBullet bullet = objBullet.GetComponent<TestBullet>();
                 Vector3 impulse = solutions[0];
                 // The bullet starts at this object's position, not FromPoint, so aiming and
                 // launching share one origin.

@@ -377,5 +377,37 @@ namespace Tests
 			Assert.Equal("5", run.Pref("Task_Quidditch_EnemyCount"));
 			Assert.Single(Enumerable.Range(0, run.PrefInt("WonChests")), i => run.Pref("WonChest_WonType_" + i) == "Task");
 		}
+
+		[Fact]
+		public void APowerShotThatRunsOutBetweenItsTwoBulletsStillEndsTheVolley()
+		{
+			// The power shot's minute runs out 29.9 s after the panel closes: after this shot leaves
+			// and before its extra bullet is due (0.32 s later). The volley is still the two counted.
+			var s = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + OpenBoosts + "call BoostView#3 Trigger_ButtonClick_BuyBoost\nwait 0.3\n" +
+				"call PanelBoostsInGame Trigger_ButtonClick_Close\nwait 29.6\n" + Shots(Head, Head) + "quit\n"));
+			Assert.Equal("HEADSHOT!", Text(s[1], HeadShot));
+			Assert.Equal("Score: 1", Text(s[2], Score));
+			Assert.Equal("Score: 2", Text(s[4], Score));
+		}
+
+		[Fact]
+		public void AHudFadeWithNoTimeEndsAtOnce()
+		{
+			string panel = "/Canvas/UI_Game/Panel_Score/canvasGroup";
+			var s = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + "call FadeAnimator FadeOut 0\nwait 0.1\nshow\ncall FadeAnimator FadeIn 0\nwait 0.1\nshow\nquit\n"));
+			Assert.True(Shown(s[0], panel));
+			Assert.False(Shown(s[1], panel));
+			Assert.True(Shown(s[2], panel));
+		}
+
+		[Fact]
+		public void FlippingThePlayerTwiceTurnsHimBack()
+		{
+			var screen = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + "quit\n")).Last();
+			string scale = $"call RectTransform#{Array.IndexOf(screen, "/SceneGame/ItemPlayer/ItemChar_ron(Clone)")} get_localScale\n";
+			string output = new GameRun { Seed = FixedSeed }.Play(Tutorial + scale + "call ItemPlayer Flip\n" + scale + "call ItemPlayer Flip\n" + scale + "quit\n");
+			Assert.Equal(new[] { "(1.00, 1.00, 1.00)", "(-1.00, 1.00, 1.00)", "(1.00, 1.00, 1.00)" },
+				Lines(output, "get_localScale").Select(l => l.Split(" ok ")[1]));
+		}
 	}
 }
