@@ -324,8 +324,8 @@ public class DataChest : DataProduct
 
     /// <summary>
     /// Weighted pick that also removes the chosen entry from the list passed in. The roll is in [0,
-    /// total), and it is compared with &lt;= against running sums. With weights 10 and 30, a roll
-    /// of 0 to 10 picks the first entry and 11 to 39 picks the second.
+    /// total), and it is compared with &lt; against running sums. With weights 10 and 30, a roll
+    /// of 0 to 9 picks the first entry and 10 to 39 picks the second.
     /// </summary>
     private DataReward GetReward(ref List<DataReward> array)
     {
@@ -345,7 +345,7 @@ public class DataChest : DataProduct
         {
             currentWeight += array[i].possibility;
 
-            if (value <= currentWeight)
+            if (value < currentWeight)
             {
                 dataReward = array[i];
                 array.RemoveAt(i);

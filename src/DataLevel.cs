@@ -136,7 +136,7 @@ public class DataLevel
 		for(int i = 0; i < _arrayTowers.Count; i++){
 			toStart = i*toWidth;
 			toEnd = (i+1)*toWidth;
-			if(toStart < percent && percent <= toEnd){
+			if(toStart <= percent && percent <= toEnd){
 				// this is TOWER
 				for(int j = i; j < _arrayTowers.Count; j++){
 					if(_arrayTowers[j].HasChest == false){

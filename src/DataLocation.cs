@@ -130,7 +130,7 @@ public class DataLocation : DataProduct
     }
 
     /// <summary>
-    /// Weighted enemy pick. The roll and the &lt;= comparison work as in the chest pick. With no
+    /// Weighted enemy pick. The roll and the &lt; comparison work as in the chest pick. With no
     /// entries, the total is 0 and it falls through to Chars.None after logging an error.
     /// </summary>
     public Chars GetNextEnemy()
@@ -147,7 +147,7 @@ public class DataLocation : DataProduct
         for (int i = 0; i < _arrayCharPossibilities.Count; i++)
         {
             currentRange += _arrayCharPossibilities[i].possibility;
-            if (rand <= currentRange)
+            if (rand < currentRange)
             {
                 return _arrayCharPossibilities[i].enemyID;
             }

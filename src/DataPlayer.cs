@@ -172,9 +172,15 @@ public class DataPlayer
 	// RemoveWonChest
 	public void RemoveWonChest(DataWonChest dataWonChest){
 		dataWonChest.ClearAll();
-		// Removing from the middle leaves higher indexes unchanged while WonChests shrinks, so
-		// after a reload the last chest's keys are no longer read.
 		_arrayDataWonChest.Remove(dataWonChest);
+		// The later chests move down one index, so the stored keys stay 0..WonChests-1.
+		for(int i = dataWonChest.Index; i < _arrayDataWonChest.Count; i++){
+			foreach(string key in new string[]{"WonChest_WonType_", "WonChest_ChestID_", "WonChest_Data_"}){
+				PlayerPrefs.SetString(key+i, PlayerPrefs.GetString(key+(i+1)));
+			}
+			_arrayDataWonChest[i].ClearAll();
+			_arrayDataWonChest[i] = DataWonChest.CreateDataWonChestWithIndex(i);
+		}
 		PlayerPrefs.SetInt("WonChests", _arrayDataWonChest.Count);
 		if(ManagerGame.CallBackUpdateChestCount != null){
 			ManagerGame.CallBackUpdateChestCount();

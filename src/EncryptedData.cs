@@ -22,8 +22,8 @@ public class EncryptedData
     public static EncryptedData Instance => _instance;
 
     /// <summary>
-    /// Builds the instance from the file, or on first run from the PlayerPrefs balances, and must
-    /// run before Instance is used.
+    /// Builds the instance from the file, or when it is missing or empty from the PlayerPrefs
+    /// balances, and must run before Instance is used.
     /// </summary>
     public static void LoadData()
     {
@@ -51,8 +51,8 @@ public class EncryptedData
 
         try
         {
-            // When the file exists, its values win over the PlayerPrefs balances just read.
-            if (!File.Exists(pathData))
+            // When the file holds data, its values win over the PlayerPrefs balances just read.
+            if (!File.Exists(pathData) || new FileInfo(pathData).Length == 0)
             {
                 _instance = new EncryptedData();
                 _instance.encCoins = coins;
@@ -71,6 +71,7 @@ public class EncryptedData
             _instance = new EncryptedData();
             _instance.encCoins = coins;
             _instance.encCrystals = crystals;
+            _instance.isFake = isFake;
         }
 
         isFakeStatic = _instance.isFake;

@@ -344,6 +344,9 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 
 				// Time 4:00
 				DateTime day_time_4 = new DateTime(now.Year, now.Month, now.Day, 4, 0, 0, DateTimeKind.Local);
+				// Before 4:00 the last reset was at yesterday's 4:00.
+				if (now < day_time_4)
+					day_time_4 = day_time_4.AddDays(-1);
 				TimeSpan tSpan_4 = day_time_4.Subtract(new DateTime(1970, 1, 1, 0, 0, 0));
 
 				// Porovnanie casov.
@@ -384,8 +387,8 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 
 				SetGiftType(GIFT_TYPE.VIDEO);
 				// Example: times[0]=600 with 250 from SecondsElapsed gives a 350 s countdown. Zero
-				// or less opens the gift.
-				SetGiftTime(times[indexTime] - secondsElapsed);
+				// or less opens the gift (kept at 0, clear of the -100 value).
+				SetGiftTime(Mathf.Max(0, times[indexTime] - secondsElapsed));
 			}
 			else
 			{
@@ -484,13 +487,13 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 		PlayerPrefs.SetInt("LastGiftTimeStemp", Common.TimeCurrent());
 		indexTime++;
 
-		// Once the list runs out, SetGiftTime(0) first sets OPENED and the next call overrides it
-		// to NOT_AVAILABLE.
+		// Once the list runs out, -100 sets NOT_AVAILABLE and its label, also when the gift was
+		// OPENED.
 		if (times.Count <= indexTime)
 		{
 
 			SetGiftType(GIFT_TYPE.VIDEO);
-			SetGiftTime(0);
+			SetGiftTime(-100);
 			SetGiftState(GIFT_STATE.NOT_AVAILABLE);
 			PlayerPrefs.SetInt("IndexTime", indexTime);
 

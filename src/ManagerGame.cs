@@ -108,8 +108,7 @@ public class ManagerGame : MonoBehaviour
     	
 	/// <summary>
 	/// Keeps the cached DataGame.txt when its Version is at least the new one, and only overwrites
-	/// it on a strictly higher Version. Versions are compared as ints here, though other places
-	/// read Version as a float.
+	/// it on a strictly higher Version. Versions are compared as floats, as other places read them.
 	/// </summary>
 	public void CheckAndReplace(JSONNode jsonDataNew)
 	{
@@ -131,8 +130,8 @@ public class ManagerGame : MonoBehaviour
 
 				JSONNode oldData = JSON.Parse(msg);
 				
-				int oldVersion = oldData["Version"].AsInt;
-				int newVersion = jsonDataNew["Version"].AsInt;
+				float oldVersion = oldData["Version"].AsFloat;
+				float newVersion = jsonDataNew["Version"].AsFloat;
 
 				if (oldVersion < newVersion)
 				{
@@ -186,6 +185,7 @@ public class ManagerGame : MonoBehaviour
 			{
 				StreamReader sr = new StreamReader(fileSource);
 				inputJson = sr.ReadToEnd();
+				sr.Close();
 
 				jsonData = JSON.Parse(inputJson);
 			}
@@ -1420,6 +1420,7 @@ public class ManagerGame : MonoBehaviour
         JSONArray arrayChar1 = jsonData["Chars"].AsArray;
 
         DataChar chr;
+        this.arrayCharsShop = new List<DataChar>();
 
         foreach (JSONNode character in arrayChar1)
         {
@@ -1432,6 +1433,12 @@ public class ManagerGame : MonoBehaviour
                                            character["priceInCoins"].AsInt, character["priceInCristals"].AsInt,
                                            character["inShop"].AsBool
                 );
+
+            // The shop list is rebuilt, as at startup, from the updated inShop flags.
+            if (chr.InShop)
+            {
+                this.arrayCharsShop.Add(chr);
+            }
         }
 
 

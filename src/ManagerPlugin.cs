@@ -102,7 +102,11 @@ public class ManagerPlugin : MonoBehaviour
     {
         if(bl)
         {
-            _instance.ToggleAndroidFlashlight();
+            // The toggle only runs while the camera is closed, so an open light stays on.
+            if(_instance._camera == null)
+            {
+                _instance.ToggleAndroidFlashlight();
+            }
         }
         else
         {

@@ -114,5 +114,6 @@ public class ManagerServer : MonoBehaviour
 				}
 			}
 		}
+		www.Dispose();
 	}
 }

@@ -413,5 +413,17 @@ namespace Tests
 			Assert.Equal(0, run.PrefInt("PlayerCrystals"));
 			Assert.Equal(Chest(1).GetProperty("chestID").GetString(), run.Pref("WonChest_ChestID_0"));
 		}
+
+		[Fact]
+		public void AnEmptyBalanceFileIsReadAsTheSavedBalances()
+		{
+			// An interrupted write left dt1.dat empty: the game reads the prefs, as without the file.
+			var run = NewPlayer();
+			File.WriteAllText(Path.Combine(run.DataPath, "dt1.dat"), "");
+			run.SavePref("PlayerCrystals", 7);
+			string output = run.Play(Launch + "show\nquit\n");
+			Assert.Equal(run.PrefInt("PlayerCoins"), ShownInt(output, Coins));
+			Assert.Equal(7, ShownInt(output, Crystals));
+		}
 	}
 }

@@ -237,6 +237,10 @@ namespace Tests
 				Play(run, "wait 3\nquit\n", server: server);
 				Assert.Equal("7", run.Pref("othersState"));
 				Assert.Equal("15", (string)JsonNode.Parse(File.ReadAllText(copy))["Version"].ToString());
+				// A minor version step is newer too.
+				WriteSettings(folder, 4, 7, 15.5);
+				Play(run, "wait 3\nquit\n", server: server);
+				Assert.Equal("15.5", (string)JsonNode.Parse(File.ReadAllText(copy))["Version"].ToString());
 				// The server switches interstitials off again, and an interval of 0 is stored too.
 				WriteSettings(folder, 4, 7, 14, interval1: 0, interstitials: false);
 				Play(run, "wait 3\nquit\n", server: server);
@@ -337,7 +341,7 @@ namespace Tests
 		}
 
 		/// settings.json for the studio server: the settings and a GameData copy of the shipped data.
-		static void WriteSettings(string folder, int version, int othersState, int dataVersion, int interval1 = 30, int interval2 = 90, bool interstitials = true)
+		static void WriteSettings(string folder, int version, int othersState, double dataVersion, int interval1 = 30, int interval2 = 90, bool interstitials = true)
 		{
 			var gameData = JsonNode.Parse(File.ReadAllText(DataFile));
 			gameData["Version"] = dataVersion;
