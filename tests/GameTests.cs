@@ -354,6 +354,8 @@ namespace Tests
 			Assert.True(head % 2 == 0 && body % 2 == 0);
 			Assert.InRange(head / 2, Param("MinHeadShot"), Param("MaxHeadShot") - 1);
 			Assert.InRange(body / 2, Param("MinBodyShot"), Param("MaxBodyShot") - 1);
+			// About 7 s after the shop closes, the minute's clock has run those 7 s, and no more.
+			Assert.Equal("0:52", Text(s[5], "/Canvas/UI_Game/Panel_Boosts/ItemBoost_X2/Text_Time"));
 		}
 
 		[Fact]
@@ -381,10 +383,10 @@ namespace Tests
 		[Fact]
 		public void APowerShotThatRunsOutBetweenItsTwoBulletsStillEndsTheVolley()
 		{
-			// The power shot's minute runs out 29.9 s after the panel closes: after this shot leaves
+			// The power shot's minute runs out 59.9 s after the panel closes: after this shot leaves
 			// and before its extra bullet is due (0.32 s later). The volley is still the two counted.
 			var s = Screens(new GameRun { Seed = FixedSeed }.Play(Tutorial + OpenBoosts + "call BoostView#3 Trigger_ButtonClick_BuyBoost\nwait 0.3\n" +
-				"call PanelBoostsInGame Trigger_ButtonClick_Close\nwait 29.6\n" + Shots(Head, Head) + "quit\n"));
+				"call PanelBoostsInGame Trigger_ButtonClick_Close\nwait 59.6\n" + Shots(Head, Head) + "quit\n"));
 			Assert.Equal("HEADSHOT!", Text(s[1], HeadShot));
 			Assert.Equal("Score: 1", Text(s[2], Score));
 			Assert.Equal("Score: 2", Text(s[4], Score));

@@ -52,7 +52,6 @@ public static class LoaderScene
         Add<ManagerServer>(root, "ManagerServer");
         WireSocial(Add<ManagerSocial>(root, "ManagerSocial"));
         Add<ManagerAnalytics>(root, "ManagerAnalytics");
-        Add<ManagerBoosts>(root, "ManagerBoosts");
         BuildMessage(Add<ManagerMessage>(root, "ManagerMessage"));
         Add<ManagerPopUps>(root, "ManagerPopUps");
         Add<ManagerPlugin>(root, "ManagerPlugin");

@@ -40,6 +40,8 @@ public static class MenuScene
         camera.AddComponent<Camera>();
 
         new GameObject("EventSystem").AddComponent<EventSystem>();
+        // The menu ticks the boost clocks; in the game PanelBoosts does, while it is shown.
+        new GameObject("ManagerBoosts").AddComponent<ManagerBoosts>();
 
         GameObject canvas = new GameObject("Canvas");
         canvas.transform.localScale = Vector3.one * CanvasScale;

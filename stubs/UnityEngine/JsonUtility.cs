@@ -29,7 +29,11 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            using var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
+            JsonDocument doc;
+            // Unity reports text that isn't JSON as an ArgumentException ("JSON parse error").
+            try { doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }); }
+            catch (JsonException ex) { throw new ArgumentException("JSON parse error: " + ex.Message, ex); }
+            using var parsed = doc;
             object o = SerializedFields.New(type);
             ReadInto(o, doc.RootElement, 0);
             return o;
