@@ -29,11 +29,7 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            JsonDocument doc;
-            // Unity reports text that isn't JSON as an ArgumentException ("JSON parse error").
-            try { doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }); }
-            catch (JsonException ex) { throw new ArgumentException("JSON parse error: " + ex.Message, ex); }
-            using var parsed = doc;
+            using var doc = Parse(json);
             object o = SerializedFields.New(type);
             ReadInto(o, doc.RootElement, 0);
             return o;
@@ -41,8 +37,14 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-            using var doc = JsonDocument.Parse(json);
+            using var doc = Parse(json);
             ReadInto(objectToOverwrite, doc.RootElement, 0);
+        }
+        // Unity reports text that isn't JSON as an ArgumentException ("JSON parse error").
+        static JsonDocument Parse(string json)
+        {
+            try { return JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }); }
+            catch (JsonException ex) { throw new ArgumentException("JSON parse error: " + ex.Message, ex); }
         }
 
         // ---------------------------------------------------------------- writing
