@@ -496,7 +496,7 @@ namespace UnityEngine
                 if (!(c is Transform)) FillFields(c, depth, g);
         }
 
-        /// <summary>Unset serialized fields get what a scene file would hold (see CONTRACT.md).</summary>
+        /// <summary>Unset serialized fields get what a scene file would hold.</summary>
         static void FillFields(object obj, int depth, GameObject host)
         {
             foreach (var f in SerializedFields.Of(obj.GetType()))
