@@ -51,7 +51,7 @@ namespace UnityEngine
                 using (HttpResponseMessage resp = await Client.SendAsync(request).ConfigureAwait(false))
                 {
                     byte[] bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    return ((long)(int)resp.StatusCode, resp.ReasonPhrase, bytes);
+                    return ((long)resp.StatusCode, resp.ReasonPhrase, bytes);
                 }
             });
             lock (Pending) Pending.Add(call);
