@@ -167,8 +167,7 @@ public static class LoaderScene
         status.Text_Status = Add<Text>(status.gameObject, "Text_Status");
         panels.Panel_InAppPurchaseStatus = status;
 
-        PanelBuyMissingCoins missing = Popup<PanelBuyMissingCoins>(host, "Panel_BuyMissingCoins");
-        panels.Panel_BuyMissingCoins = missing;
+        panels.Panel_BuyMissingCoins = Popup<PanelBuyMissingCoins>(host, "Panel_BuyMissingCoins");
 
         panels.Panel_OpenChest = BuildOpenChest(host);
         panels.Panel_PermanentBoost = Popup<PanelPermanentBoost>(host, "Panel_PermanentBoost");
@@ -203,8 +202,7 @@ public static class LoaderScene
             panel.arrayItemCard.Add(card);
         }
 
-        ChestsCount count = Add<ChestsCount>(panel.GO_Container, "Chests_Count", false);
-        panel.Chests_Count = count;
+        panel.Chests_Count = Add<ChestsCount>(panel.GO_Container, "Chests_Count", false);
         return panel;
     }
 
