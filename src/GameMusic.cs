@@ -28,7 +28,7 @@ public class GameMusic : MonoBehaviour {
 		if (loadedClip==null) {
 			return;
 		}
-		clip = (AudioClip)Instantiate (loadedClip);
+		clip = Instantiate (loadedClip);
 		if (clip==null) {
 			return;
 		}

@@ -11,7 +11,7 @@ using UnityEngine;
 /// </summary>
 public class ManagerSocial : MonoBehaviour {
     public static ManagerSocial Instance {
-        get { return _instance ?? null; }
+        get { return _instance; }
     }
 
     public string AndroidAppID;

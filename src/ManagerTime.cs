@@ -5,7 +5,7 @@ using System;
 
 public class ManagerTime : MonoBehaviour {
     public static ManagerTime Instance {
-        get { return _instance ?? null; }
+        get { return _instance; }
     }
 
     private static ManagerTime _instance = null;
