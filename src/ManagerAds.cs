@@ -483,7 +483,6 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 	{
 
 		PlayerPrefs.SetInt("FirstGiftTaken", 1);
-		float ctime = Common.TimeCurrent();
 		PlayerPrefs.SetInt("LastGiftTimeStemp", Common.TimeCurrent());
 		indexTime++;
 
@@ -503,8 +502,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 		winChestID = ManagerGame.Instance.GetRandomChestForAd();
 		PlayerPrefs.SetString("WinChestID", winChestID.ToString());
 
-		ctime = times[indexTime];
-		SetGiftTime(ctime);
+		SetGiftTime(times[indexTime]);
 		SetGiftType(GIFT_TYPE.VIDEO);
 		PlayerPrefs.SetInt("IndexTime", indexTime);
 
@@ -519,7 +517,6 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 	{
 
 		PlayerPrefs.SetInt("FirstGiftTaken", 1);
-		float ctime = Common.TimeCurrent();
 		PlayerPrefs.SetInt("LastGiftTimeStemp", Common.TimeCurrent());
 		PlayerPrefs.SetInt("LastAdsTimeStemp", (int)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds);
 		indexTime = 0;
@@ -528,8 +525,7 @@ public class ManagerAds : MonoBehaviour, IBannerAdListener, IRewardedVideoAdList
 		PlayerPrefs.SetString("WinChestID", winChestID.ToString());
 
 		// Assumes times has at least one entry.
-		ctime = times[indexTime];
-		SetGiftTime(ctime);
+		SetGiftTime(times[indexTime]);
 		SetGiftType(GIFT_TYPE.VIDEO);
 		PlayerPrefs.SetInt("IndexTime", indexTime);
 
