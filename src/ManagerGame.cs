@@ -203,8 +203,6 @@ public class ManagerGame : MonoBehaviour
 		
 		ManagerAnalytics.Analytics_SetDimention(jsonData["Version"]);
 
-		char[] spliter = { '_' };
-
 		//"Chests": [
 		this.arrayChests = new List<DataChest>();
 
@@ -1584,9 +1582,7 @@ public class ManagerGame : MonoBehaviour
 		}
 		else
 		{
-			DataLevel dt = DataLevel.CreateCopyNext(level, dtBig);
-
-			return dt;
+			return DataLevel.CreateCopyNext(level, dtBig);
 		}
 
 		return null;
