@@ -266,7 +266,7 @@ public class ManagerGame : MonoBehaviour
 		DataTask dataTask;
 
 		DataLocation dataLocation;
-		JSONArray tasksArray, charsArri;
+		JSONArray tasksArray, charsArray;
 
 		JSONArray arrayLocation = jsonData["Locations"].AsArray;
 
@@ -295,9 +295,9 @@ public class ManagerGame : MonoBehaviour
 			}
 
 			//.....................
-			charsArri = location["chars"].AsArray;
+			charsArray = location["chars"].AsArray;
 
-			foreach (JSONNode dt in charsArri)
+			foreach (JSONNode dt in charsArray)
 			{
 				charID = (Chars)Enum.Parse(typeof(Chars), (string)dt["enemyID"]);
 				
@@ -368,21 +368,21 @@ public class ManagerGame : MonoBehaviour
 		this.arrayCharsShop = new List<DataChar>();
 
 
-		Spells spllID;
+		Spells defaultSpellID;
 		Schools schoolID;
 
-		JSONArray arrayChar1 = jsonData["Chars"].AsArray;
+		JSONArray arrayChar = jsonData["Chars"].AsArray;
 
 		DataChar chr;
 
-		foreach (JSONNode character in arrayChar1)
+		foreach (JSONNode character in arrayChar)
 		{
 			charID = (Chars)Enum.Parse(typeof(Chars), (string)character["charID"]);
 			wandID = (Wands)Enum.Parse(typeof(Wands), (string)character["defaultWandID"]);
-			spllID = (Spells)Enum.Parse(typeof(Spells), (string)character["defaultSpellID"]);
+			defaultSpellID = (Spells)Enum.Parse(typeof(Spells), (string)character["defaultSpellID"]);
 			schoolID = (Schools)Enum.Parse(typeof(Schools), (string)character["schoolID"]);
 
-			chr = DataChar.Create(charID, wandID, spllID, schoolID, (string)character["name"],
+			chr = DataChar.Create(charID, wandID, defaultSpellID, schoolID, (string)character["name"],
 										   character["level"].AsInt,
 										   character["priceInCoins"].AsInt, character["priceInCristals"].AsInt, character["inShop"].AsBool
 				);
@@ -405,9 +405,9 @@ public class ManagerGame : MonoBehaviour
 
 		JSONArray chestTempArray;
 
-		JSONArray arrayLevesl = jsonData["Levels"].AsArray;
+		JSONArray arrayLevel = jsonData["Levels"].AsArray;
 
-		foreach (JSONNode level in arrayLevesl)
+		foreach (JSONNode level in arrayLevel)
 		{
 			chestTempArray = level["chests"].AsArray;
 
@@ -493,10 +493,10 @@ public class ManagerGame : MonoBehaviour
 		//"Boosts": [
 		JSONArray arrBoosts = jsonData["Boosts"].AsArray;
 
-		foreach (JSONNode boos in arrBoosts)
+		foreach (JSONNode boost in arrBoosts)
 		{
-			this._dataPlayer.AddBoost((Boosts)Enum.Parse(typeof(Boosts), (string)boos["boostID"]),
-				(string)boos["name"], boos["priceInCoins"].AsInt);
+			this._dataPlayer.AddBoost((Boosts)Enum.Parse(typeof(Boosts), (string)boost["boostID"]),
+				(string)boost["name"], boost["priceInCoins"].AsInt);
 		}
 
 
@@ -828,9 +828,9 @@ public class ManagerGame : MonoBehaviour
 		}
 
 		int needCoins = coins - Player.Coins;
-		int probCoins = this._oneCrystalInCoins * Player.Crystals;
+		int crystalsInCoins = this._oneCrystalInCoins * Player.Crystals;
 		
-		if (needCoins <= probCoins)
+		if (needCoins <= crystalsInCoins)
 		{
 			return BuyState.CAN_EXCHANGE;
 		}
@@ -862,9 +862,9 @@ public class ManagerGame : MonoBehaviour
 		// Assumes the player is short of coins; if coins already cover the price the difference is
 		// zero or negative and the result is not meaningful.
 		int exchange = coins / this._oneCrystalInCoins;
-		int ostatok = coins % this._oneCrystalInCoins;
+		int remainder = coins % this._oneCrystalInCoins;
 
-		if (0 < ostatok)
+		if (0 < remainder)
 		{
 			exchange++;
 		}
@@ -1303,7 +1303,7 @@ public class ManagerGame : MonoBehaviour
         DataTask dataTask;
 
         DataLocation dataLocation;
-        JSONArray tasksArray, charsArri;
+        JSONArray tasksArray, charsArray;
 
         JSONArray arrayLocation = jsonData["Locations"].AsArray;
 
@@ -1337,9 +1337,9 @@ public class ManagerGame : MonoBehaviour
             //.....................
             dataLocation.ClearCharPossibilities();
 
-            charsArri = location["chars"].AsArray;
+            charsArray = location["chars"].AsArray;
 
-            foreach (JSONNode dt in charsArri)
+            foreach (JSONNode dt in charsArray)
             {
                 charID = (Chars)Enum.Parse(typeof(Chars), (string)dt["enemyID"]);
 
@@ -1415,12 +1415,12 @@ public class ManagerGame : MonoBehaviour
         //"Chars": [
         Schools schoolID;
 
-        JSONArray arrayChar1 = jsonData["Chars"].AsArray;
+        JSONArray arrayChar = jsonData["Chars"].AsArray;
 
         DataChar chr;
         this.arrayCharsShop = new List<DataChar>();
 
-        foreach (JSONNode character in arrayChar1)
+        foreach (JSONNode character in arrayChar)
         {
             charID = (Chars)Enum.Parse(typeof(Chars), (string)character["charID"]);
 
@@ -1446,9 +1446,9 @@ public class ManagerGame : MonoBehaviour
 
         JSONArray chestTempArray;
 
-        JSONArray arrayLevesl = jsonData["Levels"].AsArray;
+        JSONArray arrayLevel = jsonData["Levels"].AsArray;
 
-        foreach (JSONNode level in arrayLevesl)
+        foreach (JSONNode level in arrayLevel)
         {
             chestTempArray = level["chests"].AsArray;
 
@@ -1523,10 +1523,10 @@ public class ManagerGame : MonoBehaviour
         //"Boosts": [
         JSONArray arrBoosts = jsonData["Boosts"].AsArray;
 
-        foreach (JSONNode boos in arrBoosts)
+        foreach (JSONNode boost in arrBoosts)
         {
-            this._dataPlayer.UpdateBoost((Boosts)Enum.Parse(typeof(Boosts), (string)boos["boostID"]),
-                (string)boos["name"], boos["priceInCoins"].AsInt);
+            this._dataPlayer.UpdateBoost((Boosts)Enum.Parse(typeof(Boosts), (string)boost["boostID"]),
+                (string)boost["name"], boost["priceInCoins"].AsInt);
         }
 
 
@@ -1941,7 +1941,7 @@ public class ManagerGame : MonoBehaviour
 	/// </summary>
 	private DataInAppAction GetRandomSpecialOffer()
 	{
-		List<DataInAppAction> arraySpecIndeses = new List<DataInAppAction>();
+		List<DataInAppAction> arraySpecialOffers = new List<DataInAppAction>();
 
 		DataInAppAction data;
 
@@ -1951,20 +1951,20 @@ public class ManagerGame : MonoBehaviour
 
 			if (data.IsSpecial && !data.IsPurchased)
 			{
-				arraySpecIndeses.Add(data);
+				arraySpecialOffers.Add(data);
 			}
 		}
 
 
 
-		if (0 == arraySpecIndeses.Count)
+		if (0 == arraySpecialOffers.Count)
 		{
 			return null;
 		}
 
 
 
-		data = arraySpecIndeses[UnityEngine.Random.Range(0, arraySpecIndeses.Count)];
+		data = arraySpecialOffers[UnityEngine.Random.Range(0, arraySpecialOffers.Count)];
 
 		return data;
 	}
@@ -2018,12 +2018,12 @@ public class ManagerGame : MonoBehaviour
 			}
 			else if (prc.rewardType == RewardTypes.ItemWand)
 			{
-				string chID = prc.rewardValueID.ToString();
-				Wands wandID = (Wands)Enum.Parse(typeof(Wands), chID);
+				string wdID = prc.rewardValueID.ToString();
+				Wands wandID = (Wands)Enum.Parse(typeof(Wands), wdID);
 
-				DataWand wND = GetWandByID(wandID);
+				DataWand dataWand = GetWandByID(wandID);
 
-				wND.Open();
+				dataWand.Open();
 			}
 			else if (prc.rewardType == RewardTypes.ItemSpell)
 			{
