@@ -821,20 +821,20 @@ public class ManagerEditor : MonoBehaviour {
     {
         // Starts from an empty object node so every key below is created by SimpleJSON's string
         // indexer assignment; keys are case-sensitive and must match what the game reads.
-        JSONNode Main = JSON.Parse("{}");
+        JSONNode root = JSON.Parse("{}");
 
         // The version is written as a number; with 14f it appears as 14 in the output.
-        Main["Version"] = version;
+        root["Version"] = version;
 
         //InGame
-        Main["WandSpeed"] = wandSpeed;
-        Main["OneCrystalInCoins"] = oneCrystalInCoins;
+        root["WandSpeed"] = wandSpeed;
+        root["OneCrystalInCoins"] = oneCrystalInCoins;
         // Enum values are written by name, not by number, so renaming an enum member changes the
         // data file and breaks any reader that matches on the old name.
-        Main["RateRewardCharId"] = RateRewardCharId.ToString();
+        root["RateRewardCharId"] = RateRewardCharId.ToString();
         // dataGameParams is never reassigned here, so it must already be assigned in the inspector
         // before SetData writes its fields and before this call; a null value throws here.
-        Main["GameParams"] = dataGameParams.GetJSON();
+        root["GameParams"] = dataGameParams.GetJSON();
 
         //Levels
         JSONArray arrayl = new JSONArray();
@@ -843,35 +843,35 @@ public class ManagerEditor : MonoBehaviour {
         for(int i = 0; i < arrayLevels.Count; i++) {
             arrayl.Add(arrayLevels[i].GetJSON());
         }
-        Main["Levels"] = arrayl;
+        root["Levels"] = arrayl;
 
         //Chars
         JSONArray arrayc = new JSONArray();
         for(int i = 0; i < arrayChars.Count; i++) {
             arrayc.Add(arrayChars[i].GetJSON());
         }
-        Main["Chars"] = arrayc;
+        root["Chars"] = arrayc;
 
         //Wands
         JSONArray arraywa = new JSONArray();
         for(int i = 0; i < arrayWands.Count; i++) {
             arraywa.Add(arrayWands[i].GetJSON());
         }
-        Main["Wands"] = arraywa;
+        root["Wands"] = arraywa;
 
         //Spells
         JSONArray arrays = new JSONArray();
         for(int i = 0; i < arraySpells.Count; i++) {
             arrays.Add(arraySpells[i].GetJSON());
         }
-        Main["Spells"] = arrays;
+        root["Spells"] = arrays;
 
         //Locations
         JSONArray arrayloc = new JSONArray();
         for(int i = 0; i < arrayLocations.Count; i++) {
             arrayloc.Add(arrayLocations[i].GetJSON());
         }
-        Main["Locations"] = arrayloc;
+        root["Locations"] = arrayloc;
 
 
         //Chests
@@ -879,7 +879,7 @@ public class ManagerEditor : MonoBehaviour {
         for(int i = 0; i < arrayChests.Count; i++) {
             arraych.Add(arrayChests[i].GetJSON());
         }
-        Main["Chests"] = arraych;
+        root["Chests"] = arraych;
 
 
         //Boosts
@@ -887,7 +887,7 @@ public class ManagerEditor : MonoBehaviour {
         for(int i = 0; i < arrayBoosts.Count; i++) {
             arrayb.Add(arrayBoosts[i].GetJSON());
         }
-        Main["Boosts"] = arrayb;
+        root["Boosts"] = arrayb;
 
 
         //Schools
@@ -895,7 +895,7 @@ public class ManagerEditor : MonoBehaviour {
         for(int i = 0; i < arraySchools.Count; i++) {
             arraysch.Add(arraySchools[i].GetJSON());
         }
-        Main["Schools"] = arraysch;
+        root["Schools"] = arraysch;
 
         //AdTimes
         JSONArray adtimes = new JSONArray();
@@ -903,21 +903,21 @@ public class ManagerEditor : MonoBehaviour {
             // Ad times are written as bare numbers, not objects, unlike the other arrays.
             adtimes.Add(arrayAdTimes[i]);
         }
-        Main["AdTimes"] = adtimes;
+        root["AdTimes"] = adtimes;
 
         //ShopCoins
         JSONArray shopcoins = new JSONArray();
         for(int i = 0; i < arrayShopCoins.Count; i++) {
             shopcoins.Add(arrayShopCoins[i].GetJSON());
         }
-        Main["ShopCoins"] = shopcoins;
+        root["ShopCoins"] = shopcoins;
 
         //ChestsForAds
         JSONArray arrayCA = new JSONArray();
         for(int i = 0; i < arrayChestsForAds.Count; i++) {
             arrayCA.Add(arrayChestsForAds[i].GetJSON());
         }
-        Main["ChestsForAds"] = arrayCA;
+        root["ChestsForAds"] = arrayCA;
 
 
         //Main
@@ -939,11 +939,11 @@ public class ManagerEditor : MonoBehaviour {
 
         JSONArray ol = new JSONArray();
         for(int i = 0; i < arrayOpenedLocations.Count; i++) {
-            ol.Add(arrayOpenedLocations[i].ToString());
+            ol.Add(arrayOpenedLocations[i]);
         }
         main["OpenedLocations"] =ol;
 
-        Main["Main"] = main;
+        root["Main"] = main;
 
         // Relative path, so it resolves against the process working directory; in the editor that
         // is the project root, which puts the file under Resources where it can be loaded by path
@@ -953,7 +953,7 @@ public class ManagerEditor : MonoBehaviour {
         // The writer is closed only on the success path; an exception in Write leaves the handle
         // open until finalization.
         StreamWriter writer = File.CreateText(path);
-        writer.Write(Main.ToString());
+        writer.Write(root.ToString());
         writer.Close();
     }
 
