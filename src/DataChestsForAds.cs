@@ -13,11 +13,11 @@ public class DataChestsForAds
 	}
 
 	public static DataChestsForAds Create(Chests chestID, int possibility){
-		DataChestsForAds DataChestsForAds = new DataChestsForAds();
-		DataChestsForAds.chestID = chestID;
-		DataChestsForAds.possibility = possibility;
+		DataChestsForAds dataChestsForAds = new DataChestsForAds();
+		dataChestsForAds.chestID = chestID;
+		dataChestsForAds.possibility = possibility;
 
-		return DataChestsForAds;
+		return dataChestsForAds;
 	}
 	
 }

@@ -98,9 +98,9 @@ public class ManagerPlugin : MonoBehaviour
         }
     }
 
-    public static void FlashLightOn(bool bl)
+    public static void FlashLightOn(bool on)
     {
-        if(bl)
+        if(on)
         {
             // The toggle only runs while the camera is closed, so an open light stays on.
             if(_instance._camera == null)

@@ -114,8 +114,8 @@ public class ManagerSocial : MonoBehaviour {
     /// </summary>
     public void ShareFacebook() {
         _timeStamp = Common.TimeCurrent();
-        var checkAndroidActivity = new AndroidJavaClass ("prilaria.ge.unityhelperplagin.CommonHelper");
-        checkAndroidActivity.CallStatic("IntentShare", "#Ghost #GhostBusters #EM4 \n http://www.studio.example/games/appShare/ghostdetector");
+        var helper = new AndroidJavaClass ("prilaria.ge.unityhelperplagin.CommonHelper");
+        helper.CallStatic("IntentShare", "#Ghost #GhostBusters #EM4 \n http://www.studio.example/games/appShare/ghostdetector");
     }
     
     public void ShareTweet(DataEarn dataEarn) {
@@ -125,8 +125,8 @@ public class ManagerSocial : MonoBehaviour {
         }
         currentDataEarn = dataEarn;
         _timeStamp = Common.TimeCurrent();
-        var checkAndroidActivity = new AndroidJavaClass ("prilaria.ge.unityhelperplagin.CommonHelper");
-        checkAndroidActivity.CallStatic("IntentShare", "Download #Taser App on Android: \n ► http://www.studio.example/links/goto/or \n #Prank");
+        var helper = new AndroidJavaClass ("prilaria.ge.unityhelperplagin.CommonHelper");
+        helper.CallStatic("IntentShare", "Download #Taser App on Android: \n ► http://www.studio.example/links/goto/or \n #Prank");
     }
     
     private void ShareCallback(IShareResult result)
