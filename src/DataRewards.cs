@@ -77,7 +77,7 @@ public class DataRewards
 		TextAsset textAsset;
 
 		string text;
-		JSONNode JSONNode;
+		JSONNode JSONNodeRoot;
 		JSONNode JSONNodePlatform;
 		JSONArray JSONArrayData;
 
@@ -89,12 +89,12 @@ public class DataRewards
 		// Loading
 		textAsset = (TextAsset)Resources.Load("RewardsData");
 		text = textAsset.text;
-		JSONNode = JSON.Parse(text);
+		JSONNodeRoot = JSON.Parse(text);
 
 		arrayDataRewardRow = new List<DataRewardRow>();
 
 		// Select the table of the platform
-		JSONNodePlatform = JSONNode["Android"];
+		JSONNodePlatform = JSONNodeRoot["Android"];
 		
 		// Read
 		_canShowRate = JSONNodePlatform["show"].AsBool;
