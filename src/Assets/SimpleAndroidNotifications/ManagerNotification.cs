@@ -44,7 +44,7 @@ namespace Assets.SimpleAndroidNotifications
             long t = 24 * 60 * 60;
             // Inexact mode lets the system shift delivery. CallbackData records the local time the
             // notice was created.
-            var notificationParams1 = new NotificationParams
+            var notificationParams = new NotificationParams
             {
                 Id = NotificationIdHandler.GetNotificationId(),
                 Delay = TimeSpan.FromSeconds(t),
@@ -65,7 +65,7 @@ namespace Assets.SimpleAndroidNotifications
                 ExecuteMode = NotificationExecuteMode.Inexact,
                 CallbackData = "notification created at " + DateTime.Now
             };
-            NotificationManager.SendCustom(notificationParams1);
+            NotificationManager.SendCustom(notificationParams);
 
          
         }
