@@ -1048,13 +1048,13 @@ public class ManagerGame : MonoBehaviour
 			int lastTimeStemp = PlayerPrefs.GetInt("LastTimeStemp");
 
 			// Создали постоянное время, которе ставится в четыре часа утра(тихое время работы игроков).
-			DateTime _dt2 = new DateTime(_dt.Year, _dt.Month, _dt.Day, 4, 0, 0, DateTimeKind.Local);
-			TimeSpan current2 = _dt2.Subtract(new DateTime(1970, 1, 1));
+			DateTime _dtReset = new DateTime(_dt.Year, _dt.Month, _dt.Day, 4, 0, 0, DateTimeKind.Local);
+			TimeSpan _resetTime = _dtReset.Subtract(new DateTime(1970, 1, 1));
 
 
 
 			// Если не было времени(игра впервые), или время, которое было записано в 4 утра, между часами устройства то ..
-			if (lastTimeStemp == 0 || (current2.TotalSeconds < _currentTime.TotalSeconds && current2.TotalSeconds > lastTimeStemp))
+			if (lastTimeStemp == 0 || (_resetTime.TotalSeconds < _currentTime.TotalSeconds && _resetTime.TotalSeconds > lastTimeStemp))
 			{
 				//Дём новые задания
 				this.SetTasks();
