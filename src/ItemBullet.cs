@@ -99,7 +99,7 @@ public class ItemBullet : MonoBehaviour
     }
   }
 
-  public void SetChestID(Chars charID)
+  public void SetCharID(Chars charID)
   {
     _charID = charID;
   }
@@ -175,7 +175,7 @@ public class ItemBullet : MonoBehaviour
     {
       GameObject goCharacter = collision.gameObject.transform.parent.parent.gameObject;
       Character charContainer = goCharacter.GetComponent<Character>();
-      // A bullet never hits the character whose id was set through SetChestID, so a shooter can't
+      // A bullet never hits the character whose id was set through SetCharID, so a shooter can't
       // hit itself.
       if (_charID == charContainer.charID)
       {

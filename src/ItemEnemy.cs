@@ -129,11 +129,11 @@ public class ItemEnemy : Character
     GameObject goPrefab = Resources.Load<GameObject>("Spells/Game/Prefabs/ItemSpell_" + spellID);
     GameObject goSpell = Instantiate(goPrefab);
     this._itemSpell = goSpell.GetComponent<ItemSpell>();
-    // SetChestID sets the owner id, so this enemy's bullets skip it.
+    // SetCharID sets the owner id, so this enemy's bullets skip it.
     this._itemSpell.isEnemy = true;
     this._itemSpell.CallBackFinish += CallBackFinishSpell;
     this._itemSpell.spellID = spellID;
-    this._itemSpell.SetChestID(charID);
+    this._itemSpell.SetCharID(charID);
   }
 
   private void CallBackFinishSpell(BulletCallBack v, ItemBullet itemBullet)

@@ -335,7 +335,7 @@ public class ItemPlayer : Character {
 		var _go = Instantiate(loadablePlayImage);
 		_itemSpell = _go.GetComponent<ItemSpell>();
 		_itemSpell.CallBackFinish += CallBackFinishSpell;
-		_itemSpell.SetChestID(charID);
+		_itemSpell.SetCharID(charID);
 		_itemSpell.spellID = spellID;
 	}
 

@@ -34,7 +34,7 @@ public class ItemSpell : MonoBehaviour {
 		}
 	}
 
-	public void SetChestID(Chars charID) {
+	public void SetCharID(Chars charID) {
 		_charID = charID;
 	}
 
@@ -55,7 +55,7 @@ public class ItemSpell : MonoBehaviour {
 			item = CreateBullet();
 		}
 		_arrayLive.Add(item);
-		item.SetChestID(_charID);
+		item.SetCharID(_charID);
 		item.Activate(angle, power, vec3, spellID, isEnemy);
 	}
 
