@@ -83,7 +83,7 @@ public class Character : MonoBehaviour
 
         // itemStand must not be null. Only the Stand type is scaled: a direction of -1 mirrors it,
         // and each call multiplies the current scale again, z included.
-        if (_itemStand.standType == ItemStand.StandType.Stand)
+        if (_itemStand.standType == StandType.Stand)
         {
             _itemStand.transform.localScale = _itemStand.transform.localScale * CharDirection;
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// depth.
 /// </summary>
 public class ItemStand : MonoBehaviour {
-	public global::StandType standType;
+	public StandType standType;
 	public Vector3 defaultPosition;
 	protected float _height;
 	protected float _xValue;
@@ -14,13 +14,6 @@ public class ItemStand : MonoBehaviour {
 	protected SpriteRenderer _spriteRenderer;
 	public GameObject GO_Broom;
 
-	/// <summary>
-	/// Lets Character.SetStand write ItemStand.StandType.Stand; it is the global StandType.Stand, the
-	/// only stand type that is mirrored with its owner.
-	/// </summary>
-	public static class StandType {
-		public const global::StandType Stand = global::StandType.Stand;
-	}
 
 	public virtual void Activate(Vector3 position) {
 		defaultPosition = position;
