@@ -229,8 +229,8 @@ public class ItemPlayer : Character {
 			_trWandPlace = null;
 		}
 
-		var loadablePlayImage = Resources.Load<GameObject>( "Chars/Game/" + "Prefabs/" + "ItemChar_" + charID /*prefab name*/ );
-		_goChar = Instantiate(loadablePlayImage, transform);
+		var goPrefab = Resources.Load<GameObject>( "Chars/Game/Prefabs/ItemChar_" + charID );
+		_goChar = Instantiate(goPrefab, transform);
 		var point_Bottom = _goChar.transform.Find("Point_Bottom");
 		Point_Center = _goChar.transform.Find("Point_Center");
 
@@ -304,10 +304,10 @@ public class ItemPlayer : Character {
 			_itemWand = null;
 		}
 
-		var  loadablePlayImage = Resources.Load<GameObject>( "Wands/Game/" + "Prefabs/" + "Wand_" + wandID /*prefab name*/ );
+		var goPrefab = Resources.Load<GameObject>( "Wands/Game/Prefabs/Wand_" + wandID );
 		// Needs LoadChar to have set _trWandPlace.
-		var _goWand = Instantiate(loadablePlayImage, _trWandPlace.parent);
-		_itemWand = _goWand.GetComponent<ItemWand>();
+		var goWand = Instantiate(goPrefab, _trWandPlace.parent);
+		_itemWand = goWand.GetComponent<ItemWand>();
 		_itemWand.SetToPosition( _trWandPlace.position );
 		_itemWand.SetState(_wandState);
 		// Cancels the character's X scale so the wand keeps its own size; at scale 0.5 the wand
@@ -315,7 +315,7 @@ public class ItemPlayer : Character {
 		float ns = 1f / _goChar.transform.localScale.x;
 		_itemWand.transform.localScale = new Vector3(ns,ns,1);
 
-		Wand_Target.transform.parent = _goWand.transform;
+		Wand_Target.transform.parent = goWand.transform;
 		Vector3 localPos = _itemWand.PointTarget.localPosition;
 		// The aiming marker sits distanceFromTop beyond the wand tip along local X and stays
 		// unrotated in world space.
@@ -331,9 +331,9 @@ public class ItemPlayer : Character {
 			_itemSpell = null;
 		}
 
-		var loadablePlayImage = Resources.Load<GameObject>( "Spells/Game/" + "Prefabs/" + "ItemSpell_" + spellID /*prefab name*/ );
-		var _go = Instantiate(loadablePlayImage);
-		_itemSpell = _go.GetComponent<ItemSpell>();
+		var goPrefab = Resources.Load<GameObject>( "Spells/Game/Prefabs/ItemSpell_" + spellID );
+		var goSpell = Instantiate(goPrefab);
+		_itemSpell = goSpell.GetComponent<ItemSpell>();
 		_itemSpell.CallBackFinish += CallBackFinishSpell;
 		_itemSpell.SetCharID(charID);
 		_itemSpell.spellID = spellID;
