@@ -42,7 +42,7 @@ public class PanelBoosts : MonoBehaviour
 		ItemBoost_Shield.Hide();
 		ItemBoost_PowerShot.Hide();
 
-		SerPermanents();
+		SetPermanents();
 		
 		_coroutine = ActivateInTurn();
 		
@@ -61,10 +61,10 @@ public class PanelBoosts : MonoBehaviour
 	
 	private void OnPermanentBoostPurchased(DataBoost dataBoost)
 	{
-		SerPermanents();
+		SetPermanents();
 	}
 	
-	public void SerPermanents()
+	public void SetPermanents()
 	{
 		if (_dataPlayer == null)
 		{
@@ -146,8 +146,8 @@ public class PanelBoosts : MonoBehaviour
 		if (_coroutine != null) StopCoroutine(_coroutine);
 		_active = false;
 		
-		var panelChest = SceneGame.Instance.CreatePanelBoosts();
-		panelChest.CallBackBoost += CallBackBoost;
+		var panelBoostsInGame = SceneGame.Instance.CreatePanelBoosts();
+		panelBoostsInGame.CallBackBoost += CallBackBoost;
 	}
 	
 	public void CallBackBoost()
