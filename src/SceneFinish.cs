@@ -184,7 +184,7 @@ public class SceneFinish : MonoBehaviour {
 
 	public void Trigger_ButtonClick_Boost(){
 		ButtonAds.Instance.Close (false);
-		PanelBoostsInGame _panelBoosts = SceneGame.Instance.CreatePanelBoosts ();
+		SceneGame.Instance.CreatePanelBoosts ();
 	}
 
 	public void Trigger_ButtonClick_Home(){
