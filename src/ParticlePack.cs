@@ -19,7 +19,7 @@ public class ParticlePack : MonoBehaviour {
 
 		active = true;
 
-		if (mode == 1) {
+		if (mode == ModeParticles.CLOSED) {
 
 			for (int i = 0; i < arrayParticlesFront.Count; i++) {
 				arrayParticlesFront [i].Stop ();
@@ -28,7 +28,7 @@ public class ParticlePack : MonoBehaviour {
 				arrayParticlesBack [i].Play ();
 			}
 
-		} else if (mode == 2) {
+		} else if (mode == ModeParticles.OPENED) {
 
 			for (int i = 0; i < arrayParticlesFront.Count; i++) {
 				arrayParticlesFront [i].Play ();
@@ -47,7 +47,7 @@ public class ParticlePack : MonoBehaviour {
 		this.mode = mode;
 
 		if (active) {
-			if (this.mode == 1) {
+			if (this.mode == ModeParticles.CLOSED) {
 
 				for (int i = 0; i < arrayParticlesFront.Count; i++) {
 					arrayParticlesFront [i].Stop ();
@@ -56,7 +56,7 @@ public class ParticlePack : MonoBehaviour {
 					arrayParticlesBack [i].Play ();
 				}
 
-			} else if (this.mode == 2) {
+			} else if (this.mode == ModeParticles.OPENED) {
 
 				for (int i = 0; i < arrayParticlesFront.Count; i++) {
 					arrayParticlesFront [i].Play ();
