@@ -98,8 +98,7 @@ public class BackCover : MonoBehaviour
                 return;
             }
 
-            Color _lerpColor = Color.Lerp(_colorStart, _colorFinish, _lineValue);
-            image.color = _lerpColor;
+            image.color = Color.Lerp(_colorStart, _colorFinish, _lineValue);
         }
     }
 }

@@ -96,7 +96,7 @@ public class CoinParticles : MonoBehaviour
         }
         else
         {
-            GameObject go = Instantiate(prefabCoin, transform) as GameObject ;
+            GameObject go = Instantiate(prefabCoin, transform);
             coin = go.GetComponent<ItemCoin>();
         }
         arrayCoins.Add(coin);

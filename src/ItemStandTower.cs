@@ -15,14 +15,12 @@ public class ItemStandTower : ItemStand {
 		defaultPosition = position;
 		transform.position = position;
 		_height = Mathf.Abs(ManagerParams.YValue - defaultPosition.y);
-		// column cut
-		float cutPosY = columnYCut;
 		_xValue = position.x;
 
 		// The column length is the height minus its offset from the top and the cut: height 10,
 		// offset 1 and cut 0.5 give 8.5; this can go negative if the stand is too low.
 		_height -= Mathf.Abs(Column.transform.localPosition.y);
-		_height -= cutPosY;
+		_height -= columnYCut;
 		Column.size = new Vector2( Column.size.x, _height );
 		// Places the base just below the column end.
 		Bottom.transform.localPosition = new Vector3(Bottom.transform.localPosition.x, -(Mathf.Abs(Column.transform.localPosition.y) + _height), 0);

@@ -837,13 +837,13 @@ public class SceneGame : MonoBehaviour
 						coin = ManagerGame.Instance.GetWinCoins( HitPlace.BONUS );
 
 						int curBonus = _headShots - (int)ManagerParams.HeadShootBonus + 1;
-						float bonusValue = (float)coin * Mathf.Pow( ManagerGame.Instance.BonusMult, (float)curBonus );
+						float bonusValue = coin * Mathf.Pow( ManagerGame.Instance.BonusMult, curBonus );
 						bonusValue *= delta2X;
 
 						// Fractions round up. Example: coin 10, BonusMult 1.5, curBonus 2 gives
 						// 22.5, which becomes 23. With the 2X boost it is 45.0 and stays 45.
 						int intBonus = (int)bonusValue;
-						float remain = bonusValue - (float)intBonus;
+						float remain = bonusValue - intBonus;
 
 						if( 0 < remain )
 						{
