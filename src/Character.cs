@@ -40,7 +40,7 @@ public class Character : MonoBehaviour
         }
     }
 
-    public virtual void Hit(BulletCallBack hitPlace, Spells _spellID)
+    public virtual void Hit(BulletCallBack hitPlace, Spells spellID)
     {
     }
 
