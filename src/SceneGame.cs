@@ -668,8 +668,8 @@ public class SceneGame : MonoBehaviour
 		// Chests already taken on this level are not shown again.
 		if( dataTower.HasChest && dataTower.ChestTaken == false )
 		{
-			goPlaceForEnemy = Instantiate( prefabChest, transform );
-			itemEnemy.rewardChest = goPlaceForEnemy.GetComponent<ItemChestToTake>();
+			GameObject goChest = Instantiate( prefabChest, transform );
+			itemEnemy.rewardChest = goChest.GetComponent<ItemChestToTake>();
 			itemEnemy.rewardChest.SetChest( dataTower, itemEnemy.transform.position.x + ManagerParams.ChestPlaceUnderTower );
 			StartCoroutine( itemEnemy.rewardChest.SetCallback( (ItemChestToTake itemChestToTake) =>
 			{
