@@ -307,30 +307,30 @@ public class PanelChars : SceneBase {
 
         int rateState = PlayerPrefs.GetInt("canShowRate");
 
-        DataChar charater = Shop.SelectedChar;
+        DataChar character = Shop.SelectedChar;
 
         // Order matters: the rate-reward hero shows the rate button only while it is closed and
         // "canShowRate" is 1; otherwise it falls through to the later branches.
-        if (charater.ProductState == ProductStates.Closed && charater.CharID == ManagerGame.Instance.RateRewardCharId && rateState == 1)
+        if (character.ProductState == ProductStates.Closed && character.CharID == ManagerGame.Instance.RateRewardCharId && rateState == 1)
         {
             Button_RateGame.SetActive(true);
         }
-		else if (charater.ProductState == ProductStates.Opened)
+		else if (character.ProductState == ProductStates.Opened)
 		{
 			GO_Play.SetActive(true);
 		}
-		else if (charater.Level - Shop.Player.Level > 0)
+		else if (character.Level - Shop.Player.Level > 0)
         {
             GO_BuyWithCrystalsOnly.SetActive(true);
-            GO_BuyWithCrystalsOnly.GetComponentInChildren<Text>().text = "UNLOCK NOW " + charater.PriceInCrystals;
+            GO_BuyWithCrystalsOnly.GetComponentInChildren<Text>().text = "UNLOCK NOW " + character.PriceInCrystals;
         }
 		else
 		{
 			GO_BuyWithCoins.SetActive(true);
 			GO_BuyWithCrystals.SetActive(true);
 
-			GO_BuyWithCoins.GetComponentInChildren<Text>().text = charater.PriceInCoins.ToString();
-			GO_BuyWithCrystals.GetComponentInChildren<Text>().text = charater.PriceInCrystals.ToString();
+			GO_BuyWithCoins.GetComponentInChildren<Text>().text = character.PriceInCoins.ToString();
+			GO_BuyWithCrystals.GetComponentInChildren<Text>().text = character.PriceInCrystals.ToString();
 		}
 
 	}

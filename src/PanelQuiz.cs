@@ -124,7 +124,7 @@ public class PanelQuiz : SceneBase
 	/// <summary>
 	/// Any other system language falls back to English.
 	/// </summary>
-	string GetLanguadge()
+	string GetLanguage()
 	{
         SystemLanguage lan = Application.systemLanguage;
 
@@ -143,7 +143,7 @@ public class PanelQuiz : SceneBase
 
 	void CreateQuestions()
 	{
-		string lanPath = GetLanguadge();
+		string lanPath = GetLanguage();
 
 		ManagerAnalytics.Analytics_NewDesignEvent("Languadge:" + lanPath);
 

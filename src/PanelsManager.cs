@@ -55,7 +55,7 @@ public class PanelsManager : MonoBehaviour {
 
             if (PlayerPrefs.GetInt("NewGamePopUpShown") <= 1)
             {
-                StartCoroutine(DelayNewGamePoUp());
+                StartCoroutine(DelayNewGamePopUp());
             }
         }
 		else {
@@ -76,7 +76,7 @@ public class PanelsManager : MonoBehaviour {
         }
 	}
 
-    private IEnumerator DelayNewGamePoUp()
+    private IEnumerator DelayNewGamePopUp()
     {
         yield return new WaitForSeconds(2f);
         popUpNewGame.gameObject.SetActive(true);

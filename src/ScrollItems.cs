@@ -34,7 +34,7 @@ public class ScrollItems : MonoBehaviour
 	protected float _itemWidth;
 	protected float _padding;
 	protected float _spacing;
-	private float _prevScrollMagnitute;
+	private float _prevScrollMagnitude;
 	private float _minMagnitudeToActivateSnapping = 1000f;
 	protected int _itemsCount;
 	private int _itemsCountOnScreen = 3;
@@ -115,7 +115,7 @@ public class ScrollItems : MonoBehaviour
 
 			// Snapping starts only while the velocity is falling and below the threshold, so a
 			// fast fling keeps coasting first.
-			if (!_isSnapped && scrollMagnitude < _prevScrollMagnitute && scrollMagnitude < _minMagnitudeToActivateSnapping)
+			if (!_isSnapped && scrollMagnitude < _prevScrollMagnitude && scrollMagnitude < _minMagnitudeToActivateSnapping)
 			{
 				SnapToNearestItem();
 			}
@@ -130,7 +130,7 @@ public class ScrollItems : MonoBehaviour
 
 			// Stored even while snapped, so the next frame can tell whether the velocity is
 			// falling.
-			_prevScrollMagnitute = scrollMagnitude;
+			_prevScrollMagnitude = scrollMagnitude;
 		}
 	}
 

@@ -32,7 +32,7 @@ public class ScrollLocations : MonoBehaviour
 	private float _itemWidth;
 	private float _occlusionDistance;
 
-	private float _prevScrollMagnitute;
+	private float _prevScrollMagnitude;
 	private float minItemScale = 0.7f;
 	private float maxItemScale = 1f;
 	private float _minMagnitudeToActivateSnapping = 1000f;
@@ -113,12 +113,12 @@ public class ScrollLocations : MonoBehaviour
 
 		// Workaround for not to snap to items on very slow dragging
 		if (!_isDragging && !_isSnapping &&
-			scrollMagnitude < _prevScrollMagnitute && scrollMagnitude < _minMagnitudeToActivateSnapping)
+			scrollMagnitude < _prevScrollMagnitude && scrollMagnitude < _minMagnitudeToActivateSnapping)
 		{
 			SnapToNearestItem();
 		}
 
-		_prevScrollMagnitute = scrollMagnitude;
+		_prevScrollMagnitude = scrollMagnitude;
 
 		if(Mathf.Abs(_scroll.velocity.x) > 800 && !_isDragging)
         {
