@@ -70,11 +70,11 @@ public class PanelOpenChestReal : MonoBehaviour
     /// </summary>
     public void Activate(DataWonChest dataWonChest)
     {
-        ItemAudioSource iaus = ManagerSounds.GetItemAudioSource("music");
-        if (iaus != null)
+        ItemAudioSource music = ManagerSounds.GetItemAudioSource("music");
+        if (music != null)
         {
             // Lowers the music while the panel is open. Hide brings it back to full volume.
-            iaus.ChangeVolume(0f, 0.1f);
+            music.ChangeVolume(0f, 0.1f);
         }
 
         Chests_Count.gameObject.SetActive(false);
@@ -137,10 +137,10 @@ public class PanelOpenChestReal : MonoBehaviour
         {
             PanelsManager.Instance.BackToScreens();
         }
-        ItemAudioSource iaus = ManagerSounds.GetItemAudioSource("music");
-        if (iaus != null)
+        ItemAudioSource music = ManagerSounds.GetItemAudioSource("music");
+        if (music != null)
         {
-            iaus.ChangeVolume(1f, 0.1f);
+            music.ChangeVolume(1f, 0.1f);
         }
     }
 
@@ -368,31 +368,31 @@ public class PanelOpenChestReal : MonoBehaviour
     {
         if (_dataPrice.rewardType == RewardTypes.ItemChar)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Chars char_ = (Chars)System.Enum.Parse(typeof(Chars), rewardTypeID);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Chars char_ = (Chars)System.Enum.Parse(typeof(Chars), rewardValueName);
             DataChar dataChar = ManagerGame.Instance.GetCharByID(char_);
             dataChar.Open();
         }
         else if (_dataPrice.rewardType == RewardTypes.ItemWand)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Wands wand = (Wands)System.Enum.Parse(typeof(Wands), rewardTypeID);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Wands wand = (Wands)System.Enum.Parse(typeof(Wands), rewardValueName);
             DataWand dataWand = ManagerGame.Instance.GetWandByID(wand);
             dataWand.Open();
         }
         else if (_dataPrice.rewardType == RewardTypes.ItemSpell)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Spells spell = (Spells)System.Enum.Parse(typeof(Spells), rewardTypeID);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Spells spell = (Spells)System.Enum.Parse(typeof(Spells), rewardValueName);
             DataSpell dataSpell = ManagerGame.Instance.GetSpellByID(spell);
             dataSpell.Open();
         }
         else if (_dataPrice.rewardType == RewardTypes.Boost_BIGWAND || _dataPrice.rewardType == RewardTypes.Boost_POWERSHOT || _dataPrice.rewardType == RewardTypes.Boost_SHIELD || _dataPrice.rewardType == RewardTypes.Boost_X2)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Boosts boost = (Boosts)System.Enum.Parse(typeof(Boosts), rewardTypeID);
-            DataBoost ManagerBoost = Shop.GetBoostById(boost);
-            ManagerBoost.AddSeconds(_dataPrice.value);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Boosts boost = (Boosts)System.Enum.Parse(typeof(Boosts), rewardValueName);
+            DataBoost dataBoost = Shop.GetBoostById(boost);
+            dataBoost.AddSeconds(_dataPrice.value);
         }
         else if (_dataPrice.rewardType == RewardTypes.RandCoins)
         {
@@ -417,20 +417,20 @@ public class PanelOpenChestReal : MonoBehaviour
 
         if (_dataPrice.rewardType == RewardTypes.ItemChar)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Chars char_ = (Chars)System.Enum.Parse(typeof(Chars), rewardTypeID);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Chars char_ = (Chars)System.Enum.Parse(typeof(Chars), rewardValueName);
             Shop.SetCharFromChest(Shop.GetCharById(char_));
         }
         else if (_dataPrice.rewardType == RewardTypes.ItemWand)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Wands wand = (Wands)System.Enum.Parse(typeof(Wands), rewardTypeID);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Wands wand = (Wands)System.Enum.Parse(typeof(Wands), rewardValueName);
             Shop.SetWand(Shop.GetWandById(wand));
         }
         else if (_dataPrice.rewardType == RewardTypes.ItemSpell)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Spells spell = (Spells)System.Enum.Parse(typeof(Spells), rewardTypeID);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Spells spell = (Spells)System.Enum.Parse(typeof(Spells), rewardValueName);
             Shop.SetSpell(Shop.GetSpellById(spell));
         }
 
@@ -463,8 +463,8 @@ public class PanelOpenChestReal : MonoBehaviour
     {
         if (_dataPrice.rewardType == RewardTypes.ItemChest)
         {
-            string rewardTypeID = _dataPrice.rewardValueID.ToString();
-            Chests chest = (Chests)System.Enum.Parse(typeof(Chests), rewardTypeID);
+            string rewardValueName = _dataPrice.rewardValueID.ToString();
+            Chests chest = (Chests)System.Enum.Parse(typeof(Chests), rewardValueName);
             ManagerGame.Instance.Player.RemoveWonChest(_dataWonChest);
             ManagerGame.Instance.Player.AddChestForBuy(chest);
             ManagerSounds.StopSound(_soundIDBackground);
