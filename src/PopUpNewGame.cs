@@ -29,10 +29,10 @@ public class PopUpNewGame : MonoBehaviour
     void OnEnable()
     {
         GO_CloseButton.SetActive(false);
-        StartCoroutine(CallBack());
+        StartCoroutine(ShowCloseButtonDelayedCoroutine());
     }
 
-    IEnumerator CallBack()
+    IEnumerator ShowCloseButtonDelayedCoroutine()
     {
         yield return new WaitForSeconds(3);
         GO_CloseButton.SetActive(true);

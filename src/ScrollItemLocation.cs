@@ -252,9 +252,9 @@ public class ScrollItemLocation : MonoBehaviour
 	}
 
 	//--------------------------------------
-	// OnItemSnapped1
+	// OnSnapStarted
 	//--------------------------------------
-	public void OnItemSnapped1()
+	public void OnSnapStarted()
 	{
 		// Shakes the lock on the selected card if it is still closed.
 		if (_location == Shop.SelectedLocation)
@@ -267,9 +267,9 @@ public class ScrollItemLocation : MonoBehaviour
 	}
 
 	//--------------------------------------
-	// OnItemSnapped 2
+	// OnSnapFinished
 	//--------------------------------------
-	public void OnItemSnapped2()
+	public void OnSnapFinished()
 	{
 		if (_location == Shop.SelectedLocation)
 		{

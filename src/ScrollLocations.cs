@@ -279,7 +279,7 @@ public class ScrollLocations : MonoBehaviour
 
 		// Notified item is the one at _selectedItemIndex at call time, which may differ from the
 		// target itemIndex.
-		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnItemSnapped1();
+		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnSnapStarted();
 	}
 
 	/// <summary>
@@ -324,7 +324,7 @@ public class ScrollLocations : MonoBehaviour
 
 		// A new drag or snap stops this coroutine, so the completion callbacks run only if the
 		// glide finishes uninterrupted.
-		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnItemSnapped2();
+		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnSnapFinished();
 
 		if(OnItemSnapped != null)
         {
