@@ -38,9 +38,9 @@ public class ItemCard : MonoBehaviour
             _particles.SetActive(false);
     }
 
-    public void EnableCard(bool bl)
+    public void EnableCard(bool enable)
     {
-        Button_OpenCard.interactable = bl;
+        Button_OpenCard.interactable = enable;
     }
 
     /// <summary>

@@ -164,7 +164,7 @@ public class PanelRewards : MonoBehaviour
 	{
 		arrayRowReward = new List<RowReward>(); 
 
-		GameObject prefab;
+		GameObject rowObject;
 		RowReward rowReward;
 
 		// RATE rows get no button, so row indices count only the shown rows, not positions in the
@@ -174,8 +174,8 @@ public class PanelRewards : MonoBehaviour
             // Exclude rate
             if (dataRow.rewardType == RewardType.RATE) continue;
 
-			prefab = Instantiate(prefabRow, Content);
-			rowReward = prefab.GetComponent<RowReward>();			
+			rowObject = Instantiate(prefabRow, Content);
+			rowReward = rowObject.GetComponent<RowReward>();			
 			arrayRowReward.Add(rowReward);
 
 			rowReward.SetData(dataRow, GetSprite(dataRow.rewardIcon.ToString()));

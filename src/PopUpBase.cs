@@ -97,9 +97,9 @@ public class PopUpBase : ViewBase
 	}
 	#endregion
 
-	public void Trigger_ButtonClose(bool bl)
+	public void Trigger_ButtonClose(bool animation)
 	{
-		Hide(bl);
+		Hide(animation);
 	}
 
 	public override void ViewEnable()
