@@ -120,10 +120,7 @@ public class PanelRewards : MonoBehaviour
 	/** Trigger: Reward row clicked */
 	public void Trigger_ButtonClick_Reward(int index)
 	{
-		RowReward rowReward;
-		
-		rowReward = arrayRowReward[index];
-		_currentRowReward = rowReward;
+		_currentRowReward = arrayRowReward[index];
 		// Cleared first so a type with no branch below leaves no pending reward.
 		_timeStamp = 0;
 		

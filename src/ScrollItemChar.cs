@@ -100,7 +100,6 @@ public class ScrollItemChar : ScrollItem, IPointerClickHandler
             if (_giftItem == null)
             {
                 _giftItem = Instantiate(PanelChars.Instance.prefabGift, this.transform);
-                RectTransform rt = _giftItem.GetComponent<RectTransform>();
             }
         }
         else if (_giftItem != null)

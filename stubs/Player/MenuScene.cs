@@ -21,14 +21,12 @@ public static class MenuScene
     {
         EngineLoop.RegisterScene("MainMenu", Build);
         EngineLoop.RegisterPrefab("Canvas_Rewards", BuildCanvasRewards);
-        foreach (Wands id in Enum.GetValues(typeof(Wands)))
+        foreach (Wands wand in Enum.GetValues(typeof(Wands)))
         {
-            Wands wand = id;
             if (wand != Wands.None) EngineLoop.RegisterPrefab("Wands/Shop/Prefabs/Wand_" + wand, () => BuildShopWand(wand));
         }
-        foreach (Spells id in Enum.GetValues(typeof(Spells)))
+        foreach (Spells spell in Enum.GetValues(typeof(Spells)))
         {
-            Spells spell = id;
             if (spell != Spells.None) EngineLoop.RegisterPrefab("Spells/Shop/Prefabs/spell_core_" + spell, () => EngineLoop.NewPrefab("spell_core_" + spell));
         }
     }
