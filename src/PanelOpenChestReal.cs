@@ -438,7 +438,7 @@ public class PanelOpenChestReal : MonoBehaviour
 
         // TryToClose removes this chest first. If any won chests remain, the last one is opened
         // straight away.
-        if (!TryToClose() == true)
+        if (!TryToClose())
         {
             Activate(ManagerGame.Instance.Player.GetLastChest());
         }
@@ -481,7 +481,7 @@ public class PanelOpenChestReal : MonoBehaviour
     {
         OpenItem();
 
-        if (TryToClose() == true)
+        if (TryToClose())
         {
             if (ManagerApp.currentSceneID != AppScene.GAME)
             {

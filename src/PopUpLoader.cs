@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class PopUpLoader : PopUpBase {
     public static PopUpLoader Instance {
-        get { return _instance ?? null; }
+        get { return _instance; }
     }
 
     private static PopUpLoader _instance = null;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class PopUpOk : PopUpBase {
     public static PopUpOk Instance {
-        get { return _instance ?? null; }
+        get { return _instance; }
     }
 
     private static PopUpOk _instance = null;
