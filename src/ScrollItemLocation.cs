@@ -367,8 +367,8 @@ public class ScrollItemLocation : MonoBehaviour
 				Text_TaskEnemiesKilled.text = dataTaskLive.EnemyCount + "/" + dataTaskLive.EnemyTotalCount;
 			}
 
-			// A ChestID of 0 means there is no chest, so the chest sprite is left as it is.
-			if (dataTaskLive.ChestID != 0)
+			// Chests.NONE means there is no chest, so the chest sprite is left as it is.
+			if (dataTaskLive.ChestID != Chests.NONE)
 			{
 				Image_TaskChestIcon.sprite = ManagerResources.Instance.GetSprite_Chest("chest_" + ManagerGame.Instance.ChestIDToIndex(dataTaskLive.ChestID));
 			}
