@@ -286,12 +286,12 @@ public class PanelQuiz : SceneBase
 				// Shown later by OnQuizCharAppeared.
 				GO_Char.SetActive(false);
 
-				int selectedSchoolOnIndice0 = GetSchoolIndexBasedOnSchoolPoints();
-				int finalSchoolOnIndice = selectedSchoolOnIndice0 + 1;
+				int schoolIndex = GetSchoolIndexBasedOnSchoolPoints();
+				int schoolNumber = schoolIndex + 1;
 
-				Image_CharSchool.sprite = ManagerResources.Instance.GetSprite_Other("Logo_SCHOOL_" + finalSchoolOnIndice);
+				Image_CharSchool.sprite = ManagerResources.Instance.GetSprite_Other("Logo_SCHOOL_" + schoolNumber);
 				// "modo" needs one entry per school, in school order.
-				string text = _arrayModo[finalSchoolOnIndice - 1];
+				string text = _arrayModo[schoolNumber - 1];
 
 				Text_SchoolText.text = text.ToUpper();
 
@@ -304,10 +304,10 @@ public class PanelQuiz : SceneBase
 
 	private void GameSetup()
 	{
-		int selectedSchoolOnIndice0 = GetSchoolIndexBasedOnSchoolPoints();
-		int finalSchoolOnIndice = selectedSchoolOnIndice0 + 1;
+		int schoolIndex = GetSchoolIndexBasedOnSchoolPoints();
+		int schoolNumber = schoolIndex + 1;
 
-		_schoolID = (Schools)System.Enum.Parse(typeof(Schools), "SCHOOL_" + finalSchoolOnIndice);
+		_schoolID = (Schools)System.Enum.Parse(typeof(Schools), "SCHOOL_" + schoolNumber);
 
 		ManagerGame.Instance.CreatePlayer(_schoolID);
 
