@@ -252,9 +252,9 @@ public class ScrollItemLocation : MonoBehaviour
 	}
 
 	//--------------------------------------
-	// OnItemSnapped1
+	// OnSnapStarted
 	//--------------------------------------
-	public void OnItemSnapped1()
+	public void OnSnapStarted()
 	{
 		// Shakes the lock on the selected card if it is still closed.
 		if (_location == Shop.SelectedLocation)
@@ -267,9 +267,9 @@ public class ScrollItemLocation : MonoBehaviour
 	}
 
 	//--------------------------------------
-	// OnItemSnapped 2
+	// OnSnapFinished
 	//--------------------------------------
-	public void OnItemSnapped2()
+	public void OnSnapFinished()
 	{
 		if (_location == Shop.SelectedLocation)
 		{
@@ -367,8 +367,8 @@ public class ScrollItemLocation : MonoBehaviour
 				Text_TaskEnemiesKilled.text = dataTaskLive.EnemyCount + "/" + dataTaskLive.EnemyTotalCount;
 			}
 
-			// A ChestID of 0 means there is no chest, so the chest sprite is left as it is.
-			if (dataTaskLive.ChestID != 0)
+			// Chests.NONE means there is no chest, so the chest sprite is left as it is.
+			if (dataTaskLive.ChestID != Chests.NONE)
 			{
 				Image_TaskChestIcon.sprite = ManagerResources.Instance.GetSprite_Chest("chest_" + ManagerGame.Instance.ChestIDToIndex(dataTaskLive.ChestID));
 			}

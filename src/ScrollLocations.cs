@@ -32,7 +32,7 @@ public class ScrollLocations : MonoBehaviour
 	private float _itemWidth;
 	private float _occlusionDistance;
 
-	private float _prevScrollMagnitute;
+	private float _prevScrollMagnitude;
 	private float minItemScale = 0.7f;
 	private float maxItemScale = 1f;
 	private float _minMagnitudeToActivateSnapping = 1000f;
@@ -113,12 +113,12 @@ public class ScrollLocations : MonoBehaviour
 
 		// Workaround for not to snap to items on very slow dragging
 		if (!_isDragging && !_isSnapping &&
-			scrollMagnitude < _prevScrollMagnitute && scrollMagnitude < _minMagnitudeToActivateSnapping)
+			scrollMagnitude < _prevScrollMagnitude && scrollMagnitude < _minMagnitudeToActivateSnapping)
 		{
 			SnapToNearestItem();
 		}
 
-		_prevScrollMagnitute = scrollMagnitude;
+		_prevScrollMagnitude = scrollMagnitude;
 
 		if(Mathf.Abs(_scroll.velocity.x) > 800 && !_isDragging)
         {
@@ -279,7 +279,7 @@ public class ScrollLocations : MonoBehaviour
 
 		// Notified item is the one at _selectedItemIndex at call time, which may differ from the
 		// target itemIndex.
-		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnItemSnapped1();
+		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnSnapStarted();
 	}
 
 	/// <summary>
@@ -324,7 +324,7 @@ public class ScrollLocations : MonoBehaviour
 
 		// A new drag or snap stops this coroutine, so the completion callbacks run only if the
 		// glide finishes uninterrupted.
-		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnItemSnapped2();
+		_items[_selectedItemIndex].GetComponent<ScrollItemLocation>().OnSnapFinished();
 
 		if(OnItemSnapped != null)
         {
